@@ -1,0 +1,9 @@
+/// <summary>
+/// Basic opponent info.
+/// </summary>
+public struct OpponentInfo
+{
+	public string role_id;
+	public string name;
+	public string level;
+}
