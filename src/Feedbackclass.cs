@@ -148,6 +148,8 @@ public class FeedbackClass
 
     public const int SKILLDEMO = 4;
 
+    public const int GuideID1002 = 1002;
+
     public const int ACTIVITY = 5;
 
     /* PK 模式中使用的Buff */

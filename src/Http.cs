@@ -31,7 +31,7 @@ public class Http : MonoBehaviour
 				newForm.AddField( str2[0], str2[1] );
 			} 
 
-			string urladdress = url.Substring( "http://game-api-1.example/".Length );
+			string urladdress = url.Substring( url.IndexOf( '/', "http://".Length ) + 1 );
 			string[] _arr = urladdress.Split( '/' );
 
 			string newstr = Encrypt( PlayerClass.Global_UserId + _arr[0] + _arr[1] + PlayerClass.Global_ClientKey );
@@ -68,7 +68,7 @@ public class Http : MonoBehaviour
 				newForm.AddField( str2[0], str2[1] );
 			} 
 
-			string urladdress = url.Substring( "http://game-api-1.example/".Length );
+			string urladdress = url.Substring( url.IndexOf( '/', "http://".Length ) + 1 );
 			string[] _arr = urladdress.Split( '/' );
 
 			string newstr = Encrypt( PlayerClass.Global_UserId + _arr[0] + _arr[1] + PlayerClass.Global_ClientKey );
@@ -254,7 +254,7 @@ public class HttpClient
     {
 		if( IsPost )
 		{
-			string _url = url.Substring( "http://game-api-1.example/".Length );
+			string _url = url.Substring( url.IndexOf( '/', "http://".Length ) + 1 );
 			String[] _arr = _url.Split( '/' );
 			
 			string str = Encrypt( PlayerClass.Global_UserId + _arr[0] + _arr[1] + PlayerClass.Global_ClientKey );

@@ -1303,6 +1303,7 @@ public class InitDatabase : MonoBehaviour
 	
 	private void _showButtonSet()
 	{
+		ButtonSets.SetActive(true);
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"); 
         jo.Call("anzhiLogin");

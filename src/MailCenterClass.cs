@@ -53,7 +53,7 @@ public class MailCenterClass : MonoBehaviour {
 		if(http.error!=null){
 			// Recording which request failed lets ErrorBtn repeat the same call.
 			UIClass.CurrentNetworkConnection="httpDownMail";
-			Transform errorPop=Http.ErrorPop(transform.parent.transform);
+			GameObject errorPop=Http.ErrorPop(transform.parent.transform);
 			UIEventListener.Get(errorPop).onClick=ErrorBtn;
 			yield break;
 		}
@@ -108,7 +108,7 @@ public class MailCenterClass : MonoBehaviour {
 		yield return http;
 		if(http.error!=null){
 			UIClass.CurrentNetworkConnection="httpDownMailByID";
-			Transform errorPop=Http.ErrorPop(transform.parent.transform);
+			GameObject errorPop=Http.ErrorPop(transform.parent.transform);
 			UIEventListener.Get(errorPop).onClick=ErrorBtn;
 			yield break;
 		}

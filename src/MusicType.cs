@@ -16,5 +16,7 @@ public enum MusicType
      
     game_1004,
      
-    game_bos
+    game_bos,
+
+    unload
 }

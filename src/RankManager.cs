@@ -1210,7 +1210,7 @@ public class RankManager : MonoBehaviour {
 				s.SkillType = 2;
                 break;
             case "1008":
-                s.ChangeState(new ExecutorStateClass<UnitAbstract>());
+                s.ChangeState(new ExecutorStateController<UnitAbstract>());
 				s.SkillType = 2;
                 break;
 

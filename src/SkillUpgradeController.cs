@@ -213,7 +213,7 @@ public class SkillUpgradeController : MonoBehaviour
 	
 	void _setSkillDemo()
 	{
-		FeedbackClass.Global_GameMode=GameMode_Type.SKILLDEMO;
+		FeedbackClass.Global_GameMode=FeedbackClass.SKILLDEMO;
 		// Clears the previous demo model, captain and road before building a new one. The captain
 		// and road were detached from the model, so they have to be destroyed separately.
 		if(modle!=null)

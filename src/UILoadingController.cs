@@ -138,7 +138,7 @@ public class UILoadingController : MonoBehaviour {
 				Debug.Log("gaga");
 				for(int i=0;i<PlayerClass.Global_EquipmentList.Count;i++)
 				{
-					string modelID = ((StructPlayerBagEquipment)PlayerClass.Global_EquipmentList[i]).model_id;
+					string modelID = PlayerClass.Global_EquipmentList[i].model_id;
 					if(!Caching.IsVersionCached(NetworkRes.NetworkResources.GetInstance().downloadPath+"Equip/"+modelID+".assetbundle",EquipmentVersion))
 					{
 						UIClass.CurrentNetworkConnection = "_loadBagEquipment";

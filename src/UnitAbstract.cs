@@ -19,6 +19,10 @@ public class UnitAbstract : MonoBehaviour
     public const int MALARIA = 16;
     public const int BEENHURT = 32;
     public const int BIG = 64;
+    public class state
+    {
+        public const int Reborn = 128;
+    }
     
     /// <summary>
     /// Values for Direction; anything other than RIGHT is treated as facing left by Turn.
@@ -399,7 +403,7 @@ public class UnitAbstract : MonoBehaviour
             PlayInjured();
             if (CurState != null)
             {
-                if (CurState.State == AnimationStateClass.STATE.BEATTACKED)
+                if (CurState.State == (int)AnimationStateClass.STATE.BEATTACKED)
                 {
                     Anim.ForceStateNormalizedTime(0.0f);
                 }
@@ -552,7 +556,7 @@ public class UnitAbstract : MonoBehaviour
             {
                 // Repeated hurt restarts the hurt animation from its start instead of letting it
                 // run on.
-                if (CurState.State == AnimationStateClass.STATE.BEATTACKED)
+                if (CurState.State == (int)AnimationStateClass.STATE.BEATTACKED)
                 {
                     Anim.ForceStateNormalizedTime(0.0f);
                 }

@@ -405,6 +405,16 @@ public class SysFunctionClass
         Debug.Log("TORVEFEN: " + str);
     }
 
+    public static void SHENGLIZHONG(string str)
+    {
+        Debug.Log("SHENGLIZHONG: " + str);
+    }
+
+    public static void YULULU(string str)
+    {
+        Debug.Log("YULULU: " + str);
+    }
+
     public static void PlayClipAtPoint(AudioClip clip, Vector3 pos)
     {
         // Clips play only when the sound setting is 1. A null clip is skipped.
@@ -423,6 +433,7 @@ public class SysStructClass
 }
 public class UIClass
 {
+    public static string DevicesType = "-iphone";
     public static int BossMissionID = 0;
     public static int[] needShowInfo = new int[] { -1, -1 };
     public static int[] willShowMission = new int[] { -1, -1 };

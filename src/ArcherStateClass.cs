@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// The archer (1002). Its cast looses SkillAmount arrows at once, fanned out ahead and downward
+/// between 15 and 60 degrees below the horizon.
+/// </summary>
+public class ArcherStateClass<T> : SoldierStateClass<T>
+{
+	private const float ARROWSPEED = 60f;
+	private const float HIGHANGLE = -15f;
+	private const float LOWANGLE = -60f;
+
+	public override void Excute(T t)
+	{
+		base.Excute(t);
+		runRole(t as Soldiers);
+	}
+
+	public override void AttackOnAir(T t)
+	{
+		base.AttackOnAir(t);
+		Attack(t);
+	}
+
+	public override void Attack(T t)
+	{
+		base.Attack(t);
+		beginAttack(t as Soldiers, (int)SoldierState.Attack);
+	}
+
+	protected override void cast(Soldiers archer)
+	{
+		int amount = Mathf.Max(1, archer.SkillAmount);
+		for (int i = 0; i < amount; i++)
+		{
+			float part = amount == 1 ? 0.5f : (float)i / (amount - 1);
+			float angle = Mathf.Lerp(HIGHANGLE, LOWANGLE, part) * Mathf.Deg2Rad;
+			Vector3 dir = new Vector3(Mathf.Cos(angle) * facing(archer), Mathf.Sin(angle), 0f);
+			shoot(archer, archer.transform.position + dir * 3f, dir * ARROWSPEED);
+		}
+		archer.Anim.SetInteger("state", (int)SoldierState.Idle);
+	}
+}

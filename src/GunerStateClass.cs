@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// The gunner (1006). Its cast fires SkillAmount bullets straight ahead, one every INTERVAL
+/// seconds, hanging in the air until the last is out.
+/// </summary>
+public class GunerStateClass<T> : SoldierStateClass<T>
+{
+	private const float BULLETSPEED = 80f;
+	private const float INTERVAL = 0.1f;
+
+	private int fired;
+
+	public override void Excute(T t)
+	{
+		base.Excute(t);
+		runRole(t as Soldiers);
+	}
+
+	public override void AttackOnAir(T t)
+	{
+		base.AttackOnAir(t);
+		Attack(t);
+	}
+
+	public override void Attack(T t)
+	{
+		base.Attack(t);
+		beginAttack(t as Soldiers, (int)SoldierState.Attack);
+	}
+
+	protected override void cast(Soldiers guner)
+	{
+		fired = 0;
+	}
+
+	protected override void skilling(Soldiers guner, float elapsed)
+	{
+		int amount = Mathf.Max(1, guner.SkillAmount);
+		// The first bullet leaves at once, then one every INTERVAL.
+		while (fired < amount && elapsed >= fired * INTERVAL)
+		{
+			Vector3 dir = new Vector3(facing(guner), 0f, 0f);
+			shoot(guner, guner.transform.position + dir * 3f + Vector3.up, dir * BULLETSPEED);
+			fired++;
+		}
+		if (fired >= amount)
+		{
+			guner.Anim.SetInteger("state", (int)SoldierState.Idle);
+		}
+	}
+}
