@@ -30,7 +30,7 @@ public class ArcherStateClass<T> : SoldierStateClass<T>
 
 	protected override void cast(Soldiers archer)
 	{
-		int amount = Mathf.Max(1, archer.SkillAmount);
+		int amount = archer.SkillAmount > 1 ? archer.SkillAmount : 1;
 		for (int i = 0; i < amount; i++)
 		{
 			float part = amount == 1 ? 0.5f : (float)i / (amount - 1);

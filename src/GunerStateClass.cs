@@ -36,7 +36,7 @@ public class GunerStateClass<T> : SoldierStateClass<T>
 
 	protected override void skilling(Soldiers guner, float elapsed)
 	{
-		int amount = Mathf.Max(1, guner.SkillAmount);
+		int amount = guner.SkillAmount > 1 ? guner.SkillAmount : 1;
 		// The first bullet leaves at once, then one every INTERVAL.
 		while (fired < amount && elapsed >= fired * INTERVAL)
 		{

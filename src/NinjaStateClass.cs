@@ -36,7 +36,7 @@ public class NinjaStateClass<T> : SoldierStateClass<T>
 			toTarget = new Vector3(facing(ninja), -1f, 0f);
 		}
 		float baseAngle = Mathf.Atan2(toTarget.y, toTarget.x) * Mathf.Rad2Deg;
-		int amount = Mathf.Max(1, ninja.SkillAmount);
+		int amount = ninja.SkillAmount > 1 ? ninja.SkillAmount : 1;
 		for (int i = 0; i < amount; i++)
 		{
 			// 0, +8, -8, +16, -16 ... degrees from the line to the target.

@@ -252,7 +252,7 @@ public class Skill : MonoBehaviour
 		Vector3 pos = r.target.position;
 		if (r.damagePos != null && r.damagePos.Length > 0)
 		{
-			pos = r.damagePos[Mathf.Min(r.done, r.damagePos.Length - 1)];
+			pos = r.damagePos[r.done < r.damagePos.Length ? r.done : r.damagePos.Length - 1];
 		}
 		float rate = 1f;
 		Soldiers caster = unit as Soldiers;

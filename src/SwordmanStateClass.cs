@@ -64,7 +64,7 @@ public class SwordmanStateClass<T> : SoldierStateClass<T>
 
 	protected override void skilling(Soldiers swordman, float elapsed)
 	{
-		float swing = Mathf.Max(MINSWING, swordman.SkillTime - 1.5f);
+		float swing = swordman.SkillTime - 1.5f > MINSWING ? swordman.SkillTime - 1.5f : MINSWING;
 		if (!downed && elapsed >= swing)
 		{
 			downed = true;

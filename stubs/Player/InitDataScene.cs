@@ -36,6 +36,26 @@ public static class InitDataScene
 		return c;
 	}
 
+	// The pop-ups the scene loads from Resources: the network error box and the two-button download prompt.
+	public static void Prefabs()
+	{
+		Prefab("Prefabs/zhanghao/NewPrefab/error9");
+		GameObject two = Prefab("Prefabs/zhanghao/NewPrefab/HttpErrorTwoBtn");
+		two.SetActive(false);
+		HttpErrorTwoBtn pop = two.AddComponent<HttpErrorTwoBtn>();
+		pop.btn_confirm = Child(two, "Confirm");
+		pop.btn_cancel = Child(two, "Cancel");
+		pop.label_content = Child(two, "Content").AddComponent<UILabel>();
+		two.SetActive(true);
+	}
+
+	public static GameObject Prefab(string path)
+	{
+		GameObject go = new GameObject(System.IO.Path.GetFileName(path));
+		EngineHost.AddResource(path, go);
+		return go;
+	}
+
 	static UIEventListener Button(GameObject parent, string name, UIButtonSets sets)
 	{
 		GameObject b = Child(parent, name);

@@ -23,9 +23,22 @@ public static class Program
 	// Runs the first scene until it shows its button set, shows an error, or asks for another scene.
 	public static UIGameLoadingController RunInitData()
 	{
-		UIGameLoadingController scene = InitDataScene.Build();
-		EngineHost.RunUntil(() => scene.ButtonSets.activeSelf || UIClass.ErrorPanle != null
-			|| EngineHost.RequestedLevel != null || EngineHost.QuitRequested || EngineHost.Errors.Count > 0);
+		InitDataScene.Prefabs();
+		return Settle(InitDataScene.Build());
+	}
+
+	public static UIGameLoadingController Settle(UIGameLoadingController scene)
+	{
+		while (EngineHost.RunUntil(() => scene.ButtonSets.activeSelf || UIClass.ErrorPanle != null
+			|| EngineHost.RequestedLevel != null || EngineHost.QuitRequested || EngineHost.Errors.Count > 0))
+		{
+			HttpErrorTwoBtn prompt = UIClass.ErrorPanle == null ? null : UIClass.ErrorPanle.GetComponent<HttpErrorTwoBtn>();
+			if (prompt == null) break;
+			// The download prompt: answered yes, as the person at the screen would.
+			Console.WriteLine("prompt answered yes: " + prompt.content_text);
+			prompt.btn_confirm.SendMessage("OnClick");
+			EngineHost.Step();
+		}
 		return scene;
 	}
 

@@ -39,7 +39,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		internal Component AddComponent(Type componentType)
+		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Base of every test: one server stand-in for the run, reached through the proxy setting as the Player does;
+// each test starts from an empty scene, no PlayerPrefs and the default data folder.
+public abstract class GameTest : IDisposable
+{
+	static readonly object started = Program.StartServer(GameServerHost.DefaultData());
+	protected static readonly string DefaultData = GameServerHost.DataDir;
+
+	protected GameTest()
+	{
+		EngineHost.Reset();
+		EngineHost.Quiet = true;
+		PlayerPrefs.DeleteAll();
+		GameServerHost.DataDir = DefaultData;
+		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+	}
+
+	public void Dispose()
+	{
+		GameServerHost.DataDir = DefaultData;
+	}
+
+	// Serves the given routes only, from a fresh folder: every other route answers 404.
+	protected static void Serve(params string[] routeAndBody)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "gamedata-" + Guid.NewGuid().ToString("N"));
+		for (int i = 0; i + 1 < routeAndBody.Length; i += 2)
+		{
+			string file = Path.Combine(dir, routeAndBody[i] + ".json");
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, routeAndBody[i + 1]);
+		}
+		Directory.CreateDirectory(dir);
+		GameServerHost.DataDir = dir;
+	}
+
+	// A prefab as Resources.Load finds it: an object of that name with the given components.
+	protected static GameObject Prefab(string path, params Type[] components)
+	{
+		GameObject go = InitDataScene.Prefab(path);
+		go.SetActive(false);
+		foreach (Type t in components) go.AddComponent(t);
+		go.SetActive(true);
+		return go;
+	}
+
+	protected static void Click(GameObject go)
+	{
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	protected static void NoErrors()
+	{
+		Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+	}
+}
