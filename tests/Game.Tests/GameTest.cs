@@ -9,8 +9,13 @@ using Xunit;
 // each test starts from an empty scene, no PlayerPrefs and the default data folder.
 public abstract class GameTest : IDisposable
 {
-	static readonly object started = Program.StartServer(GameServerHost.DefaultData());
+	static readonly object started = Program.StartServer(Path.Combine(Here(), "../../stubs/GameServer/data"));
 	protected static readonly string DefaultData = GameServerHost.DataDir;
+
+	static string Here([System.Runtime.CompilerServices.CallerFilePath] string file = "")
+	{
+		return Path.GetDirectoryName(file);
+	}
 
 	protected GameTest()
 	{
