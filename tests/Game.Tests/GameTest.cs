@@ -55,6 +55,22 @@ public abstract class GameTest : IDisposable
 		return go;
 	}
 
+	// The player as after logging in: the game config that the first scene downloads, then the player's data that
+	// InitUserData downloads (as the Transition scene runs it), on an empty scene.
+	protected static void LoggedIn()
+	{
+		UIClass.progressIndex = 0;
+		Program.RunInitData();
+		EngineHost.Reset();
+		PlayerPrefs.SetString("userid", "10001");
+		UIClass.LoadOver = false;
+		InitDataScene.Child(new GameObject("UI Root"), "Loading").AddComponent<InitUserData>();
+		EngineHost.RunUntil(() => UIClass.LoadOver || EngineHost.Errors.Count > 0);
+		NoErrors();
+		EngineHost.Reset();
+		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+	}
+
 	protected static void Click(GameObject go)
 	{
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
