@@ -141,8 +141,8 @@ public class CheckSellBox : MonoBehaviour {
                 index += 1;
             }
             // Every entry is summed here, not only those on this page, so the total covers the
-            // whole list.
-            isEmpty += allSellList[i].sellCoin;
+            // whole list. sellCoin is the price of one, as the rows show it (ShowBox).
+            isEmpty += allSellList[i].sellCoin * allSellList[i].sellNum;
         }
 
 

@@ -34,9 +34,9 @@ public class UIAwardBox : MonoBehaviour {
 	}
 	
 	public void SetCurrentAwardPassed(){
-		// Records the claimed box by its label text so the daily controller can tell which boxes
-		// are taken.
-		UIDailyActivityController.Instant.AwardBoxRecieved.Add(Times.text);
+		// Records the claimed box by its threshold value so the daily controller can tell which
+		// boxes are taken.
+		UIDailyActivityController.Instant.AwardBoxRecieved.Add(AwardBoxValue);
 		
 		AwardButton.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "tongyong105";
 		AwardButton.transform.FindChild("Label").GetComponent<UILabel>().text = ChineseConfig.MailVar[1];

@@ -477,7 +477,7 @@ public class UIHaoyoupanelController : MonoBehaviour
 		}
 		else
 		{
-			_showPopUp(getBackJson["msg"].ToString());
+			_showPopUp(getBackJson["msg"].Str);
 		}
 	}
 

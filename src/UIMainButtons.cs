@@ -121,6 +121,10 @@ public class UIMainButtons : MonoBehaviour
 		{
 			UIEventListener.Get(b).onClick = _onButton;
 		}
+		if (btn_back != null)
+		{
+			UIEventListener.Get(btn_back).onClick = _onBack;
+		}
 		BtnFuncition();
 	}
 
@@ -284,6 +288,22 @@ public class UIMainButtons : MonoBehaviour
 			UIActivityController.GenerateCurrentActivity(3, popupParent);
 			break;
 		}
+	}
+
+	/// <summary>
+	/// btn_back in the world list: the lands go back and the cover fades, and UIMain's setCover
+	/// brings the map back.
+	/// </summary>
+	private void _onBack(GameObject b)
+	{
+		if (UIMain.currentMode != 1)
+		{
+			return;
+		}
+		MusicCtrl.PlayEffect("close");
+		b.GetComponent<Collider>().enabled = false;
+		UIMain.instance.uiField.reset();
+		UIMain.instance.hideCover();
 	}
 
 	private void _leaveFor(string sceneName)

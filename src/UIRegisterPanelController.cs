@@ -173,7 +173,7 @@ public class UIRegisterPanelController : MonoBehaviour {
     #region Handle
     IEnumerator UserRegisterHandle()
     {
-        string postString = "nickname=" + WWW.EscapeURL(userNickName) + "&username=" + WWW.EscapeURL(userAccount) + "&pwd=" + WWW.EscapeURL(userPsw);
+        string postString = "nickname=" + userNickName + "&username=" + userAccount + "&pwd=" + userPsw;
         WWW http = Http.FilterPostData("http://game-server.example/user/register", postString);
         yield return http;
 

@@ -127,7 +127,7 @@ public class UIShareController : MonoBehaviour {
 	IEnumerator UpdateShareService(){
 		string postString="userid="+PlayerClass.Global_UserId+"&id="+
 			UIClass.CurrentShareID;
-		WWW http=Http.FilterPostData("http://game-server.example//user/share",postString);
+		WWW http=Http.FilterPostData("http://game-server.example/user/share",postString);
 		yield return http;
 		
 		SysFunctionClass.NORNETRO("share>>>>>>>> : "+http.text);

@@ -24,6 +24,9 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.DeleteAll();
 		GameServerHost.DataDir = DefaultData;
 		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+		UIClass.BackToMeNum = string.Empty; // as at a fresh start of the program
+		UIClass.LoadOver = false;
+		UIClass.progressIndex = 0;
 	}
 
 	public void Dispose()
@@ -59,7 +62,6 @@ public abstract class GameTest : IDisposable
 	// InitUserData downloads (as the Transition scene runs it), on an empty scene.
 	protected static void LoggedIn()
 	{
-		UIClass.progressIndex = 0;
 		Program.RunInitData();
 		EngineHost.Reset();
 		PlayerPrefs.SetString("userid", "10001");
@@ -68,6 +70,7 @@ public abstract class GameTest : IDisposable
 		EngineHost.RunUntil(() => UIClass.LoadOver || EngineHost.Errors.Count > 0);
 		NoErrors();
 		EngineHost.Reset();
+		UIClass.LoadOver = false;
 		while (GameServerHost.Requests.TryDequeue(out string _)) { }
 	}
 

@@ -4,11 +4,6 @@ using Xunit;
 // Job 1: the first scene downloads the game config and shows the login and register buttons.
 public class StartTests : GameTest
 {
-	public StartTests()
-	{
-		UIClass.progressIndex = 0; // as at a fresh start of the program
-	}
-
 	[Fact]
 	public void FirstSceneLoadsConfigAndShowsButtons()
 	{

@@ -165,8 +165,9 @@ namespace UnityEngine
 
 	public sealed class AssetBundle : Object
 	{
-		public Object Load(string name) { return null; }
-		public Object Load(string name, Type type) { return null; }
+		// No bundle file is read: an asset is there only when registered as the resource "AssetBundle/<name>", else null.
+		public Object Load(string name) { return Resources.Load("AssetBundle/" + name); }
+		public Object Load(string name, Type type) { return Resources.Load("AssetBundle/" + name, type); }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 

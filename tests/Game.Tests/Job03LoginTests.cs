@@ -1,0 +1,165 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 3: log in from the first scene's button set (UILoginPanelController, user/checkuser, the saved account and
+// auto-login settings), and bind a guest account (UIBindPanelController: user/binduser from the first scene's bind
+// prompt, user/androidbind from the settings' bind panel).
+public class Job03LoginTests : GameTest
+{
+	readonly UIButtonSets sets;
+
+	public Job03LoginTests()
+	{
+		UIClass.progressIndex = 0; // as at a fresh start of the program
+		UIClass.BackToMeNum = string.Empty;
+		UIClass.BindUserMiddle = UIClass.BindUserMiddleDone = UIClass.EntroyByLogin = false;
+		sets = Program.RunInitData().ButtonSets.GetComponent<UIButtonSets>();
+		TransitionScene.PopUp();
+		LoginPanelPrefab();
+		BindPanelPrefab("Prefabs/nornetro/DengLuCenter/BindPanel", false);
+		BindPanelPrefab("Prefabs/nornetro/DengLuCenter/AndroidBindPanel", true);
+		EngineHost.Step(); // the button set starts
+		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+	}
+
+	// Prefabs/nornetro/DengLuCenter/LoginPanel: the two toggles, the labels of the account and password inputs, the button.
+	static void LoginPanelPrefab()
+	{
+		GameObject p = new GameObject("LoginPanel");
+		p.SetActive(false);
+		UILoginPanelController c = p.AddComponent<UILoginPanelController>();
+		c.SaveAccount = InitDataScene.Child(p, "SaveAccount").AddComponent<UIToggle>();
+		c.AutoLogin = InitDataScene.Child(p, "AutoLogin").AddComponent<UIToggle>();
+		c.AccountName = InitDataScene.Child(p, "AccountName").AddComponent<UILabel>();
+		c.AccountPsw = InitDataScene.Child(p, "AccountPsw").AddComponent<UILabel>();
+		TransitionScene.Button(p, "LoginButton", "ButtonLoginClick");
+		EngineHost.AddResource("Prefabs/nornetro/DengLuCenter/LoginPanel", p);
+		p.SetActive(true);
+	}
+
+	// The bind panels: agreement toggle (ticked), four inputs with hidden warnings, the account hint label, the button.
+	static void BindPanelPrefab(string path, bool android)
+	{
+		GameObject p = new GameObject(System.IO.Path.GetFileName(path));
+		p.SetActive(false);
+		UIBindPanelController c = p.AddComponent<UIBindPanelController>();
+		c.AndroidBind = android;
+		c.CheckAgreement = InitDataScene.Child(p, "Agreement").AddComponent<UIToggle>();
+		c.CheckAgreement.startsActive = true;
+		c.AccountInput = InitDataScene.Child(p, "Account").AddComponent<UIInput>();
+		c.NickName = InitDataScene.Child(p, "NickName").AddComponent<UIInput>();
+		c.PswInput = InitDataScene.Child(p, "Psw").AddComponent<UIInput>();
+		c.PswRepeatInput = InitDataScene.Child(p, "PswRepeat").AddComponent<UIInput>();
+		c.WarningSets = Enumerable.Range(0, 4).Select(i => InitDataScene.Child(p, "Warning" + i).AddComponent<UISprite>()).ToArray();
+		foreach (UISprite w in c.WarningSets) w.gameObject.SetActive(false);
+		InitDataScene.Child(p, "LabelIndex").AddComponent<UILabel>().gameObject.SetActive(false);
+		c.AgreePromption = InitDataScene.Child(p, "AgreePromption");
+		c.AgreePromption.SetActive(false);
+		TransitionScene.Button(p, "BindButton", "ButtonBindClick");
+		EngineHost.AddResource(path, p);
+		p.SetActive(true);
+	}
+
+	static T Opened<T>(Transform parent) where T : Component
+	{
+		EngineHost.Step();
+		return parent.GetComponentsInChildren<T>().Last();
+	}
+
+	// Clicks the panel's button and runs until the answer is handled: a scene asked for or a pop-up shown.
+	static void Send(Component c, string button)
+	{
+		Click(c.transform.Find(button).gameObject);
+		Transform root = c.transform.root;
+		EngineHost.RunUntil(() => EngineHost.RequestedLevel != null || root.GetComponentsInChildren<UISystemPopUp>().Length > 0
+			|| UIClass.ErrorPanle != null || EngineHost.Errors.Count > 0);
+		NoErrors();
+	}
+
+	[Fact]
+	public void LoginSavesTheAccountAndGoesToTransition()
+	{
+		Click(sets.LoginEvent.gameObject);
+		UILoginPanelController c = Opened<UILoginPanelController>(sets.transform.parent.parent);
+		c.AccountName.text = "player01";
+		c.AccountPsw.text = "secret1";
+		Click(c.SaveAccount.gameObject);
+		Click(c.AutoLogin.gameObject);
+		Send(c, "LoginButton");
+		Assert.Equal("Transition", EngineHost.RequestedLevel);
+		Assert.StartsWith("POST /user/checkuser username=player01&pwd=secret1&v=v1.0.1&code=", GameServerHost.Requests.Single());
+		Assert.Equal("10001", PlayerPrefs.GetString("userid"));
+		Assert.Equal(1, PlayerPrefs.GetInt("SaveInfo"));
+		Assert.Equal("player01", PlayerPrefs.GetString("SaveAccount"));
+		Assert.Equal(1, PlayerPrefs.GetInt("AutoLogin"));
+		Assert.Equal("InitData-iphone", UIClass.BackToMeNum);
+		Assert.Equal("Mainmap2D-iphone", UIClass.NextSceneName);
+		Assert.True(UIClass.EntroyByLogin);
+	}
+
+	[Fact]
+	public void SavedAccountIsShownAndALoginErrorShowsTheServerMessage()
+	{
+		PlayerPrefs.SetInt("SaveInfo", 1);
+		PlayerPrefs.SetString("SaveAccount", "player01");
+		Serve("user/checkuser", "{\"error\":1,\"msg\":\"wrong password\"}");
+		Click(sets.LoginEvent.gameObject);
+		UILoginPanelController c = Opened<UILoginPanelController>(sets.transform.parent.parent);
+		Assert.Equal("player01", c.AccountName.text);
+		Assert.True(c.SaveAccount.value);
+		Send(c, "LoginButton");
+		Assert.Equal("wrong password", Opened<UISystemPopUp>(c.transform.parent).Content.text);
+		Assert.Null(EngineHost.RequestedLevel);
+		Assert.False(PlayerPrefs.HasKey("userid"));
+	}
+
+	[Fact]
+	public void GuestBindsFromTheBindPromptAndEntersTheGame()
+	{
+		PlayerPrefs.SetString("userid", "10001");
+		Click(sets.RegisterEvent.gameObject);
+		Transform cam = sets.transform.parent.parent.parent;
+		UISystemPopUp prompt = Opened<UISystemPopUp>(cam);
+		Assert.Equal(ChineseConfig.LoginVariable[15], prompt.Content.text);
+		Click(prompt.ActionButton[0]);
+		UIBindPanelController c = Opened<UIBindPanelController>(cam);
+		c.AccountInput.value = "player01";
+		c.NickName.value = "hero";
+		c.PswInput.value = c.PswRepeatInput.value = "secret1";
+		Send(c, "BindButton");
+		Assert.StartsWith("POST /user/binduser username=player01&pwd=secret1&userid=10001&nickname=hero&", GameServerHost.Requests.Single());
+		Assert.Equal(1, PlayerPrefs.GetInt("bind_Station"));
+		Assert.Equal(1, PlayerClass.Global_BindState);
+		UISystemPopUp done = Opened<UISystemPopUp>(cam);
+		Assert.Equal(ChineseConfig.LoginVariable[16], done.Content.text);
+		Assert.Null(cam.GetComponentsInChildren<UIBindPanelController>().FirstOrDefault());
+		Click(done.ActionButton[0]);
+		Assert.Equal("Transition", EngineHost.RequestedLevel);
+		Assert.Equal("Mainmap2D-iphone", UIClass.NextSceneName);
+	}
+
+	[Fact]
+	public void AndroidBindKeepsAShortNameBackThenBinds()
+	{
+		PlayerPrefs.SetString("userid", "10001");
+		UIClass.BindUserMiddle = true; // as the settings' bind button opens the panel
+		Transform cam = sets.transform.parent.parent.parent;
+		GameObject panel = Object.Instantiate(Resources.Load("Prefabs/nornetro/DengLuCenter/AndroidBindPanel")) as GameObject;
+		panel.transform.parent = cam;
+		UIBindPanelController c = Opened<UIBindPanelController>(cam);
+		c.AccountInput.value = "x";
+		c.SendMessage("AccountInputWarnning");
+		Assert.Equal(ChineseConfig.BindVar[0], c.transform.Find("LabelIndex").GetComponent<UILabel>().text);
+		Click(c.transform.Find("BindButton").gameObject);
+		EngineHost.RunUntil(() => false, 30);
+		Assert.Empty(GameServerHost.Requests);
+		c.AccountInput.value = "hero01";
+		c.SendMessage("AccountInputWarnning");
+		Send(c, "BindButton");
+		Assert.StartsWith("POST /user/androidbind nickname=hero01&mobile=&userid=10001&", GameServerHost.Requests.Single());
+		Assert.True(UIClass.BindUserMiddleDone);
+		Assert.Equal(ChineseConfig.LoginVariable[18], Opened<UISystemPopUp>(cam).Content.text);
+		Assert.Equal(1, PlayerPrefs.GetInt("bind_Station"));
+	}
+}

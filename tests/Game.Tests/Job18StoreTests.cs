@@ -1,0 +1,158 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 18: the store (UIStoreCenterController lists the buff shelf as UIStoreItem cells; buying goes through the
+// confirm pop-up to shop/buff), the energy offer (UIStoreEnergy) and the out-of-energy panel (UIEngShow, shop/buff).
+public class Job18StoreTests : GameTest
+{
+	static GameObject Arrow(GameObject parent, string name)
+	{
+		GameObject b = InitDataScene.Child(parent, name);
+		b.AddComponent<BoxCollider>();
+		InitDataScene.Child(b, "Background").AddComponent<UISprite>();
+		UIEventListener.Get(b);
+		return b;
+	}
+
+	static GameObject Buy(GameObject cell)
+	{
+		UIButtonMessage buy = InitDataScene.Child(cell, "Buy").AddComponent<UIButtonMessage>();
+		buy.target = cell;
+		buy.functionName = "BuyButtonClick";
+		return buy.gameObject;
+	}
+
+	// The store scene's panel and the Store cell prefab; pop-ups open four levels above a cell, on the panel.
+	static UIStoreCenterController Store()
+	{
+		Job14ArenaTests.PopUpPrefabs();
+		GameObject cell = new GameObject("Store");
+		UIStoreItem item = cell.AddComponent<UIStoreItem>();
+		item.StoreDetail = UIEventListener.Get(InitDataScene.Child(cell, "Icon"));
+		item.StoreICon = item.StoreDetail.gameObject.AddComponent<UISprite>();
+		item.DetailInfo = InitDataScene.Child(cell, "DetailInfo");
+		item.Detail = InitDataScene.Child(item.DetailInfo, "Detail").AddComponent<UILabel>();
+		item.DetailInfo.SetActive(false);
+		item.NeedRedDimondNum = InitDataScene.Child(cell, "Price").AddComponent<UILabel>();
+		item.Title = InitDataScene.Child(cell, "Title").AddComponent<UILabel>();
+		item.StoreNum = InitDataScene.Child(cell, "Num").AddComponent<UILabel>();
+		Buy(cell);
+		EngineHost.AddResource("Prefabs/nornetro/StoreCenter/Store", cell);
+
+		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "StoreCenter");
+		go.SetActive(false);
+		UIStoreCenterController c = go.AddComponent<UIStoreCenterController>();
+		c.UISets = InitDataScene.Child(go, "UISets");
+		c.StoreSetPanel = InitDataScene.Child(c.UISets, "StorePanel").AddComponent<UIPanel>();
+		c.UIGridPanel = InitDataScene.Child(c.StoreSetPanel.gameObject, "Grid");
+		c.UIPanelBG = InitDataScene.Child(InitDataScene.Child(go, "BG"), "PanelBG");
+		c.RedDimondNum = InitDataScene.Child(go, "Red").AddComponent<UILabel>();
+		c.BlueDimondNum = InitDataScene.Child(go, "Blue").AddComponent<UILabel>();
+		c.CoinsNum = InitDataScene.Child(go, "Coins").AddComponent<UILabel>();
+		c.CurrentPageNum = InitDataScene.Child(go, "Page").AddComponent<UILabel>();
+		c.ShouYinTai = new[] { InitDataScene.Child(go, "ShouYinTai0"), InitDataScene.Child(go, "ShouYinTai1") };
+		c.EventHandle = new[] { Arrow(go, "LeftButton").GetComponent<UIEventListener>(), Arrow(go, "RightButton").GetComponent<UIEventListener>() };
+		go.SetActive(true);
+		EngineHost.Step();
+		EngineHost.Step();
+		return c;
+	}
+
+	static UIStoreItem Cell(UIStoreCenterController c, string name)
+	{
+		return c.UIGridPanel.transform.Find(name).GetComponent<UIStoreItem>();
+	}
+
+	static UIEngShow EngShow()
+	{
+		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "EngShow");
+		go.SetActive(false);
+		UIEngShow e = go.AddComponent<UIEngShow>();
+		e.font = InitDataScene.Child(go, "Font").AddComponent<UILabel>();
+		e.theLabel = InitDataScene.Child(go, "Label");
+		UIButtonMessage ok = InitDataScene.Child(go, "Confirm").AddComponent<UIButtonMessage>();
+		ok.target = go;
+		ok.functionName = "ConfirmAction";
+		go.SetActive(true);
+		return e;
+	}
+
+	[Fact]
+	public void BuffShelfListsAndBuysThroughPopUp()
+	{
+		LoggedIn();
+		UIStoreCenterController c = Store();
+		Assert.Equal(new[] { "100", "5000", "2000", "1/1" }, new[] { c.RedDimondNum.text, c.BlueDimondNum.text, c.CoinsNum.text, c.CurrentPageNum.text });
+		Assert.False(c.EventHandle[1].GetComponent<BoxCollider>().enabled);
+		UIStoreItem first = Cell(c, "0");
+		Assert.Equal("\u653b\u51fb\u836f\u6c34", first.Title.text);
+		Assert.Equal("20", first.NeedRedDimondNum.text);
+		Assert.NotNull(Cell(c, "1"));
+		first.StoreDetail.SendMessage("OnPress", true);
+		Assert.True(first.DetailInfo.activeSelf);
+		Assert.Equal("\u653b\u51fb\u63d0\u5347\n", first.Detail.text);
+
+		Click(first.transform.Find("Buy").gameObject);
+		UISystemPopUp pop = c.GetComponentInChildren<UISystemPopUp>();
+		Assert.Equal(11, pop.ActionType);
+		Assert.Equal(ChineseConfig.EnergyRecharge[13] + "20" + ChineseConfig.EnergyRecharge[14] + ChineseConfig.EnergyRecharge[6], pop.Content.text);
+		EngineHost.Step();
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => pop.ActionType == 0);
+		NoErrors();
+		Assert.Equal(ChineseConfig.BuffSelectVar[3], pop.Content.text);
+		Assert.Contains("userid=10001&bagid=1&v=", GameServerHost.Requests.Single(r => r.Contains("/shop/buff")));
+		Assert.Contains(PlayerClass.Global_ItemList.Cast<StructPlayerItemList>(), i => i.item_id == "11009" && i.item_amount == "4");
+
+		// The energy cell of the store offers a refill to 120 through the energy pop-up.
+		GameObject energy = InitDataScene.Child(c.UIGridPanel, "Energy");
+		energy.SetActive(false);
+		UIStoreEnergy se = energy.AddComponent<UIStoreEnergy>();
+		se.StoreDetail = UIEventListener.Get(InitDataScene.Child(energy, "Icon"));
+		se.DetailInfo = InitDataScene.Child(energy, "DetailInfo");
+		energy.SetActive(true);
+		Click(Buy(energy));
+		pop = c.UISets.GetComponentInChildren<UISystemPopUp>();
+		Assert.Equal(2, pop.ActionType);
+		Assert.Equal(ChineseConfig.EnergyRecharge[0] + "30\n" + ChineseConfig.EnergyRecharge[1] + "120", pop.Content.text);
+
+		// The out-of-energy panel buys energy (bag 20) and closes.
+		UIEngShow e = EngShow();
+		Assert.Equal(ChineseConfig.ShowEngText[0], e.font.text);
+		new GameObject("UIPanelUser");
+		Click(e.transform.Find("Confirm").gameObject);
+		EngineHost.RunUntil(() => !e.gameObject.activeSelf);
+		NoErrors();
+		Assert.Contains(GameServerHost.Requests, r => r.Contains("/shop/buff") && r.Contains("bagid=20"));
+	}
+
+	[Fact]
+	public void ShortOfGemsOrRefusedPurchaseShowsWhy()
+	{
+		LoggedIn();
+		UIStoreCenterController c = Store();
+		PlayerClass.Global_RedCoins = 10;
+		Click(Cell(c, "0").transform.Find("Buy").gameObject);
+		UISystemPopUp pop = c.GetComponentInChildren<UISystemPopUp>();
+		Assert.Equal(ChineseConfig.BuffSelectVar[2], pop.Content.text);
+		Assert.Equal(0, pop.ActionType);
+
+		UIEngShow e = EngShow();
+		Click(e.transform.Find("Confirm").gameObject);
+		Assert.Equal(ChineseConfig.ShowEngText[1], e.font.text);
+		Assert.False(e.haveEng);
+
+		PlayerClass.Global_RedCoins = 100;
+		Serve("shop/buff", "{\"error\":1,\"msg\":\"sold out\"}");
+		Click(Cell(c, "1").transform.Find("Buy").gameObject);
+		pop = c.GetComponentsInChildren<UISystemPopUp>().Last();
+		Assert.Equal(11, pop.ActionType);
+		EngineHost.Step();
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => pop.ActionType == 0);
+		Assert.Equal("sold out", pop.Content.text);
+		Assert.Equal(100, PlayerClass.Global_RedCoins);
+		Assert.DoesNotContain(GameServerHost.Requests, r => r.Contains("bagid=20"));
+	}
+}
