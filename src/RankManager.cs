@@ -993,7 +993,7 @@ public class RankManager : MonoBehaviour {
                 {
                     soldierPos.x -= 4;
 
-                    PrincessMono princess = _setupPrincess(soldierPos, Quaternion.Euler(0, 90, 0)).GetComponent<PrincessMono>();
+                    manager.Controller.princess = _setupPrincess(soldierPos, Quaternion.Euler(0, 90, 0)).GetComponent<PrincessMono>();
 
                     soldierPos.x -= 8;
                 }

@@ -1001,6 +1001,7 @@ public class UISmithyEquipmentController : MonoBehaviour
                 UISmithyEquip tempEquip = new UISmithyEquip();
                 tempEquip.EquipID = int.Parse(equip.equipment_id);
                 tempEquip.SpecialID = int.Parse(equip.id);
+                tempEquip.EquipLevel = int.Parse(equip.equipment_level);
                 tempEquip.SmithyType = 0;//最精华
                 currentActionSmithyEquipList.Add(tempEquip);
                 SysFunctionClass.TORVEFEN("equip.id <<<<<<<<  "+equip.equipment_id);

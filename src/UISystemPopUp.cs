@@ -835,6 +835,9 @@ public class UISystemPopUp : MonoBehaviour {
 			case "UpdateSmithyEngulfToService":
 				StartCoroutine("UpdateSmithyEngulfToService");
 				break;
+			case "UpdateChangeToServiceBuyBag":
+				StartCoroutine("UpdateChangeToServiceBuyBag");
+				break;
 		}
 	}
 
@@ -961,7 +964,7 @@ public class UISystemPopUp : MonoBehaviour {
 		
 		yield return http;
 		if(http.error!=null){
-			UIClass.CurrentNetworkConnection = "UpdateEnergyBuyToService";
+			UIClass.CurrentNetworkConnection = "UpdateChangeToServiceBuyBag";
 			UIEventListener.Get(Http.ErrorPop(transform.parent.transform)).onClick = ErrorBtn;
 			UIBagController.instant.ShowLoading(false);
 			yield break ;

@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
 		UIClass.BackToMeNum = string.Empty; // as at a fresh start of the program
 		UIClass.LoadOver = false;
 		UIClass.progressIndex = 0;
+		FeedbackClass.Global_BuffIDList.Clear();
 	}
 
 	public void Dispose()

@@ -18,10 +18,11 @@ public class Job07SweepTests : GameTest
 		PlayerClass.Global_StageHistory[0] = first;
 		PlayerClass.Global_StageHistory.Add(new StructPlayerHistoryStage { stage_id = "1018", stage_star = "1", top_score = "900", is_current_stage = "0" });
 		SweepPrefabs();
-		MainmapScene();
+		InitMian2D map = MainmapScene();
 		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 1.5f);
 		NoErrors();
 		Assert.True(UIField.openSaoDang);
+		Assert.Equal(ChineseConfig.FieldShowCN[9], map.GetComponentInChildren<UISystemPopUp>().Content.text);
 		UISelectLevelN page = GameObject.Find("selectlevel(Clone)").GetComponent<UISelectLevelN>();
 		GameObject clean = Level(page, 1).transform.Find("btnClean").gameObject;
 		Assert.True(clean.activeSelf);

@@ -109,6 +109,25 @@ public class Job08BagTests : GameTest
 		Assert.DoesNotContain(GameServerHost.Requests, r => r.Contains("/shop/buff"));
 	}
 
+	[Fact]
+	public void RetryAfterANetworkErrorBuysTheBagSpaceAgain()
+	{
+		LoggedIn();
+		UIBagController bag = BagScene();
+		P("Prefabs/zhanghao/NewPrefab/error9");
+		Serve(); // no route answers
+		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+		UIClass.ErrorPanle = null;
+		PlayerClass.Global_RedCoins = 600;
+		bag.BuyBagFunction();
+		Click(Opened<UISystemPopUp>(bag).ActionButton[0]);
+		EngineHost.RunUntil(() => UIClass.ErrorPanle != null || EngineHost.Errors.Count > 0);
+		Click(UIClass.ErrorPanle);
+		EngineHost.RunUntil(() => GameServerHost.Requests.Count >= 2 || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.All(GameServerHost.Requests, r => Assert.Contains("/shop/buff userid=10001&bagid=21&", r));
+	}
+
 	// A prefab as the project has it: built inactive, then handed to Resources (Awake runs only in its copies).
 	internal static GameObject P(string path, Action<GameObject> build = null)
 	{

@@ -7,21 +7,47 @@ using static Job08BagTests;
 public class Job09SmithyTests : GameTest
 {
 	// The scene "Smithy-iphone" entered from the bag's strengthen button for the sword 501 (the statics that
-	// equipItemBox leaves), with the charge branch shown and the engulf and evolve branches hidden.
+	// equipItemBox leaves), with the charge branch shown.
 	static UISmithyRechargeController SmithyScene()
+	{
+		UISmithyRechargeController r = Smithy(0, 501, 2).MainBranchFrame[0].GetComponent<UISmithyRechargeController>();
+		EngineHost.RunUntil(() => r.CurrentChargedEquip != null || EngineHost.Errors.Count > 0);
+		return r;
+	}
+
+	// The smithy for the piece sid (31001 at the given level), entered at the station of the given type, the
+	// tutorial done: the three station buttons and frames, the package panel and the three station controllers.
+	static UISmithyController Smithy(int entryType, int sid, int level)
 	{
 		SharedPrefabs();
 		P("Prefabs/nornetro/Effects/recharge", go => {
 			go.AddComponent<UIRechargeEffects>();
 			C<ParticleSystem>(go, "Effect_MidStar");
 		});
-		UISmithyEquip fromBag = new GameObject("equipment_501").AddComponent<UISmithyEquip>();
+		foreach (string fx in new[] { "engul_effect", "evolution_effect" })
+			P("Prefabs/nornetro/Effects/" + fx, go => { go.AddComponent<UIEngulfEffects>(); go.AddComponent<ParticleSystem>(); });
+		P("Prefabs/nornetro/Settlement/ExplosionProfab");
+		P("Prefabs/nornetro/PromptionCenter/PromptionPop", go => {
+			UIPromptionPopController p = go.AddComponent<UIPromptionPopController>();
+			Widgets(p, go, "EqupInfoPanle", "PromptionTitle", "PromptionConfrim", "SingleProperty", "AddIndex", "AddIndexDes", "AddValue", "DoubleAddProperty", "DesProperty", "Name", "AddLevel", "MaxIndex");
+			p.BG = C<UISprite>(InitDataScene.Child(go, "Icon"), "BG");
+			p.StarsController = Stars(go);
+		});
+		P("Prefabs/nornetro/Enhance/StrengtheingComplete", go => {
+			UIStrengtheingComplete c = go.AddComponent<UIStrengtheingComplete>();
+			Widgets(c, go, "EquipName", "NextLevel", "Value1", "Value2", "ValueIndex", "PromptionConfrim", "ClothEffects", "AddIndexDes");
+			c.EquipBG = C<UISprite>(InitDataScene.Child(go, "Icon"), "BG");
+			c.StarController = Stars(go);
+		});
+		UISmithyEquip fromBag = new GameObject("equipment_" + sid).AddComponent<UISmithyEquip>();
 		fromBag.EquipID = 31001;
-		fromBag.EquipLevel = 2;
-		fromBag.SpecialID = 501;
+		fromBag.EquipLevel = level;
+		fromBag.SpecialID = sid;
 		UIClass.CurrentSmithyEquip = fromBag;
 		UIClass.SmithyEntryMiddle = true;
-		UIClass.SmithyEntryMiddleType = 0;
+		UIClass.SmithyEntryMiddleType = entryType;
+		UIBagController.instant = null;
+		foreach (string h in new[] { "H10", "H11", "H21", "H22", "H23", "H24" }) PlayerPrefs.SetInt(PlayerClass.Global_UserId + h, 1);
 
 		GameObject root = new GameObject("UI Root");
 		GameObject go = InitDataScene.Child(InitDataScene.Child(root, "Camera"), "Smithy");
@@ -37,7 +63,7 @@ public class Job09SmithyTests : GameTest
 		s.DragPanel = InitDataScene.Child(go, "DragPanel").transform;
 		s.Loading = InitDataScene.Child(go, "Loading");
 		s.Shield = Enumerable.Range(0, 5).Select(i => InitDataScene.Child(go, "Shield" + i)).ToArray();
-		s.CloseButton = InitDataScene.Child(go, "Close");
+		s.CloseButton = UiPrefabs.Button(go, "Close", go, "CloseAction");
 		PackagePanel(InitDataScene.Child(go, "PackagePanel"), true);
 
 		GameObject frame = s.MainBranchFrame[0];
@@ -47,9 +73,7 @@ public class Job09SmithyTests : GameTest
 		r.ChargedCurrentSliderTag = Enumerable.Range(0, 3).Select(i => C<UISprite>(frame, "PoolTag" + i)).ToArray();
 		r.ChargeCurrentTagTab = Enumerable.Range(0, 3).Select(i => C<UILabel>(frame, "PoolTab" + i)).ToArray();
 		r.CharegeDeritTrans = Enumerable.Range(0, 3).Select(i => InitDataScene.Child(frame, "From" + i).transform).ToArray();
-		r.CurrentChargedEquipTransp = C<UISmithyDoor>(InitDataScene.Child(frame, "Altar"), "Door");
-		r.CurrentChargedEquipTransp.LeaderBG = C<UISprite>(r.CurrentChargedEquipTransp.gameObject, "LeaderBG");
-		r.CurrentChargedEquipTransp.PutIndex = InitDataScene.Child(r.CurrentChargedEquipTransp.gameObject, "PutIndex");
+		r.CurrentChargedEquipTransp = Door(InitDataScene.Child(frame, "Altar"), "Door");
 		r.CurrentEquipExpSprite = C<UISprite>(frame, "Exp");
 		r.CurrentUsedExpSprite = C<UISprite>(frame, "UsedExp");
 		r.CurrentEquipExpValue = C<UILabel>(frame, "ExpValue");
@@ -58,14 +82,73 @@ public class Job09SmithyTests : GameTest
 		UIButtonMessage charge = r.ChargeEventAction.AddComponent<UIButtonMessage>();
 		charge.target = frame;
 		charge.functionName = "RechargedEventAction";
-		r.MoFaZhen = C<UIMySpecialRotation>(frame, "MoFaZhen");
-		r.MoFaZhen.gameObject.AddComponent<UISprite>();
-		r.MoFaZhen.gameObject.AddComponent<TweenAlpha>();
+		r.MoFaZhen = MoFaZhen<UIMySpecialRotation>(frame);
+
+		// The engulf and evolve controllers stay active (they keep their instances); their frames start hidden.
+		frame = s.MainBranchFrame[1];
+		UISmithyEngulfController e = C<UISmithyEngulfController>(go, "EngulfStation");
+		Widgets(e, frame, "CostCoinsValue", "CurrentEngulfEquipTrans", "CurrentEquipExpValue", "CurrentEquipExpSprite", "CurrentEquipExpIncreaseSprite");
+		e.EngulfMaterialDoor = Enumerable.Range(0, 6).Select(i => Door(frame, "Material" + i)).ToArray();
+		e.EngulfEquipDoor = Door(frame, "EquipDoor");
+		e.EngulfEventButton = new[] { UiPrefabs.Button(frame, "BestButton", e.gameObject, "BestSelectEventAction"), UiPrefabs.Button(frame, "EngulfButton", e.gameObject, "EngulfEventAction") };
+		e.MoFaZhen = MoFaZhen<UIMyRotation>(frame);
+
+		frame = s.MainBranchFrame[2];
+		UISmithyEvolutionController v = C<UISmithyEvolutionController>(go, "EvolutionStation");
+		Widgets(v, frame, "InitialAtkValue", "InitialValueIndex", "InitialValueIcon", "InitalLevel", "TargetEquipTrans", "TargetAtkValue", "TargetValueIndex", "TargetValueIcon", "NeedCoinsValue", "NextTargetLevel");
+		v.InitialEquipTrans = Door(frame, "Initial").transform;
+		InitDataScene.Child(v.InitialEquipTrans.gameObject, "SigleInfo");
+		InitDataScene.Child(v.TargetEquipTrans.gameObject, "SigleInfo");
+		InitDataScene.Child(v.TargetEquipTrans.gameObject, "BGFrame");
+		v.NeedEquipmentTransSets = Enumerable.Range(0, 3).Select(i => {
+			GameObject n = InitDataScene.Child(frame, "Need" + i);
+			foreach (string c in new[] { "Icon", "Fill", "MaxLevel", "num" }) InitDataScene.Child(n, c).SetActive(false);
+			InitDataScene.Child(n, "IconBG");
+			C<UISprite>(n.transform.FindChild("Icon").gameObject, "IconBG");
+			C<UILabel>(n.transform.FindChild("MaxLevel").gameObject, "Level");
+			n.transform.FindChild("num").gameObject.AddComponent<UILabel>();
+			return n.transform;
+		}).ToArray();
+		v.EngulfEventButton = UiPrefabs.Button(frame, "EvolveButton", v.gameObject, "EvolutionAction");
 		s.MainBranchFrame[1].SetActive(false);
 		s.MainBranchFrame[2].SetActive(false);
 		go.SetActive(true);
-		EngineHost.RunUntil(() => r.CurrentChargedEquip != null || EngineHost.Errors.Count > 0);
-		return r;
+		return s;
+	}
+
+	// Each named field of c gets a child of parent: the child itself, its transform or a new widget of the field's type.
+	internal static void Widgets(Component c, GameObject parent, params string[] names)
+	{
+		foreach (string n in names)
+		{
+			System.Reflection.FieldInfo f = c.GetType().GetField(n);
+			GameObject w = InitDataScene.Child(parent, n);
+			f.SetValue(c, f.FieldType == typeof(GameObject) ? w : f.FieldType == typeof(Transform) ? w.transform : (object)w.AddComponent(f.FieldType));
+		}
+	}
+
+	static UISmithyDoor Door(GameObject parent, string name)
+	{
+		UISmithyDoor d = C<UISmithyDoor>(parent, name);
+		d.Door = d.gameObject.AddComponent<UISprite>();
+		d.LeaderBG = C<UISprite>(d.gameObject, "LeaderBG");
+		d.PutIndex = InitDataScene.Child(d.gameObject, "PutIndex");
+		return d;
+	}
+
+	static T MoFaZhen<T>(GameObject frame) where T : Component
+	{
+		T m = C<T>(frame, "MoFaZhen");
+		m.gameObject.AddComponent<UISprite>();
+		m.gameObject.AddComponent<TweenAlpha>();
+		return m;
+	}
+
+	static UIStarController Stars(GameObject parent)
+	{
+		UIStarController s = C<UIStarController>(parent, "Stars");
+		s.StarList = Enumerable.Range(0, 5).Select(i => InitDataScene.Child(s.gameObject, "Star" + i)).ToArray();
+		return s;
 	}
 
 	[Fact]
@@ -87,6 +170,101 @@ public class Job09SmithyTests : GameTest
 		Assert.Equal("POST /Intensify/charged userid=10001&id=501", LastPost());
 		Assert.Equal("40", PlayerClass.Global_EquipmentList.First(e => e.id == "501").current_equipment_exp);
 		Assert.Equal(ChineseConfig.SmithyVar[20], LastPop().Content.text);
+	}
+
+	static void Settle()
+	{
+		float end = Time.time + 1f;
+		EngineHost.RunUntil(() => Time.time >= end || EngineHost.Errors.Count > 0);
+	}
+
+	static StructPlayerEquipmentList Piece(string sid)
+	{
+		return PlayerClass.Global_EquipmentList.First(e => e.id == sid);
+	}
+
+	[Fact]
+	public void EngulfTheSwordToFullThenEvolveIt()
+	{
+		LoggedIn();
+		UISmithyController s = Smithy(1, 501, 2);
+		UISmithyEngulfController e = s.GetComponentInChildren<UISmithyEngulfController>();
+		Settle(); // the entry and the list refreshes it starts are done
+		NoErrors();
+		Assert.Equal("30/50", e.CurrentEquipExpValue.text);
+		Click(e.EngulfEventButton[0]); // best pick: one sword stone (100 pt) covers the 20 missing
+		EngineHost.RunUntil(() => e.SelectedEngulfItem.Count > 0 || EngineHost.Errors.Count > 0);
+		Assert.Equal("50/50", e.CurrentEquipExpValue.text);
+		Assert.Equal("190", e.CostCoinsValue.text); // 200 a piece, less 5% for VIP 1
+		Click(e.EngulfEventButton[1]);
+		UISystemPopUp pop = LastPop();
+		Assert.Equal(31, pop.ActionType);
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => e.CurrentEngulfEquip == null || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.Equal("POST /Intensify/engulf userid=10001&method=1&id=501&mat=&item=21001|1", LastPost());
+		Assert.Equal("50", Piece("501").current_equipment_exp);
+		Assert.Equal("4", PlayerClass.Global_ItemList.Cast<StructPlayerItemList>().First(i => i.item_id == "21001").item_amount);
+		Assert.Equal("+15", s.GetComponentInChildren<UIPromptionPopController>().AddValue.text);
+		Assert.Equal("1810", s.CoinsValue.text);
+
+		Click(s.CloseButton);
+		EngineHost.Step(); // the scene ends
+		Assert.Equal("Mainmap2D-iphone", EngineHost.RequestedLevel);
+		s = Smithy(2, 501, 2); // the bag's strengthen button opens the evolve station for a full piece
+		UISmithyEvolutionController v = s.GetComponentInChildren<UISmithyEvolutionController>();
+		Settle();
+		NoErrors();
+		Assert.Equal("[00ff00]1[-]/1", v.NeedEquipmentTransSets[0].FindChild("num").GetComponent<UILabel>().text);
+		Assert.Equal("190", v.NeedCoinsValue.text);
+		Assert.Equal("+3", v.NextTargetLevel.text);
+		Click(v.EngulfEventButton);
+		pop = LastPop();
+		Assert.Equal(ChineseConfig.SmithyVar[22], pop.Content.text); // the spare sword 505 is itself levelled
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => v.CurrentEvolutionEquip == null || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.Equal("POST /Intensify/evolution userid=10001&id=501", LastPost());
+		Assert.Equal("3", Piece("501").equipment_level);
+		Assert.DoesNotContain(PlayerClass.Global_EquipmentList, p => p.id == "505");
+		UIStrengtheingComplete done = s.GetComponentInChildren<UIStrengtheingComplete>();
+		Assert.Equal("+3", done.NextLevel.text);
+		Assert.Equal("15", done.Value1.text);
+		Assert.Equal("20", done.Value2.text);
+	}
+
+	[Fact]
+	public void BestPickWithoutStonesTakesTheSpareSwordAtItsLevel()
+	{
+		LoggedIn();
+		PlayerClass.Global_SwordEnhanceTreasure.Clear(); // no sword stones left
+		UISmithyController s = Smithy(1, 501, 2);
+		UISmithyEngulfController e = s.GetComponentInChildren<UISmithyEngulfController>();
+		Settle();
+		Click(e.EngulfEventButton[0]);
+		EngineHost.RunUntil(() => e.SelectedEngulfMaterial.Count > 0 || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.Equal(505, e.SelectedEngulfMaterial.Single().SpecialID);
+		Assert.Equal("40/50", e.CurrentEquipExpValue.text); // the +1 sword is worth 10
+		Click(e.EngulfEventButton[1]);
+		Assert.Equal(ChineseConfig.SmithyVar[21], LastPop().Content.text); // a levelled piece would be used up
+	}
+
+	[Fact]
+	public void EvolvingWithoutASpareCopyIsRefused()
+	{
+		LoggedIn();
+		UISmithyController s = Smithy(2, 505, 1); // the only other long sword, 501, is worn
+		UISmithyEvolutionController v = s.GetComponentInChildren<UISmithyEvolutionController>();
+		Settle();
+		NoErrors();
+		Transform need = v.NeedEquipmentTransSets[0];
+		Assert.Equal("[00ff00]0[-]/1", need.FindChild("num").GetComponent<UILabel>().text);
+		Assert.True(need.FindChild("Fill").gameObject.activeSelf);
+		Click(v.EngulfEventButton);
+		Assert.Equal(ChineseConfig.SmithyVar[17], LastPop().Content.text);
+		Assert.Equal(0, LastPop().ActionType);
+		Assert.Empty(GameServerHost.Requests);
 	}
 
 	static UISystemPopUp LastPop()

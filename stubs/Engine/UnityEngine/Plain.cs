@@ -114,6 +114,13 @@ namespace UnityEngine
 
 	public sealed class AudioClip : Object { }
 
+	// A text asset (a level's XML in a bundle): ToString gives its text, as Unity's does.
+	public sealed class TextAsset : Object
+	{
+		public string text;
+		public override string ToString() { return text; }
+	}
+
 	public sealed class ParticleSystem : Component
 	{
 		public bool loop;

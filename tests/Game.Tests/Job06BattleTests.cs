@@ -1,0 +1,203 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using P = Job05MainmapTests;
+
+// Job 6: the battle (scene Main) entered through the Transition scene for stage 1001: RankManager builds the wave
+// of the level XML from the stage's bundles, the team's soldiers and the monsters; the win posts stage/count, a loss
+// offers the relive (stage/relive), and the pause's exit posts stage/failure.
+public class Job06BattleTests : GameTest
+{
+	// Level 1-1 of world 1: one wave, the army's place and the two monsters of stage 1001.
+	const string Level = "<map width=\"32\" height=\"24\" tilewidth=\"64\" tileheight=\"64\">"
+		+ "<objectgroup name=\"army\"><object x=\"300\" y=\"1000\"/></objectgroup>"
+		+ "<objectgroup name=\"monster\"><object name=\"2001\" x=\"1300\" y=\"1000\"/><object name=\"2002\" x=\"1600\" y=\"900\"/></objectgroup></map>";
+
+	[Fact]
+	public void WaveSetsUpFromLevelAndWinPostsCount()
+	{
+		GameManager game = Battle();
+		// Soldiers: the team's numbers with the princess's HP buffs, times the HP buff; enemies: the monster table's.
+		Assert.Equal(PlayerClass.Global_TeamProperty.Count, game.SoldiersQueue.QueueList.Count);
+		Soldiers lead = game.SoldiersQueue.QueueList[0].GetComponent<Soldiers>();
+		StructPlayerTeamMember m = PlayerClass.Global_TeamProperty[0];
+		float clothHp = PlayerClass.Global_ClothBuffQueue.Take(2).Where(b => b.buffType == 2).Sum(b => b.num);
+		Assert.Equal((float.Parse(m.hp) + clothHp) * PlayerClass.Global_Buff[1], lead.HP);
+		Enemy[] enemies = game.EnemyQueue.QueueList.Select(e => e.GetComponent<Enemy>()).ToArray();
+		Assert.Equal(new[] { 2001, 2002 }, enemies.Select(e => e.ID));
+		Assert.Equal(new[] { 500f, 500f }, enemies.Select(e => e.HP));
+		Assert.Equal(1, game.Rank.maxMap);
+		// The soldiers' strikes kill both monsters; the stage is passed and settled.
+		foreach (Enemy e in enemies)
+			while (!e.Die()) AttackCollision.Strike(e.transform, lead.information, 1f, e.transform.position);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UIGameOverController.instanceGameOver != null, 3000);
+		NoErrors();
+		Assert.True(game.Pass);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || PlayerClass.Global_WhiteCoins == 5600, 3000);
+		NoErrors();
+		// The form: the rounds, the crowns, the drops the monsters rolled (fragments, boxes by their ids) summed up.
+		FeedbackInformation[] drops = FeedbackClass.Global_Feedback.ToArray();
+		string boxes(Func<FeedbackInformation, int> n, Func<FeedbackInformation, int> id) =>
+			string.Join("|", drops.SelectMany(f => Enumerable.Repeat(id(f), n(f))));
+		string form = "POST /stage/count userid=10001&stage=1001&round=0&crown=0&material="
+			+ drops.Sum(f => f.MaterialWeapon) + "|" + drops.Sum(f => f.MaterialAccessories) + "|" + drops.Sum(f => f.MaterialCloth)
+			+ "&monster=2001|2002&woodbox=" + boxes(f => f.WoodBoxNum, f => f.WoodBoxID) + "&redbox=" + boxes(f => f.RedBoxNum, f => f.RedBoxID)
+			+ "&goldbox=" + boxes(f => f.GoldBoxNum, f => f.GoldBoxID) + "&hide=0&goldmonster=0&";
+		Assert.True(GameServerHost.Requests.Any(r => r.StartsWith(form.Replace("|", "%7C"))), form + "\n" + string.Join("\n", GameServerHost.Requests));
+		Assert.InRange(drops.Sum(f => f.MaterialWeapon + f.MaterialAccessories + f.MaterialCloth), 2, 4);
+		// The answer: the player's data, the stages (1004 opens) and the boxes' contents for the settlement.
+		Assert.Equal(135, PlayerClass.Global_Exp);
+		Assert.Equal(1004, PlayerClass.Global_CurrentStage);
+		Assert.Equal(new[] { "11009", "31002" }, UIClass.DropEquipmentList.Select(d => d.EquipId));
+		Assert.Equal(120, UIClass.updateBefore[3]);
+		Assert.Equal("2" + ChineseConfig.GameOverVar[0], UIGameOverController.instanceGameOver.KillBossIndex.text);
+	}
+
+	[Fact]
+	public void PauseExitPostsFailureAndShowsItsError()
+	{
+		Battle();
+		Serve("stage/failure", "{\"error\":1,\"msg\":\"stage closed\"}");
+		GameUIController.instant.SendMessage("ButtonStopOnClick");
+		EngineHost.Step();
+		UIPause pause = GameObject.Find("StopUI(Clone)").GetComponent<UIPause>();
+		Assert.Equal("1/" + FeedbackClass.Global_FieldNum, pause.curmapnameLabel.text.Substring(pause.curmapnameLabel.text.Length - 3));
+		Click(pause.buttonExit.gameObject);
+		UISystemPopUp pop = pause.GetComponentInChildren<UISystemPopUp>();
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || pop.Content.text == "stage closed", 300);
+		NoErrors();
+		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /stage/failure userid=10001&buff=&fid=") && r.Contains("&stage=1001&"));
+		Assert.Null(EngineHost.RequestedLevel);
+	}
+
+	static GameManager Battle()
+	{
+		LoggedIn();
+		UIClass.LoadOver = false;
+		StructPlayerHistoryStage first = PlayerClass.Global_StageHistory[0];
+		first.stage_star = "7";
+		PlayerClass.Global_StageHistory[0] = first;
+		FeedbackClass.Global_GameMode = 0;
+		FeedbackClass.CurrentStageID = 1001;
+		UIClass.NextSceneName = "Main";
+		P.Loaded("Main");
+		NoErrors();
+		EngineHost.Step();
+		EngineHost.RequestedLevel = null;
+		Prefabs();
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.SetActive(false);
+		cam.AddComponent<CameraFollow>().MaskMat = P.G(cam, "Mask", typeof(Renderer));
+		cam.SetActive(true);
+		cam.AddComponent<Controller>();
+		GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
+		RankManager.SetupComplete = false; // static: as at a fresh start
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || RankManager.SetupComplete, 300);
+		NoErrors();
+		return game;
+	}
+
+	// What the scene's scripts load: the soldiers, the princess, the monsters in their bundle, the level XML in the
+	// world's bundle, the HP bar and numbers, the touch arrow and the battle UI with its pop-ups.
+	static void Prefabs()
+	{
+		EngineHost.AddResource("AssetBundle/1-1", new TextAsset { text = Level });
+		for (int i = 1001; i <= 1008; i++)
+		{
+			Unit("Prefabs/Dorlerex/Soldiers/" + i + "/" + i, typeof(Soldiers), "Soldiers");
+			Unit("Prefabs/Dorlerex/Soldiers/" + i + "/" + i + "_L", typeof(Soldiers), "Soldiers");
+		}
+		Unit("AssetBundle/2001", typeof(Enemy), "Enemy");
+		Unit("AssetBundle/2002", typeof(Enemy), "Enemy");
+		P.P("Prefabs/Dorlerex/princess/Princess", go => {
+			go.tag = "Princess";
+			go.AddComponent<Animator>();
+			go.AddComponent<Rigidbody>();
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<PrincessMono>();
+		});
+		P.P("Prefabs/Dorlerex/Stage/SpriteInformation/Blood", go => {
+			go.AddComponent<Blood>();
+			P.G(go, "Front");
+			P.G(go, "Back");
+		});
+		P.P("Prefabs/Dorlerex/Stage/SpriteInformation/NumberSet", go => {
+			go.AddComponent<Number>();
+			for (int d = 0; d < 10; d++) P.G(go, d.ToString());
+		});
+		P.P("Prefabs/Dorlerex/Stage/Arrow", go => {
+			UIArrow arrow = go.AddComponent<UIArrow>();
+			arrow.Direction = P.G(go, "Direction", typeof(Renderer));
+		});
+		P.P("Prefabs/renbenex/NewPrefab/NewGameUI", go => {
+			P.G(go, "Camera", typeof(Camera));
+			GameUIController ui = go.AddComponent<GameUIController>();
+			ui.GameUI = new GameObject[0];
+			ui.PKUI = new GameObject[0];
+			ui.Shield = P.G(go, "Shield");
+			ui.PauseButton = new[] { P.G(go, "Pause0"), P.G(go, "Pause1") };
+			ui.TopLeftTrans = P.G(go, "TopLeft").transform;
+			ui.TopRightTrans = P.G(go, "TopRight").transform;
+			ui.BottomRightTrans = P.G(go, "BottomRight").transform;
+			ui.BottomTrans = P.G(go, "Bottom").transform;
+			ui.TopTrans = P.G(go, "Top").transform;
+			ui.LeftTrans = P.G(go, "Left").transform;
+			ui.myChooseRole = P.G(go, "ChooseRole").transform;
+			ui.myStopbutton = P.G(go, "Stop").transform;
+			ui.myBuffParent = P.G(go, "Buffs").transform;
+			ui.boxParent = P.G(go, "Boxes").transform;
+			ui.AllChildParent = P.G(go, "All").transform;
+			ui.buttomAnimation = P.G(go, "Bottom Animation", typeof(Animation)).GetComponent<Animation>();
+			for (int i = 0; i < 6; i++)
+			{
+				UIDropMaterialController drop = P.C<UIDropMaterialController>(go, "Drop" + i);
+				drop.NumLabel = P.C<UILabel>(drop.gameObject, "Num");
+				drop.NumLabel.text = "0";
+				ui.DropMaterialNumList.Add(drop);
+			}
+		});
+		P.P("Prefabs/renbenex/NewPrefab/StopUI", go => {
+			UIPause pause = go.AddComponent<UIPause>();
+			pause.buttonBack = P.C<UIEventListener>(go, "ButtonGoOn");
+			pause.buttonRestart = P.C<UIEventListener>(go, "ButtonRestart");
+			pause.buttonExit = P.C<UIEventListener>(go, "ButtonExit");
+			pause.starList = Enumerable.Range(0, 3).Select(i => P.C<UISprite>(go, "Star" + i)).ToArray();
+			pause.starLabelList = Enumerable.Range(0, 2).Select(i => P.C<UILabel>(go, "StarLabel" + i)).ToArray();
+			pause.mapnameLabel = P.C<UILabel>(go, "MapName");
+			pause.curmapnameLabel = P.C<UILabel>(go, "CurMap");
+		});
+		P.P("Prefabs/nornetro/GameOver/PassedGame", go => {
+			UIGameOverController over = go.AddComponent<UIGameOverController>();
+			over.EventHandle = new[] { P.C<UIEventListener>(go, "Continue") };
+			over.StarDesInfo = Enumerable.Range(0, 3).Select(i => P.C<UILabel>(go, "StarDes" + i)).ToArray();
+			over.KillBossIndex = P.C<UILabel>(go, "KillBoss");
+			over.CrownNumIndex = P.C<UILabel>(go, "CrownNum");
+			over.StarTag = Enumerable.Range(0, 3).Select(i => P.G(go, "StarTag" + i)).ToArray();
+			over.AwardSets = P.G(go, "AwardSets");
+			over.AwardNum = P.C<UILabel>(over.AwardSets, "AwardNum");
+			over.AwardIcon = P.C<UISprite>(over.AwardSets, "AwardIcon");
+			over.AwardIndex = P.C<UILabel>(go, "AwardIndex");
+			over.AwardProp = P.C<UILabel>(go, "AwardProp");
+			over.Stars = Enumerable.Range(0, 3).Select(i => P.C<UISprite>(go, "BG0Star" + i)).ToArray();
+			over.StartEffectsObj = new GameObject[0];
+			over.MiddleOBJ = P.G(go, "Middle");
+		});
+	}
+
+	static void Unit(string path, Type unit, string tag)
+	{
+		P.P(path, go => {
+			go.tag = tag;
+			go.AddComponent<Animator>();
+			go.AddComponent<Rigidbody>();
+			go.AddComponent<BoxCollider>();
+			GameObject box = P.G(go, "AtkBox", typeof(BoxCollider));
+			box.tag = "AtkBox";
+			go.AddComponent(unit);
+		});
+	}
+}
