@@ -72,6 +72,71 @@ public class Job06BattleTests : GameTest
 		Assert.Null(EngineHost.RequestedLevel);
 	}
 
+	[Fact]
+	public void ThrowLandsAndQueueMovesOn()
+	{
+		GameManager game = Battle();
+		Controller control = GameManager.Instance.Controller;
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || control.ControlPower, 300);
+		NoErrors();
+		PrincessMono princess = control.princess;
+		Assert.NotNull(princess);
+		SoldiersQueueClass queue = game.SoldiersQueue;
+		Soldiers first = queue.CurrentSoldiers();
+		System.Console.WriteLine("count " + queue.QueueList.Count + " first " + first.transform.position + " princess " + princess.OriginPos + " " + princess.transform.position);
+		Throw(game, control);
+		Assert.Equal(1, queue.CurSoldiers);
+		Assert.True(first.ReadyToAttack());
+		Land(first);
+		NoErrors();
+		Assert.False(first.ReadyToAttack());
+		game.ControlPower = true; control.ControlPower = false;
+		Soldiers second = queue.CurrentSoldiers();
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || second.transform.position == princess.OriginPos + Vector3.right * PrincessMono.KICKGAP, 600);
+		NoErrors();
+		System.Console.WriteLine("second " + second.transform.position + " princess " + princess.transform.position + " " + control.ControlPower + " " + princess.ReadyKick());
+		while (queue.CurrentSoldiers() != null)
+		{
+			Soldiers s = queue.CurrentSoldiers();
+			EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || (s.SwapComplete && princess.ReadyKick() && control.ControlPower), 600);
+			NoErrors();
+			Throw(game, control);
+			Land(s);
+			control.ControlPower = false; game.ControlPower = true;
+			EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || control.ControlPower || UICheckpointsFail.CheckFailInstant != null, 600);
+			NoErrors();
+			System.Console.WriteLine("cur " + queue.CurSoldiers + " " + control.ControlPower + " " + string.Join(",", queue.QueueList.Select(q => q.GetComponent<Soldiers>().HP)));
+		}
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UICheckpointsFail.CheckFailInstant != null, 3000);
+		NoErrors();
+		UICheckpointsFail fail = UICheckpointsFail.CheckFailInstant;
+		Assert.NotNull(fail);
+		System.Console.WriteLine(fail.RedNumLabel.text);
+	}
+
+	// What Controller's touch handlers do once the finger has picked the current soldier and let go: the princess
+	// takes it, draws back as far as the pull, and kicks it off at the pull's angle.
+	static void Throw(GameManager game, Controller control)
+	{
+		PrincessMono princess = control.princess;
+		princess.FireSoldiers = game.SoldiersQueue.CurrentSoldiers();
+		Assert.True(princess.FireSoldiers.SwapComplete && princess.ReadyKick());
+		GameUIController.instant.moveChooseRole(false);
+		princess.Back(1f);
+		game.ResetAllBasicAttack();
+		princess.Force = new Vector3(1f, 1f, 0f).normalized * 45f;
+		princess.Kick();
+		game.UpdateDrop();
+	}
+
+	// The engine's part: the flying soldier touches the road.
+	static void Land(Soldiers s)
+	{
+		GameObject road = new GameObject("Road");
+		road.tag = "Road";
+		s.SendMessage("OnCollisionEnter", new Collision { transform = road.transform });
+	}
+
 	static GameManager Battle()
 	{
 		LoggedIn();
@@ -169,6 +234,12 @@ public class Job06BattleTests : GameTest
 			pause.starLabelList = Enumerable.Range(0, 2).Select(i => P.C<UILabel>(go, "StarLabel" + i)).ToArray();
 			pause.mapnameLabel = P.C<UILabel>(go, "MapName");
 			pause.curmapnameLabel = P.C<UILabel>(go, "CurMap");
+		});
+		P.P("Prefabs/renbenex/NewPrefab/LoseUI", go => {
+			UICheckpointsFail fail = go.AddComponent<UICheckpointsFail>();
+			fail.EventHandle = new[] { "ButtonExit", "ButtonGoOn", "ButtonRestart" }.Select(n => P.C<UIEventListener>(go, n)).ToArray();
+			fail.CenterBG = Enumerable.Range(0, 3).Select(i => P.C<UISprite>(go, "Center" + i)).ToArray();
+			fail.RedNumLabel = P.C<UILabel>(go, "RedNum");
 		});
 		P.P("Prefabs/nornetro/GameOver/PassedGame", go => {
 			UIGameOverController over = go.AddComponent<UIGameOverController>();

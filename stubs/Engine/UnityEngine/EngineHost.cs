@@ -21,7 +21,7 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
-		internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
+		internal static Dictionary<string, Object> resources = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase); // paths ignore case, as in Unity
 		internal static List<AsyncOperation> levelOps = new List<AsyncOperation>();
 		internal static bool levelPending;
 		internal static double time;
