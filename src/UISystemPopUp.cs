@@ -631,6 +631,7 @@ public class UISystemPopUp : MonoBehaviour {
 		}else{
 			popInfo = getBackJson["msg"].Str;
 			_showBuffBuyPopUp();
+			buffUpdate = false; // nothing bought: the slot stays to buy
 		}
 	}
 	

@@ -29,13 +29,8 @@ public class Job06BattleTests : GameTest
 		Assert.Equal(new[] { 500f, 500f }, enemies.Select(e => e.HP));
 		Assert.Equal(1, game.Rank.maxMap);
 		// The soldiers' strikes kill both monsters; the stage is passed and settled.
-		foreach (Enemy e in enemies)
-			while (!e.Die()) AttackCollision.Strike(e.transform, lead.information, 1f, e.transform.position);
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UIGameOverController.instanceGameOver != null, 3000);
-		NoErrors();
+		Win(game);
 		Assert.True(game.Pass);
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || PlayerClass.Global_WhiteCoins == 5600, 3000);
-		NoErrors();
 		// The form: the rounds, the crowns, the drops the monsters rolled (fragments, boxes by their ids) summed up.
 		FeedbackInformation[] drops = FeedbackClass.Global_Feedback.ToArray();
 		string boxes(Func<FeedbackInformation, int> n, Func<FeedbackInformation, int> id) =>
@@ -111,7 +106,22 @@ public class Job06BattleTests : GameTest
 		NoErrors();
 		UICheckpointsFail fail = UICheckpointsFail.CheckFailInstant;
 		Assert.NotNull(fail);
+		System.Console.WriteLine(fail.RedNumLabel.text + " vip " + PlayerClass.Global_UserVipLevel + " views " + PlayerClass.Global_VIP_ResurrectionViews);
+		PlayerClass.Global_VIP_ResurrectionViews = 0;
+		UICheckpointsFail.CheckFailInstant = null;
+		UnityEngine.Object.Destroy(fail.gameObject);
+		game.GameLose();
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UICheckpointsFail.CheckFailInstant != null, 3000);
+		fail = UICheckpointsFail.CheckFailInstant;
 		System.Console.WriteLine(fail.RedNumLabel.text);
+		Click(fail.EventHandle[2].gameObject);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UICheckpointsFail.CheckFailInstant == null, 600);
+		NoErrors();
+		System.Console.WriteLine(string.Join("\n", GameServerHost.Requests));
+		System.Console.WriteLine("cur " + queue.CurSoldiers + " " + control.ControlPower + " " + string.Join(",", queue.QueueList.Select(q => q.GetComponent<Soldiers>().HP + "/" + q.GetComponent<Soldiers>().BasicState+ "/" + q.transform.position)));
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || queue.CompleteNum > 5, 600);
+		NoErrors();
+		System.Console.WriteLine("cur " + queue.CurSoldiers + " " + control.ControlPower + " " + string.Join(",", queue.QueueList.Select(q => q.GetComponent<Soldiers>().HP + "/" + q.GetComponent<Soldiers>().BasicState+ "/" + q.transform.position)));
 	}
 
 	// What Controller's touch handlers do once the finger has picked the current soldier and let go: the princess
@@ -135,6 +145,41 @@ public class Job06BattleTests : GameTest
 		GameObject road = new GameObject("Road");
 		road.tag = "Road";
 		s.SendMessage("OnCollisionEnter", new Collision { transform = road.transform });
+	}
+
+	[Fact]
+	public void ContinueSettlesTheDropsAndAClickGoesToTheMap()
+	{
+		GameManager game = Battle();
+		// The count answer of the default data, its dropped equipment one that the player has (no award pop-up).
+		Serve("stage/count", System.IO.File.ReadAllText(System.IO.Path.Combine(DefaultData, "stage/count.json")).Replace("31002", "31001"));
+		Win(game);
+		PlayerPrefs.SetInt("10001H4", 1); // the settlement's tutorial was seen before
+		GameObject next = UIGameOverController.instanceGameOver.EventHandle[0].gameObject;
+		EngineHost.RunUntil(() => { Click(next); return EngineHost.Errors.Count > 0 || SettlementController.SettlementControllerInstant != null; }, 3000);
+		NoErrors();
+		SettlementController settle = SettlementController.SettlementControllerInstant;
+		int[] materials = { 0, 0, 0 };
+		System.Console.WriteLine(settle.PlayerExp.text + " " + settle.CoinsValue.text + " " + settle.LeftExpValue.text);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || settle.UIGrid.transform.childCount == 2 && !settle.UIGrid.GetComponentsInChildren<UIDropItemBoxController>().Any(b => b.BoxIcon.gameObject.activeSelf), 3000);
+		NoErrors();
+		System.Console.WriteLine(settle.PlayerExp.text + " " + settle.CoinsValue.text + " " + settle.LeftExpValue.text + " " + settle.MiddleExpValue.text + " " + settle.RightExpValue.text + " " + settle.LeftSlider.fillAmount);
+		Assert.Null(EngineHost.RequestedLevel);
+		EngineHost.RunUntil(() => { Input.clickFrame = Time.frameCount + 1; return EngineHost.RequestedLevel != null; }, 600);
+		Input.clickFrame = -1;
+		System.Console.WriteLine(string.Join(",", settle.UIGrid.GetComponentsInChildren<UIDropItemBoxController>().Select(b => b.name + ":" + b.BoxIcon.spriteName + ":" + b.IconParent.transform.GetChild(0).GetComponent<UISprite>().spriteName)));
+		Assert.Equal("Mainmap2D-iphone", EngineHost.RequestedLevel);
+	}
+
+	static void Win(GameManager game)
+	{
+		UnitAbstract lead = game.SoldiersQueue.QueueList[0].GetComponent<UnitAbstract>();
+		foreach (Enemy e in game.EnemyQueue.QueueList.Select(o => o.GetComponent<Enemy>()).ToArray())
+			while (!e.Die()) AttackCollision.Strike(e.transform, lead.information, 1f, e.transform.position);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UIGameOverController.instanceGameOver != null, 3000);
+		NoErrors();
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || PlayerClass.Global_WhiteCoins == 5600, 3000);
+		NoErrors();
 	}
 
 	static GameManager Battle()
@@ -224,6 +269,22 @@ public class Job06BattleTests : GameTest
 				drop.NumLabel.text = "0";
 				ui.DropMaterialNumList.Add(drop);
 			}
+			GameUItoMoveSoldier bar = P.C<GameUItoMoveSoldier>(go, "SoldierBar");
+			bar.MoveItem = P.C<G_ItemToMove>(bar.gameObject, "MoveItem");
+			bar.UIMiddlePanel = P.G(go, "Arean");
+			bar.CurrentAreanIndex = P.C<UILabel>(bar.UIMiddlePanel, "Cur");
+			bar.AllAreanIndex = P.C<UILabel>(bar.UIMiddlePanel, "All");
+			for (int i = 0; i < 4; i++)
+			{
+				G_ItemSoldier slot = P.C<G_ItemSoldier>(bar.gameObject, "backupIcon" + i);
+				slot.gameObject.AddComponent<BoxCollider>();
+				slot.icon = P.C<UISprite>(slot.gameObject, "Icon");
+				slot.type = P.C<UISprite>(slot.gameObject, "Type");
+				slot.topbox = P.G(slot.gameObject, "TopBox");
+				slot.clock = P.G(slot.gameObject, "Clock");
+				slot.TeammaterIcon = P.G(slot.gameObject, "Teammater");
+				bar.soldierIconList.Add(slot);
+			}
 		});
 		P.P("Prefabs/renbenex/NewPrefab/StopUI", go => {
 			UIPause pause = go.AddComponent<UIPause>();
@@ -241,6 +302,33 @@ public class Job06BattleTests : GameTest
 			fail.CenterBG = Enumerable.Range(0, 3).Select(i => P.C<UISprite>(go, "Center" + i)).ToArray();
 			fail.RedNumLabel = P.C<UILabel>(go, "RedNum");
 		});
+		P.P("Prefabs/nornetro/Settlement/SettleCenter", go => {
+			SettlementController settle = go.AddComponent<SettlementController>();
+			settle.PlayerExpFrontSprite = P.C<UISprite>(go, "ExpFront");
+			settle.PlayerExp = P.C<UILabel>(go, "Exp");
+			settle.ExpPanel = P.G(go, "ExpPanel");
+			P.G(settle.ExpPanel, "expicon");
+			P.G(settle.ExpPanel, "LevelUpData");
+			settle.CoinsPanel = P.G(go, "CoinsPanel");
+			P.G(settle.CoinsPanel, "CoinsIcon");
+			settle.CoinsValue = P.C<UILabel>(settle.CoinsPanel, "Coins");
+			UISprite[] bars = new[] { "Left", "Middle", "Right" }.Select(n => P.C<UISprite>(P.G(go, n), "Slider")).ToArray();
+			foreach (UISprite bar in bars) P.C<UISprite>(bar.transform.parent.gameObject, "Tag0");
+			settle.LeftSlider = bars[0];
+			settle.MiddleSlider = bars[1];
+			settle.RightSlider = bars[2];
+			settle.LeftExpValue = P.C<UILabel>(go, "LeftExp");
+			settle.MiddleExpValue = P.C<UILabel>(go, "MiddleExp");
+			settle.RightExpValue = P.C<UILabel>(go, "RightExp");
+			settle.ClickContinue = P.C<UIEventListener>(go, "Continue");
+			settle.UIGrid = P.G(go, "Grid");
+			settle.BoxTemple = P.G(go, "Box");
+			UIDropItemBoxController box = settle.BoxTemple.AddComponent<UIDropItemBoxController>();
+			box.IconParent = P.G(settle.BoxTemple, "Icon");
+			box.IconBG = P.C<UISprite>(settle.BoxTemple, "IconBG");
+			box.BoxIcon = P.C<UISprite>(settle.BoxTemple, "BoxIcon");
+		});
+		foreach (string icon in new[] { "weapon1", "item" }) P.P("Prefabs/IconPrefabs/" + icon, go => go.AddComponent<UISprite>());
 		P.P("Prefabs/nornetro/GameOver/PassedGame", go => {
 			UIGameOverController over = go.AddComponent<UIGameOverController>();
 			over.EventHandle = new[] { P.C<UIEventListener>(go, "Continue") };

@@ -1,11 +1,13 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Job08BagTests;
 using static Job09SmithyTests;
 
-// Job 10: the members screen (UIMemberCenterController with UIMemberStrengthening) and the team screen
-// (TeamChangeController, TeamManagerClass) against the server stand-in.
+// Job 10: the members screen (UIMemberCenterController with UIMemberStrengthening), the team screen
+// (TeamChangeController, TeamManagerClass), the buffs before a stage (UIMemberBuffSelect) and the skill screen
+// (SkillUpgradeController with SkillDemoManager) against the server stand-in.
 public class Job10MembersTests : GameTest
 {
 	// The role models as the prefabs have them: the model, its weapon holder and its idle animator.
@@ -13,7 +15,7 @@ public class Job10MembersTests : GameTest
 	{
 		P("AssetBundle/99001");
 		P("Prefabs/UIModel/p001", go => go.AddComponent<UIprincessDress>());
-		foreach (string m in new[] { "1001_l", "1001", "1002", "1003" })
+		foreach (string m in new[] { "1001_l", "1001", "1002", "1003", "1004" })
 			P("Prefabs/UIModel/" + m, go => {
 				go.AddComponent<modelselfItem>();
 				go.AddComponent<modelSkillController>().myAm = go.AddComponent<Animator>();
@@ -36,7 +38,6 @@ public class Job10MembersTests : GameTest
 	static UIMemberCenterController MemberScene()
 	{
 		UiPrefabs.SystemPopUp();
-		EngineHost.AddResource("Prefabs/nornetro/common/SystemPopUp", Resources.Load("Prefabs/nornetro/Common/SystemPopUp"));
 		P("Prefabs/nornetro/GameOver/ExplosionProfab");
 		Models();
 		foreach (string h in new[] { "H6", "H7", "H8", "H30", "H42" }) PlayerPrefs.SetInt(PlayerClass.Global_UserId + h, 1);
@@ -126,6 +127,67 @@ public class Job10MembersTests : GameTest
 		Assert.Equal("2", PlayerFunctionClass.GetRoleById("1001").role_level);
 	}
 
+	// A player of 17 stages (the mage shows locked in the reserve) at the given level and soldier souls.
+	static UIMemberCenterController SeasonedMemberScene(int level, int souls)
+	{
+		LoggedIn();
+		while (PlayerClass.Global_StageHistory.Count < 17) PlayerClass.Global_StageHistory.Add(PlayerClass.Global_StageHistory[0]);
+		PlayerClass.Global_Level = level;
+		PlayerClass.Global_SoldierSoul = souls;
+		P("Prefabs/nornetro/Settlement/ExplosionProfab");
+		P("Prefabs/nornetro/PromptionCenter/PromptionPop", go => {
+			UIPromptionPopController p = go.AddComponent<UIPromptionPopController>();
+			Widgets(p, go, "PromptionConfrim", "RoleInfoPanel", "RoleIcon", "RoleName");
+			p.ShareController = C<UIShareController>(go, "Share");
+			Widgets(p.ShareController, p.ShareController.gameObject, "TitleIcon", "AwardObj", "ShareEvent", "SharePanel");
+		});
+		return MemberScene();
+	}
+
+	[Fact]
+	public void UnlockTheMageThenRaiseHerSoul()
+	{
+		UIMemberCenterController m = SeasonedMemberScene(22, 400);
+		UIMemberStrengthening st = m.StrengtheningPanelController;
+		UIMemberDetail mage = m.WaitEventHandle[1].GetComponent<UIMemberDetail>();
+		Assert.True(mage.IsLock);
+		Click(mage.gameObject);
+		Assert.Equal("300", st.UnlockPrice.text); // the fourth member: army_unlock_soul[3]
+		Click(st.UpgradeEventHandle[2].gameObject);
+		EngineHost.RunUntil(() => !mage.IsLock || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /Intensify/unlock userid=10001&roleid=1004&"));
+		Assert.Equal(ChineseConfig.ChineseString_RoleName[3], m.transform.parent.GetComponentInChildren<UIPromptionPopController>().RoleName.text);
+		Assert.Equal("100", m.SoldierSoulNum.text);
+		Assert.Equal("100", st.PropertyUpgradePrice.text);
+
+		float t = Time.time;
+		EngineHost.RunUntil(() => Time.time > t + 1f);
+		Click(st.UpgradeEventHandle[1].gameObject);
+		EngineHost.RunUntil(() => st.PropertyUpgradePrice.text == "200" || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /intensify/soul userid=10001&roleid=1004&"));
+		Assert.Equal("1", PlayerFunctionClass.GetRoleById("1004").role_value_added_level);
+		Assert.Equal(new[] { "duiwu006", "duiwu039" }, st.SoulIcon.Take(2).Select(i => i.spriteName));
+		Assert.Equal("0", m.SoldierSoulNum.text);
+	}
+
+	[Fact]
+	public void SoulBelowLevel22AndUnlockShortOfSoulsAreRefused()
+	{
+		UIMemberCenterController m = SeasonedMemberScene(10, 50);
+		UIMemberStrengthening st = m.StrengtheningPanelController;
+		Click(st.UpgradeEventHandle[1].gameObject);
+		UISystemPopUp pop = m.transform.FindChild("pop").GetComponent<UISystemPopUp>();
+		Assert.Equal(ChineseConfig.Stengthening[14], pop.Content.text);
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => Time.time > 1.5f); // the pop gone, the buttons open again
+		Click(m.WaitEventHandle[1].gameObject);
+		Click(st.UpgradeEventHandle[2].gameObject);
+		Assert.Equal(ChineseConfig.Stengthening[13], m.transform.FindChild("pop").GetComponent<UISystemPopUp>().Content.text);
+		Assert.DoesNotContain(GameServerHost.Requests, r => r.ToLower().Contains("/intensify/"));
+	}
+
 	// The scene "TeamChange": the leader and the two members on their stands, the back button.
 	static TeamChangeController TeamScene()
 	{
@@ -177,5 +239,190 @@ public class Job10MembersTests : GameTest
 		EngineHost.Step();
 		NoErrors();
 		Assert.Null(EngineHost.RequestedLevel);
+	}
+
+	// The buff selection before a stage as the level page opens it (the prefab "Prefabs/nornetro/MainMap/MemberBuffSelect"),
+	// for a player of 12 stages (no helper yet) who has no energy potion left: the four buff slots (buy button with
+	// its count, buy mark, icon, back and frame; the select listener "buff1"-"buff4"), the stage's labels and stars,
+	// the helper grid with its paging buttons, the start button.
+	static UIMemberBuffSelect BuffScene()
+	{
+		LoggedIn();
+		PlayerClass.Global_ItemList.Remove(PlayerClass.Global_ItemList.Cast<StructPlayerItemList>().First(i => i.item_id == "11009"));
+		while (PlayerClass.Global_StageHistory.Count < 12) PlayerClass.Global_StageHistory.Add(PlayerClass.Global_StageHistory[0]);
+		UiPrefabs.SystemPopUp();
+		EngineHost.AddResource("Prefabs/yululu/Common/SystemPopUp", Resources.Load("Prefabs/nornetro/Common/SystemPopUp"));
+		new GameObject("UIPanelUser");
+		GameObject go = InitDataScene.Child(InitDataScene.Child(new GameObject("UI Root"), "MemberBuffSelect"), "Select");
+		go.SetActive(false);
+		UIMemberBuffSelect b = go.AddComponent<UIMemberBuffSelect>();
+		b.SelectBuffID = new List<int>();
+		b.BuffButton = Enumerable.Range(1, 4).Select(i => {
+			GameObject s = UiPrefabs.Button(go, "Buff" + i, go, "ButtonBuff" + i + "Click");
+			s.AddComponent<BoxCollider>();
+			C<UILabel>(s, "Label");
+			InitDataScene.Child(s, "Buy");
+			InitDataScene.Child(s, "Icon");
+			C<UISprite>(s, "BG");
+			C<UISprite>(s, "Frame");
+			return s;
+		}).ToArray();
+		b.BuffSelected = b.BuffSummatry = b.BuffButton.Select((s, i) => C<UIEventListener>(s, "buff" + (i + 1))).ToArray();
+		foreach (UIEventListener l in b.BuffSelected) l.gameObject.AddComponent<BoxCollider>();
+		Widgets(b, go, "EnergyValue", "MapName", "MapNum", "UIGridPanel", "LeftButton", "RightButton", "BuffSummary", "ActiveFriendPromption", "missionName");
+		b.Stars = Enumerable.Range(0, 3).Select(i => C<UISprite>(go, "Star" + i)).ToArray();
+		C<UISprite>(b.LeftButton, "Background");
+		C<UISprite>(b.RightButton, "Background");
+		b.ActiveFriendPromption.SetActive(false);
+		b.ConfirmButton = UiPrefabs.Button(go, "Start", go, "ButtonConfrimClick");
+		b.ConfirmButton.SetActive(false);
+		go.SetActive(true);
+		b.UpdateTeamateList();
+		b.UpdateBuffInfo();
+		b.CurrentStageID = "1002";
+		b.UpdateMapInfo();
+		EngineHost.Step();
+		return b;
+	}
+
+	static UISystemPopUp BuyFirstBuff(UIMemberBuffSelect b)
+	{
+		Click(b.BuffButton[0]);
+		UISystemPopUp pop = b.GetComponentInChildren<UISystemPopUp>();
+		EngineHost.Step();
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => pop.ActionType == 0 || EngineHost.Errors.Count > 0);
+		NoErrors();
+		return pop;
+	}
+
+	[Fact]
+	public void BuyAnEnergyPotionPickItAndStartTheStage()
+	{
+		UIMemberBuffSelect b = BuffScene();
+		NoErrors();
+		Assert.True(b.ConfirmButton.activeSelf);
+		Assert.Equal(StageClass.GetCurrentStageSimpleInfo("1002").stage_name, b.MapName.text);
+		Assert.True(b.BuffButton[0].transform.Find("Buy").gameObject.activeSelf);
+		UISystemPopUp pop = BuyFirstBuff(b);
+		Assert.Equal(ChineseConfig.BuffSelectVar[3], pop.Content.text);
+		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /shop/buff userid=10001&bagid=1&"));
+		Click(pop.ActionButton[0]);
+		EngineHost.Step();
+		UILabel count = b.BuffButton[0].transform.Find("Label").GetComponent<UILabel>();
+		Assert.Equal("4", count.text);
+		Click(b.BuffSelected[0].gameObject);
+		Assert.Equal("3", count.text);
+		Click(b.ConfirmButton);
+		EngineHost.Step();
+		NoErrors();
+		Assert.Equal(new[] { 1f, 1f, 0.1f, 0f }, PlayerClass.Global_Buff); // energy: item_value2 10 of 11009, as a share
+		Assert.Equal(new[] { 11009 }, FeedbackClass.Global_BuffIDList);
+		Assert.Equal(int.MinValue, PlayerClass.Global_ClothBuffQueue[1].buffType); // no helper's cloth
+		Assert.Equal("Main", UIClass.NextSceneName);
+		Assert.Equal("Transition", EngineHost.RequestedLevel);
+	}
+
+	[Fact]
+	public void RefusedBuffPurchaseLeavesTheSlotToBuy()
+	{
+		UIMemberBuffSelect b = BuffScene();
+		Serve("shop/buff", "{\"error\":1,\"msg\":\"no gems\"}");
+		UISystemPopUp pop = BuyFirstBuff(b);
+		Assert.Equal("no gems", pop.Content.text);
+		Click(pop.ActionButton[0]);
+		EngineHost.Step();
+		Click(b.BuffSelected[0].gameObject);
+		Assert.True(b.BuffButton[0].transform.Find("Buy").gameObject.activeSelf);
+		Assert.Empty(b.SelectBuffID);
+	}
+
+	// The scene "SkillUpgrade": the skill bar, the hero's labels, the demo's play button, the upgrade button (its
+	// message skillUpgradeClick), the error board; the skill icon, the demo captains (a Soldiers unit with its attack
+	// box, and the road) and the weapons in their bundles.
+	static SkillUpgradeController SkillScene()
+	{
+		UiPrefabs.SystemPopUp();
+		P("Prefabs/nornetro/Settlement/ExplosionProfab");
+		P("Prefabs/IconPrefabs/skillicon", go => {
+			SkillBtnObject i = go.AddComponent<SkillBtnObject>();
+			Widgets(i, go, "skill_icon", "skill_level", "select_icon");
+			i.select_icon.gameObject.SetActive(false);
+		});
+		foreach (string r in new[] { "1001", "1002" })
+			P("Prefabs/nornetro/SkillCaptain/" + r, go => {
+				GameObject u = InitDataScene.Child(go, "Soldier");
+				u.tag = "Soldiers";
+				u.AddComponent<Animator>();
+				u.AddComponent<Rigidbody>();
+				InitDataScene.Child(u, "AtkBox").AddComponent<BoxCollider>().gameObject.tag = "AtkBox";
+				u.AddComponent<Soldiers>();
+				InitDataScene.Child(go, "Road").tag = "Road";
+			});
+		P("AssetBundle/31001");
+		P("AssetBundle/32001");
+		PlayerPrefs.SetInt(PlayerClass.Global_UserId + "H33", 1);
+		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "SkillUpgrade");
+		go.SetActive(false);
+		SkillUpgradeController s = go.AddComponent<SkillUpgradeController>();
+		Widgets(s, go, "CloseBTN", "ButtonBar", "TopLeft", "TopRight", "Leader_icon", "Soldier_icon", "Top_skill_icon", "Top_skill_name", "Top_skill_level", "Top_skill_desc", "Right_skill_desc", "Total_coins", "Upgrade_coins", "Upgrade_btn_sprite", "PlayButton", "ErrorBoard");
+		s.StrengtheingEffectionController = C<UISpecialStrengtheingController>(go, "Strengtheing");
+		s.StrengtheingEffectionController.Icon = C<UISprite>(s.StrengtheingEffectionController.gameObject, "Icon");
+		s.UpgradeButton = UiPrefabs.Button(go, "UpgradeButton", go, "skillUpgradeClick");
+		s.Shield = new GameObject[0];
+		go.SetActive(true);
+		EngineHost.RunUntil(() => Demo() != null || EngineHost.Errors.Count > 0);
+		return s;
+	}
+
+	// The demo's soldier, taken off its model to the scene's root.
+	static Soldiers Demo()
+	{
+		GameObject u = GameObject.Find("Soldier");
+		return u != null && u.transform.parent == null ? u.GetComponent<Soldiers>() : null;
+	}
+
+	[Fact]
+	public void PlayTheArchersSkillThenUpgradeIt()
+	{
+		LoggedIn();
+		SkillUpgradeController s = SkillScene();
+		NoErrors();
+		Assert.Equal(1001, Demo().ID);
+		Click(s.ButtonBar.transform.Find("1002_1").gameObject);
+		EngineHost.RunUntil(() => Demo()?.ID == 1002 || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.Equal(new[] { "\u8fde\u5c04", ChineseConfig.SkillLevel[0], "600", "2000" }, new[] { s.Top_skill_name.text, s.Top_skill_level.text, s.Upgrade_coins.text, s.Total_coins.text });
+		Click(s.PlayButton);
+		Assert.False(s.PlayButton.activeSelf);
+		Assert.IsType<ArcherStateClass<UnitAbstract>>(Demo().CurState);
+		Assert.Equal(3.5f, Demo().SkillTime);
+		EngineHost.RunUntil(() => s.PlayButton.activeSelf || EngineHost.Errors.Count > 0);
+		NoErrors();
+
+		Click(s.UpgradeButton);
+		EngineHost.RunUntil(() => s.Total_coins.text == "1400" || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /Intensify/skill userid=10001&roleid=1002&"));
+		Assert.Equal(new[] { ChineseConfig.SkillLevel[1], "900" }, new[] { s.Top_skill_level.text, s.Upgrade_coins.text });
+		Assert.Equal(ChineseConfig.SkillLevel[1], s.ButtonBar.transform.Find("1002_1").GetComponent<SkillBtnObject>().skill_level.text);
+	}
+
+	[Fact]
+	public void SkillAboveThePlayersLevelOrARefusalIsShownOnTheBoard()
+	{
+		LoggedIn();
+		SkillUpgradeController s = SkillScene();
+		Click(s.UpgradeButton); // the swordsman's skill is at level 2: a player under level 10 may not raise it
+		Assert.Equal(string.Format(ChineseConfig.SkillDesc[4], "10"), s.ErrorBoard.GetComponentInChildren<UISystemPopUp>().Content.text);
+		Assert.DoesNotContain(GameServerHost.Requests, r => r.Contains("/Intensify/"));
+
+		PlayerClass.Global_Level = 10;
+		Serve("Intensify/skill", "{\"error\":1,\"msg\":\"busy\"}");
+		Click(s.UpgradeButton);
+		EngineHost.RunUntil(() => s.ErrorBoard.childCount == 2 || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.Equal("busy", s.ErrorBoard.GetChild(1).GetComponent<UISystemPopUp>().Content.text);
+		Assert.Equal("2", PlayerFunctionClass.GetRoleById("1001").current_skill_level);
 	}
 }

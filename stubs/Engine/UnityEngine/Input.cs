@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Input, Screen, GUI, Touch, the script attributes and the enums the scripts use (Unity engine):
-// a 960x640 screen on which nothing is pressed or touched, and a GUI that draws nothing.
+// a 960x640 screen on which nothing is touched and the mouse button goes down only in the frame a test sets (a click),
+// and a GUI that draws nothing.
 using System;
 
 namespace UnityEngine
@@ -13,7 +14,8 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) { return 0f; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
+		public static int clickFrame = -1;
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == clickFrame; }
 		public static bool GetMouseButtonUp(int button) { return false; }
 	}
 
