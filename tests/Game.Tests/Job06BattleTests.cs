@@ -68,69 +68,94 @@ public class Job06BattleTests : GameTest
 	}
 
 	[Fact]
-	public void ThrowLandsAndQueueMovesOn()
+	public void ThrowsTakeTurnsUntilLossAndReliveRevives()
 	{
 		GameManager game = Battle();
-		Controller control = GameManager.Instance.Controller;
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || control.ControlPower, 300);
-		NoErrors();
+		Controller control = game.Controller;
 		PrincessMono princess = control.princess;
-		Assert.NotNull(princess);
 		SoldiersQueueClass queue = game.SoldiersQueue;
 		Soldiers first = queue.CurrentSoldiers();
-		System.Console.WriteLine("count " + queue.QueueList.Count + " first " + first.transform.position + " princess " + princess.OriginPos + " " + princess.transform.position);
-		Throw(game, control);
+		Vector3 kickPlace = princess.OriginPos + Vector3.right * PrincessMono.KICKGAP;
+		Assert.Equal(kickPlace, first.transform.position);
+		// The first throw: the soldier flies off with the pull's force and the next one becomes current.
+		Throw(game);
+		Assert.True(first.ReadyToAttack() && !first.Invincible());
+		Assert.Equal(princess.Force, first.rigidbody.velocity);
 		Assert.Equal(1, queue.CurSoldiers);
-		Assert.True(first.ReadyToAttack());
-		Land(first);
-		NoErrors();
+		Land(game, first);
 		Assert.False(first.ReadyToAttack());
-		game.ControlPower = true; control.ControlPower = false;
 		Soldiers second = queue.CurrentSoldiers();
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || second.transform.position == princess.OriginPos + Vector3.right * PrincessMono.KICKGAP, 600);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || second.transform.position == kickPlace && control.ControlPower, 600);
 		NoErrors();
-		System.Console.WriteLine("second " + second.transform.position + " princess " + princess.transform.position + " " + control.ControlPower + " " + princess.ReadyKick());
-		while (queue.CurrentSoldiers() != null)
-		{
-			Soldiers s = queue.CurrentSoldiers();
-			EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || (s.SwapComplete && princess.ReadyKick() && control.ControlPower), 600);
-			NoErrors();
-			Throw(game, control);
-			Land(s);
-			control.ControlPower = false; game.ControlPower = true;
-			EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || control.ControlPower || UICheckpointsFail.CheckFailInstant != null, 600);
-			NoErrors();
-			System.Console.WriteLine("cur " + queue.CurSoldiers + " " + control.ControlPower + " " + string.Join(",", queue.QueueList.Select(q => q.GetComponent<Soldiers>().HP)));
-		}
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UICheckpointsFail.CheckFailInstant != null, 3000);
-		NoErrors();
-		UICheckpointsFail fail = UICheckpointsFail.CheckFailInstant;
-		Assert.NotNull(fail);
-		System.Console.WriteLine(fail.RedNumLabel.text + " vip " + PlayerClass.Global_UserVipLevel + " views " + PlayerClass.Global_VIP_ResurrectionViews);
-		PlayerClass.Global_VIP_ResurrectionViews = 0;
-		UICheckpointsFail.CheckFailInstant = null;
-		UnityEngine.Object.Destroy(fail.gameObject);
-		game.GameLose();
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UICheckpointsFail.CheckFailInstant != null, 3000);
-		fail = UICheckpointsFail.CheckFailInstant;
-		System.Console.WriteLine(fail.RedNumLabel.text);
+		// The other throws: after each landing the enemies take their turn on the soldiers out of the line; with none
+		// left to throw and the enemies alive, the stage is lost.
+		PlayerClass.Global_VIP_ResurrectionViews = 0; // the VIP's free relive not used yet
+		UICheckpointsFail fail = Lose(game);
+		Assert.True(first.HP < first.MaxHP);
+		Assert.Equal(ChineseConfig.EnergyRecharge[17], fail.RedNumLabel.text);
+		// The free relive: posted, its answer applied, the team back in line for the same wave.
 		Click(fail.EventHandle[2].gameObject);
 		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UICheckpointsFail.CheckFailInstant == null, 600);
 		NoErrors();
-		System.Console.WriteLine(string.Join("\n", GameServerHost.Requests));
-		System.Console.WriteLine("cur " + queue.CurSoldiers + " " + control.ControlPower + " " + string.Join(",", queue.QueueList.Select(q => q.GetComponent<Soldiers>().HP + "/" + q.GetComponent<Soldiers>().BasicState+ "/" + q.transform.position)));
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || queue.CompleteNum > 5, 600);
+		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /stage/relive userid=10001&stage=1001&hide=0&goldmonster=0&cleartime="));
+		Assert.Equal(98, PlayerClass.Global_RedCoins);
+		Assert.Equal(1, PlayerClass.Global_VIP_ResurrectionViews);
+		Assert.Equal(0, queue.CurSoldiers);
+		Assert.All(queue.QueueList.Select(o => o.GetComponent<Soldiers>()), s => Assert.True(s.Invincible() && s.HP == s.MaxHP));
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || first.transform.position == kickPlace, 600);
 		NoErrors();
-		System.Console.WriteLine("cur " + queue.CurSoldiers + " " + control.ControlPower + " " + string.Join(",", queue.QueueList.Select(q => q.GetComponent<Soldiers>().HP + "/" + q.GetComponent<Soldiers>().BasicState+ "/" + q.transform.position)));
+		Assert.True(control.ControlPower);
 	}
 
-	// What Controller's touch handlers do once the finger has picked the current soldier and let go: the princess
-	// takes it, draws back as far as the pull, and kicks it off at the pull's angle.
-	static void Throw(GameManager game, Controller control)
+	[Fact]
+	public void PaidReliveShowsItsErrorAndQuitPostsFailure()
 	{
-		PrincessMono princess = control.princess;
-		princess.FireSoldiers = game.SoldiersQueue.CurrentSoldiers();
-		Assert.True(princess.FireSoldiers.SwapComplete && princess.ReadyKick());
+		GameManager game = Battle();
+		PlayerClass.Global_VIP_ResurrectionViews = 1; // as the login answer has it: the VIP's free relive used
+		UIClass.RelifeTimes = 0;
+		UICheckpointsFail fail = Lose(game);
+		Assert.Equal("x" + PlayerClass.Global_Config_Relive_Price, fail.RedNumLabel.text);
+		Serve("stage/relive", "{\"error\":1,\"msg\":\"no relive\"}", "stage/failure", System.IO.File.ReadAllText(System.IO.Path.Combine(DefaultData, "stage/failure.json")));
+		Click(fail.EventHandle[2].gameObject);
+		UISystemPopUp pop = fail.transform.Find("PopInfo").GetComponent<UISystemPopUp>();
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || pop.Content.text == "no relive", 300);
+		NoErrors();
+		Assert.Same(fail, UICheckpointsFail.CheckFailInstant);
+		// Quit: confirmed, the failure is posted and the game goes back to the map.
+		Click(fail.EventHandle[0].gameObject);
+		pop = fail.GetComponentsInChildren<UISystemPopUp>().Last();
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || EngineHost.RequestedLevel != null, 300);
+		NoErrors();
+		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /stage/failure userid=10001&buff=&fid=") && r.Contains("&stage=1001&"));
+		Assert.Equal("Transition", EngineHost.RequestedLevel);
+		Assert.Equal("Mainmap2D-iphone", UIClass.NextSceneName);
+	}
+
+	// Throws every soldier left, each after the one before has landed and the turns have gone round.
+	static UICheckpointsFail Lose(GameManager game)
+	{
+		while (game.SoldiersQueue.CurrentSoldiers() != null)
+		{
+			Soldiers s = game.SoldiersQueue.CurrentSoldiers();
+			Throw(game);
+			Land(game, s);
+		}
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || UICheckpointsFail.CheckFailInstant != null, 3000);
+		NoErrors();
+		return UICheckpointsFail.CheckFailInstant;
+	}
+
+	// What Controller's touch handlers do once the finger has picked the current soldier (a ray cast: no hit here),
+	// pulled it back at 45 degrees as far as it goes and let go: the princess draws back and kicks it off.
+	static void Throw(GameManager game)
+	{
+		PrincessMono princess = game.Controller.princess;
+		Soldiers s = game.SoldiersQueue.CurrentSoldiers();
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || game.Controller.ControlPower && s.SwapComplete && princess.ReadyKick(), 600);
+		NoErrors();
+		princess.FireSoldiers = s;
 		GameUIController.instant.moveChooseRole(false);
 		princess.Back(1f);
 		game.ResetAllBasicAttack();
@@ -139,12 +164,15 @@ public class Job06BattleTests : GameTest
 		game.UpdateDrop();
 	}
 
-	// The engine's part: the flying soldier touches the road.
-	static void Land(Soldiers s)
+	// The engine's part: the flying soldier touches the road; then what the Controller does when it sees the soldier
+	// on the floor: it hands control to the GameManager.
+	static void Land(GameManager game, Soldiers s)
 	{
 		GameObject road = new GameObject("Road");
 		road.tag = "Road";
 		s.SendMessage("OnCollisionEnter", new Collision { transform = road.transform });
+		game.Controller.ControlPower = false;
+		game.ControlPower = true;
 	}
 
 	[Fact]
@@ -159,15 +187,24 @@ public class Job06BattleTests : GameTest
 		EngineHost.RunUntil(() => { Click(next); return EngineHost.Errors.Count > 0 || SettlementController.SettlementControllerInstant != null; }, 3000);
 		NoErrors();
 		SettlementController settle = SettlementController.SettlementControllerInstant;
-		int[] materials = { 0, 0, 0 };
-		System.Console.WriteLine(settle.PlayerExp.text + " " + settle.CoinsValue.text + " " + settle.LeftExpValue.text);
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || settle.UIGrid.transform.childCount == 2 && !settle.UIGrid.GetComponentsInChildren<UIDropItemBoxController>().Any(b => b.BoxIcon.gameObject.activeSelf), 3000);
+		// The materials the monsters dropped, each with the VIP's bonus (5%, rounded up), count up as the exp gained.
+		int[] got = new Func<FeedbackInformation, int>[] { f => f.MaterialWeapon, f => f.MaterialAccessories, f => f.MaterialCloth }
+			.Select(m => FeedbackClass.Global_Feedback.Sum(m)).Select(n => n + (n > 0 ? 1 : 0)).ToArray();
+		UIDropItemBoxController[] boxes = null;
+		EngineHost.RunUntil(() => {
+			boxes = settle.UIGrid.GetComponentsInChildren<UIDropItemBoxController>();
+			return EngineHost.Errors.Count > 0 || boxes.Length == 2 && boxes.All(b => !b.BoxIcon.gameObject.activeSelf);
+		}, 3000);
 		NoErrors();
-		System.Console.WriteLine(settle.PlayerExp.text + " " + settle.CoinsValue.text + " " + settle.LeftExpValue.text + " " + settle.MiddleExpValue.text + " " + settle.RightExpValue.text + " " + settle.LeftSlider.fillAmount);
+		Assert.Equal(got.Select(n => n > 0 ? "+" + n : ""), new[] { settle.LeftExpValue, settle.MiddleExpValue, settle.RightExpValue }.Select(l => l.text));
+		Assert.Equal(120 + got.Sum() + "/300", settle.PlayerExp.text);
+		Assert.Equal("0", settle.CoinsValue.text);
+		// The boxes of the answer, the higher chest type first, each opened on its drop.
+		Assert.Equal(new[] { "31001", "11009" }, boxes.Select(b => b.IconParent.GetComponentInChildren<UISprite>().spriteName));
 		Assert.Null(EngineHost.RequestedLevel);
+		// A click on the finished settlement goes back to the map.
 		EngineHost.RunUntil(() => { Input.clickFrame = Time.frameCount + 1; return EngineHost.RequestedLevel != null; }, 600);
 		Input.clickFrame = -1;
-		System.Console.WriteLine(string.Join(",", settle.UIGrid.GetComponentsInChildren<UIDropItemBoxController>().Select(b => b.name + ":" + b.BoxIcon.spriteName + ":" + b.IconParent.transform.GetChild(0).GetComponent<UISprite>().spriteName)));
 		Assert.Equal("Mainmap2D-iphone", EngineHost.RequestedLevel);
 	}
 
