@@ -4,29 +4,11 @@ using UnityEngine;
 /// The archer (1002). Its cast looses SkillAmount arrows at once, fanned out ahead and downward
 /// between 15 and 60 degrees below the horizon.
 /// </summary>
-public class ArcherStateClass<T> : SoldierStateClass<T>
+public class ArcherStateClass<T> : RoleStateClass<T>
 {
 	private const float ARROWSPEED = 60f;
 	private const float HIGHANGLE = -15f;
 	private const float LOWANGLE = -60f;
-
-	public override void Excute(T t)
-	{
-		base.Excute(t);
-		runRole(t as Soldiers);
-	}
-
-	public override void AttackOnAir(T t)
-	{
-		base.AttackOnAir(t);
-		Attack(t);
-	}
-
-	public override void Attack(T t)
-	{
-		base.Attack(t);
-		beginAttack(t as Soldiers, (int)SoldierState.Attack);
-	}
 
 	protected override void cast(Soldiers archer)
 	{

@@ -4,30 +4,12 @@ using UnityEngine;
 /// The gunner (1006). Its cast fires SkillAmount bullets straight ahead, one every INTERVAL
 /// seconds, hanging in the air until the last is out.
 /// </summary>
-public class GunerStateClass<T> : SoldierStateClass<T>
+public class GunerStateClass<T> : RoleStateClass<T>
 {
 	private const float BULLETSPEED = 80f;
 	private const float INTERVAL = 0.1f;
 
 	private int fired;
-
-	public override void Excute(T t)
-	{
-		base.Excute(t);
-		runRole(t as Soldiers);
-	}
-
-	public override void AttackOnAir(T t)
-	{
-		base.AttackOnAir(t);
-		Attack(t);
-	}
-
-	public override void Attack(T t)
-	{
-		base.Attack(t);
-		beginAttack(t as Soldiers, (int)SoldierState.Attack);
-	}
 
 	protected override void cast(Soldiers guner)
 	{

@@ -4,27 +4,9 @@ using UnityEngine;
 /// The monk (1007). Its cast sets off one blast (the MonkSkill object) just below it, and the
 /// monk hangs in the air for BLASTTIME seconds while it works.
 /// </summary>
-public class MonkStateClass<T> : SoldierStateClass<T>
+public class MonkStateClass<T> : RoleStateClass<T>
 {
 	private const float BLASTTIME = 0.5f;
-
-	public override void Excute(T t)
-	{
-		base.Excute(t);
-		runRole(t as Soldiers);
-	}
-
-	public override void AttackOnAir(T t)
-	{
-		base.AttackOnAir(t);
-		Attack(t);
-	}
-
-	public override void Attack(T t)
-	{
-		base.Attack(t);
-		beginAttack(t as Soldiers, (int)SoldierState.Attack);
-	}
 
 	protected override void cast(Soldiers monk)
 	{

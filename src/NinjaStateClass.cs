@@ -4,28 +4,10 @@ using UnityEngine;
 /// The ninja (1005). Its cast throws SkillAmount shurikens at its foe (AttackTarget), each one
 /// turned a little further aside, alternately above and below the straight line.
 /// </summary>
-public class NinjaStateClass<T> : SoldierStateClass<T>
+public class NinjaStateClass<T> : RoleStateClass<T>
 {
 	private const float SHURIKENSPEED = 50f;
 	private const float SPREAD = 8f;
-
-	public override void Excute(T t)
-	{
-		base.Excute(t);
-		runRole(t as Soldiers);
-	}
-
-	public override void AttackOnAir(T t)
-	{
-		base.AttackOnAir(t);
-		Attack(t);
-	}
-
-	public override void Attack(T t)
-	{
-		base.Attack(t);
-		beginAttack(t as Soldiers, (int)SoldierState.Attack);
-	}
 
 	protected override void cast(Soldiers ninja)
 	{

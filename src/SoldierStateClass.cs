@@ -193,3 +193,34 @@ public class SoldierStateClass<T> : StateAbstract<T>
 		return soldier.Direction == UnitAbstract.RIGHT ? 1f : -1f;
 	}
 }
+
+/// <summary>
+/// The roles that follow runRole's flow as they are (swordsman, archer, ninja, gunner, monk): a tap in
+/// the air attacks, and the attack starts the role's pattern.
+/// </summary>
+public class RoleStateClass<T> : SoldierStateClass<T>
+{
+	public override void Excute(T t)
+	{
+		base.Excute(t);
+		runRole(t as Soldiers);
+	}
+
+	public override void AttackOnAir(T t)
+	{
+		base.AttackOnAir(t);
+		Attack(t);
+	}
+
+	public override void Attack(T t)
+	{
+		base.Attack(t);
+		Soldiers soldier = t as Soldiers;
+		beginAttack(soldier, pattern(soldier));
+	}
+
+	protected virtual int pattern(Soldiers soldier)
+	{
+		return (int)SoldierState.Attack;
+	}
+}

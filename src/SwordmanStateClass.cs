@@ -7,7 +7,7 @@ using UnityEngine;
 /// in front of it for the swing, SkillTime - 1.5 seconds (the wait Controller gives 1001), then
 /// strikes down (state 13, on which SwordSkill deals its damage) and stands again.
 /// </summary>
-public class SwordmanStateClass<T> : SoldierStateClass<T>
+public class SwordmanStateClass<T> : RoleStateClass<T>
 {
 	private const int ANJumpAttack = 10;
 	private const int ANRetreatAttack = 11;
@@ -18,26 +18,7 @@ public class SwordmanStateClass<T> : SoldierStateClass<T>
 
 	private bool downed;
 
-	public override void Excute(T t)
-	{
-		base.Excute(t);
-		runRole(t as Soldiers);
-	}
-
-	public override void AttackOnAir(T t)
-	{
-		base.AttackOnAir(t);
-		Attack(t);
-	}
-
-	public override void Attack(T t)
-	{
-		base.Attack(t);
-		Soldiers swordman = t as Soldiers;
-		beginAttack(swordman, _pattern(swordman));
-	}
-
-	private int _pattern(Soldiers swordman)
+	protected override int pattern(Soldiers swordman)
 	{
 		if (swordman.AttackTarget == Vector3.zero)
 		{
