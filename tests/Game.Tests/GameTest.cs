@@ -49,16 +49,6 @@ public abstract class GameTest : IDisposable
 		GameServerHost.DataDir = dir;
 	}
 
-	// A prefab as Resources.Load finds it: an object of that name with the given components.
-	protected static GameObject Prefab(string path, params Type[] components)
-	{
-		GameObject go = InitDataScene.Prefab(path);
-		go.SetActive(false);
-		foreach (Type t in components) go.AddComponent(t);
-		go.SetActive(true);
-		return go;
-	}
-
 	// The player as after logging in: the game config that the first scene downloads, then the player's data that
 	// InitUserData downloads (as the Transition scene runs it), on an empty scene.
 	protected static void LoggedIn()
@@ -67,7 +57,7 @@ public abstract class GameTest : IDisposable
 		EngineHost.Reset();
 		PlayerPrefs.SetString("userid", "10001");
 		UIClass.LoadOver = false;
-		InitDataScene.Child(new GameObject("UI Root"), "Loading").AddComponent<InitUserData>();
+		UiPrefabs.Widget<InitUserData>(new GameObject("UI Root"), "Loading");
 		EngineHost.RunUntil(() => UIClass.LoadOver || EngineHost.Errors.Count > 0);
 		NoErrors();
 		EngineHost.Reset();

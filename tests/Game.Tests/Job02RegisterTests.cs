@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 2: register an account from the first scene's button set: the quick start (UIButtonSets) and the register panel
 // (UIRegisterPanelController) post user/register and go on through the Transition scene to the comic.
@@ -13,7 +14,7 @@ public class Job02RegisterTests : GameTest
 		UIClass.progressIndex = 0; // as at a fresh start of the program
 		UIClass.BackToMeNum = string.Empty;
 		sets = Program.RunInitData().ButtonSets.GetComponent<UIButtonSets>();
-		TransitionScene.PopUp();
+		SystemPopUp();
 		RegisterPanelPrefab();
 		EngineHost.Step(); // the button set starts
 		while (GameServerHost.Requests.TryDequeue(out string _)) { }
@@ -23,26 +24,24 @@ public class Job02RegisterTests : GameTest
 	// sprites, the hidden agreement prompt, and the register button.
 	static void RegisterPanelPrefab()
 	{
-		GameObject p = new GameObject("RegisterPanel");
-		p.SetActive(false);
-		UIRegisterPanelController c = p.AddComponent<UIRegisterPanelController>();
-		c.CheckAgreement = InitDataScene.Child(p, "Agreement").AddComponent<UIToggle>();
-		c.CheckAgreement.startsActive = true;
-		c.AccountInput = InitDataScene.Child(p, "Account").AddComponent<UIInput>();
-		c.NickName = InitDataScene.Child(p, "NickName").AddComponent<UIInput>();
-		c.PswInput = InitDataScene.Child(p, "Psw").AddComponent<UIInput>();
-		c.PswRepeatInput = InitDataScene.Child(p, "PswRepeat").AddComponent<UIInput>();
-		c.WarningSets = new UISprite[4];
-		for (int i = 0; i < 4; i++)
-		{
-			c.WarningSets[i] = InitDataScene.Child(p, "Warning" + i).AddComponent<UISprite>();
-			c.WarningSets[i].gameObject.SetActive(false);
-		}
-		c.AgreePromption = InitDataScene.Child(p, "AgreePromption");
-		c.AgreePromption.SetActive(false);
-		TransitionScene.Button(p, "RegisterButton", "ButtonRegisterClick");
-		EngineHost.AddResource("Prefabs/nornetro/DengLuCenter/RegisterPanel", p);
-		p.SetActive(true);
+		Prefab("Prefabs/nornetro/DengLuCenter/RegisterPanel", p => {
+			UIRegisterPanelController c = p.AddComponent<UIRegisterPanelController>();
+			c.CheckAgreement = Widget<UIToggle>(p, "Agreement");
+			c.CheckAgreement.startsActive = true;
+			c.AccountInput = Widget<UIInput>(p, "Account");
+			c.NickName = Widget<UIInput>(p, "NickName");
+			c.PswInput = Widget<UIInput>(p, "Psw");
+			c.PswRepeatInput = Widget<UIInput>(p, "PswRepeat");
+			c.WarningSets = new UISprite[4];
+			for (int i = 0; i < 4; i++)
+			{
+				c.WarningSets[i] = Widget<UISprite>(p, "Warning" + i);
+				c.WarningSets[i].gameObject.SetActive(false);
+			}
+			c.AgreePromption = Child(p, "AgreePromption");
+			c.AgreePromption.SetActive(false);
+			Button(p, "RegisterButton", p, "ButtonRegisterClick");
+		});
 	}
 
 	UIRegisterPanelController OpenPanel(string account, string nickname, string psw, string repeat)

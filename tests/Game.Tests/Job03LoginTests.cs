@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 3: log in from the first scene's button set (UILoginPanelController, user/checkuser, the saved account and
 // auto-login settings), and bind a guest account (UIBindPanelController: user/binduser from the first scene's bind
@@ -15,7 +16,7 @@ public class Job03LoginTests : GameTest
 		UIClass.BackToMeNum = string.Empty;
 		UIClass.BindUserMiddle = UIClass.BindUserMiddleDone = UIClass.EntroyByLogin = false;
 		sets = Program.RunInitData().ButtonSets.GetComponent<UIButtonSets>();
-		TransitionScene.PopUp();
+		SystemPopUp();
 		LoginPanelPrefab();
 		BindPanelPrefab("Prefabs/nornetro/DengLuCenter/BindPanel", false);
 		BindPanelPrefab("Prefabs/nornetro/DengLuCenter/AndroidBindPanel", true);
@@ -26,45 +27,35 @@ public class Job03LoginTests : GameTest
 	// Prefabs/nornetro/DengLuCenter/LoginPanel: the two toggles, the labels of the account and password inputs, the button.
 	static void LoginPanelPrefab()
 	{
-		GameObject p = new GameObject("LoginPanel");
-		p.SetActive(false);
-		UILoginPanelController c = p.AddComponent<UILoginPanelController>();
-		c.SaveAccount = InitDataScene.Child(p, "SaveAccount").AddComponent<UIToggle>();
-		c.AutoLogin = InitDataScene.Child(p, "AutoLogin").AddComponent<UIToggle>();
-		c.AccountName = InitDataScene.Child(p, "AccountName").AddComponent<UILabel>();
-		c.AccountPsw = InitDataScene.Child(p, "AccountPsw").AddComponent<UILabel>();
-		TransitionScene.Button(p, "LoginButton", "ButtonLoginClick");
-		EngineHost.AddResource("Prefabs/nornetro/DengLuCenter/LoginPanel", p);
-		p.SetActive(true);
+		Prefab("Prefabs/nornetro/DengLuCenter/LoginPanel", p => {
+			UILoginPanelController c = p.AddComponent<UILoginPanelController>();
+			c.SaveAccount = Widget<UIToggle>(p, "SaveAccount");
+			c.AutoLogin = Widget<UIToggle>(p, "AutoLogin");
+			c.AccountName = Widget<UILabel>(p, "AccountName");
+			c.AccountPsw = Widget<UILabel>(p, "AccountPsw");
+			Button(p, "LoginButton", p, "ButtonLoginClick");
+		});
 	}
 
 	// The bind panels: agreement toggle (ticked), four inputs with hidden warnings, the account hint label, the button.
 	static void BindPanelPrefab(string path, bool android)
 	{
-		GameObject p = new GameObject(System.IO.Path.GetFileName(path));
-		p.SetActive(false);
-		UIBindPanelController c = p.AddComponent<UIBindPanelController>();
-		c.AndroidBind = android;
-		c.CheckAgreement = InitDataScene.Child(p, "Agreement").AddComponent<UIToggle>();
-		c.CheckAgreement.startsActive = true;
-		c.AccountInput = InitDataScene.Child(p, "Account").AddComponent<UIInput>();
-		c.NickName = InitDataScene.Child(p, "NickName").AddComponent<UIInput>();
-		c.PswInput = InitDataScene.Child(p, "Psw").AddComponent<UIInput>();
-		c.PswRepeatInput = InitDataScene.Child(p, "PswRepeat").AddComponent<UIInput>();
-		c.WarningSets = Enumerable.Range(0, 4).Select(i => InitDataScene.Child(p, "Warning" + i).AddComponent<UISprite>()).ToArray();
-		foreach (UISprite w in c.WarningSets) w.gameObject.SetActive(false);
-		InitDataScene.Child(p, "LabelIndex").AddComponent<UILabel>().gameObject.SetActive(false);
-		c.AgreePromption = InitDataScene.Child(p, "AgreePromption");
-		c.AgreePromption.SetActive(false);
-		TransitionScene.Button(p, "BindButton", "ButtonBindClick");
-		EngineHost.AddResource(path, p);
-		p.SetActive(true);
-	}
-
-	static T Opened<T>(Transform parent) where T : Component
-	{
-		EngineHost.Step();
-		return parent.GetComponentsInChildren<T>().Last();
+		Prefab(path, p => {
+			UIBindPanelController c = p.AddComponent<UIBindPanelController>();
+			c.AndroidBind = android;
+			c.CheckAgreement = Widget<UIToggle>(p, "Agreement");
+			c.CheckAgreement.startsActive = true;
+			c.AccountInput = Widget<UIInput>(p, "Account");
+			c.NickName = Widget<UIInput>(p, "NickName");
+			c.PswInput = Widget<UIInput>(p, "Psw");
+			c.PswRepeatInput = Widget<UIInput>(p, "PswRepeat");
+			c.WarningSets = Enumerable.Range(0, 4).Select(i => Widget<UISprite>(p, "Warning" + i)).ToArray();
+			foreach (UISprite w in c.WarningSets) w.gameObject.SetActive(false);
+			Widget<UILabel>(p, "LabelIndex").gameObject.SetActive(false);
+			c.AgreePromption = Child(p, "AgreePromption");
+			c.AgreePromption.SetActive(false);
+			Button(p, "BindButton", p, "ButtonBindClick");
+		});
 	}
 
 	// Clicks the panel's button and runs until the answer is handled: a scene asked for or a pop-up shown.
@@ -81,7 +72,8 @@ public class Job03LoginTests : GameTest
 	public void LoginSavesTheAccountAndGoesToTransition()
 	{
 		Click(sets.LoginEvent.gameObject);
-		UILoginPanelController c = Opened<UILoginPanelController>(sets.transform.parent.parent);
+		EngineHost.Step();
+		UILoginPanelController c = Opened<UILoginPanelController>(sets.transform.parent.parent.gameObject);
 		c.AccountName.text = "player01";
 		c.AccountPsw.text = "secret1";
 		Click(c.SaveAccount.gameObject);
@@ -105,11 +97,13 @@ public class Job03LoginTests : GameTest
 		PlayerPrefs.SetString("SaveAccount", "player01");
 		Serve("user/checkuser", "{\"error\":1,\"msg\":\"wrong password\"}");
 		Click(sets.LoginEvent.gameObject);
-		UILoginPanelController c = Opened<UILoginPanelController>(sets.transform.parent.parent);
+		EngineHost.Step();
+		UILoginPanelController c = Opened<UILoginPanelController>(sets.transform.parent.parent.gameObject);
 		Assert.Equal("player01", c.AccountName.text);
 		Assert.True(c.SaveAccount.value);
 		Send(c, "LoginButton");
-		Assert.Equal("wrong password", Opened<UISystemPopUp>(c.transform.parent).Content.text);
+		EngineHost.Step();
+		Assert.Equal("wrong password", Opened<UISystemPopUp>(c.transform.parent.gameObject).Content.text);
 		Assert.Null(EngineHost.RequestedLevel);
 		Assert.False(PlayerPrefs.HasKey("userid"));
 	}
@@ -119,10 +113,12 @@ public class Job03LoginTests : GameTest
 	{
 		PlayerPrefs.SetString("userid", "10001");
 		Click(sets.RegisterEvent.gameObject);
-		Transform cam = sets.transform.parent.parent.parent;
+		GameObject cam = sets.transform.parent.parent.parent.gameObject;
+		EngineHost.Step();
 		UISystemPopUp prompt = Opened<UISystemPopUp>(cam);
 		Assert.Equal(ChineseConfig.LoginVariable[15], prompt.Content.text);
 		Click(prompt.ActionButton[0]);
+		EngineHost.Step();
 		UIBindPanelController c = Opened<UIBindPanelController>(cam);
 		c.AccountInput.value = "player01";
 		c.NickName.value = "hero";
@@ -131,6 +127,7 @@ public class Job03LoginTests : GameTest
 		Assert.StartsWith("POST /user/binduser username=player01&pwd=secret1&userid=10001&nickname=hero&", GameServerHost.Requests.Single());
 		Assert.Equal(1, PlayerPrefs.GetInt("bind_Station"));
 		Assert.Equal(1, PlayerClass.Global_BindState);
+		EngineHost.Step();
 		UISystemPopUp done = Opened<UISystemPopUp>(cam);
 		Assert.Equal(ChineseConfig.LoginVariable[16], done.Content.text);
 		Assert.Null(cam.GetComponentsInChildren<UIBindPanelController>().FirstOrDefault());
@@ -144,9 +141,10 @@ public class Job03LoginTests : GameTest
 	{
 		PlayerPrefs.SetString("userid", "10001");
 		UIClass.BindUserMiddle = true; // as the settings' bind button opens the panel
-		Transform cam = sets.transform.parent.parent.parent;
+		GameObject cam = sets.transform.parent.parent.parent.gameObject;
 		GameObject panel = Object.Instantiate(Resources.Load("Prefabs/nornetro/DengLuCenter/AndroidBindPanel")) as GameObject;
-		panel.transform.parent = cam;
+		panel.transform.parent = cam.transform;
+		EngineHost.Step();
 		UIBindPanelController c = Opened<UIBindPanelController>(cam);
 		c.AccountInput.value = "x";
 		c.SendMessage("AccountInputWarnning");
@@ -159,6 +157,7 @@ public class Job03LoginTests : GameTest
 		Send(c, "BindButton");
 		Assert.StartsWith("POST /user/androidbind nickname=hero01&mobile=&userid=10001&", GameServerHost.Requests.Single());
 		Assert.True(UIClass.BindUserMiddleDone);
+		EngineHost.Step();
 		Assert.Equal(ChineseConfig.LoginVariable[18], Opened<UISystemPopUp>(cam).Content.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("bind_Station"));
 	}

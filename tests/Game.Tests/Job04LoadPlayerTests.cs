@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 4: after log in, the Transition scene's UILoadingController adds InitUserData, which downloads the player's data
 // (user/simplelogin and every download after it) into PlayerClass; then the scene asks for the main map.

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 5: the main map (scene Mainmap2D-iphone): the worlds and stages open by the stage history and the player's level;
 // a stage chosen goes through the Transition scene, whose UILoadingController posts stage/entry.
@@ -137,82 +138,60 @@ public class Job05MainmapTests : GameTest
 		return page.showFather[(n - 1) / 10].Find("level" + n).GetComponent<MissionUIShow>();
 	}
 
-	internal static GameObject P(string path, Action<GameObject> build)
-	{
-		GameObject go = new GameObject(System.IO.Path.GetFileName(path));
-		go.SetActive(false);
-		build(go);
-		EngineHost.AddResource(path, go);
-		go.SetActive(true);
-		return go;
-	}
-
-	internal static GameObject G(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = InitDataScene.Child(parent, name);
-		foreach (Type t in components) go.AddComponent(t);
-		return go;
-	}
-
-	internal static T C<T>(GameObject parent, string name) where T : Component
-	{
-		return G(parent, name).AddComponent<T>();
-	}
-
 	// The prefabs the map loads: the four world lands, the stage page with its 35 stages, the tower card, the pop-ups.
 	static void MainmapPrefabs()
 	{
-		TransitionScene.PopUp();
+		SystemPopUp();
 		// Other jobs' pop-ups that the map opens on its own: only that they open counts here.
-		P("Prefabs/nornetro/ActivityCenter/DailyActivityPanel", go => { });
-		P("Prefabs/nornetro/PromptionCenter/VIPShareController", go => { });
+		Prefab("Prefabs/nornetro/ActivityCenter/DailyActivityPanel");
+		Prefab("Prefabs/nornetro/PromptionCenter/VIPShareController");
 		for (int i = 7; i <= 10; i++)
-			P("Prefabs/Mainmap2D/island" + i, go => {
+			Prefab("Prefabs/Mainmap2D/island" + i, go => {
 				go.AddComponent<UISprite>();
 				go.AddComponent<BoxCollider>();
 				FieldSize size = go.AddComponent<FieldSize>();
-				size.font = C<UILabel>(go, "Label").gameObject;
-				G(go, "lock", typeof(UISprite));
-				size.star = G(go, "StarShow", typeof(UISprite));
-				C<UILabel>(size.star, "starLabel");
-				size.effect_1 = G(go, "Effect_1", typeof(UISprite));
-				size.effect_2 = G(go, "Effect_2", typeof(UISprite));
+				size.font = Widget<UILabel>(go, "Label").gameObject;
+				Child(go, "lock", typeof(UISprite));
+				size.star = Child(go, "StarShow", typeof(UISprite));
+				Widget<UILabel>(size.star, "starLabel");
+				size.effect_1 = Child(go, "Effect_1", typeof(UISprite));
+				size.effect_2 = Child(go, "Effect_2", typeof(UISprite));
 			});
-		P("Prefabs/Mainmap2D/FieldShowPopup", go => {
+		Prefab("Prefabs/Mainmap2D/FieldShowPopup", go => {
 			FieldShowPopup notice = go.AddComponent<FieldShowPopup>();
-			notice.isLand = C<UISprite>(go, "isLand");
-			notice.isLand_Name = C<UISprite>(go, "isLandName");
-			notice.mask = G(go, "Mask", typeof(BoxCollider));
-			notice.enterButton = G(go, "Enter", typeof(BoxCollider));
+			notice.isLand = Widget<UISprite>(go, "isLand");
+			notice.isLand_Name = Widget<UISprite>(go, "isLandName");
+			notice.mask = Child(go, "Mask", typeof(BoxCollider));
+			notice.enterButton = Child(go, "Enter", typeof(BoxCollider));
 		});
-		P("Prefabs/Mainmap2D/selectlevel", go => {
+		Prefab("Prefabs/Mainmap2D/selectlevel", go => {
 			UISelectLevelN page = go.AddComponent<UISelectLevelN>();
-			page.pageList = G(go, "PageLiest");
+			page.pageList = Child(go, "PageLiest");
 			LeveLMouse mouse = page.pageList.AddComponent<LeveLMouse>();
 			mouse.parent = page.pageList;
-			mouse.point = Enumerable.Range(0, 4).Select(i => G(go, "point" + i, typeof(UISprite))).ToArray();
+			mouse.point = Enumerable.Range(0, 4).Select(i => Child(go, "point" + i, typeof(UISprite))).ToArray();
 			page.showFather = new Transform[4];
 			for (int s = 0; s < 4; s++)
 			{
-				page.showFather[s] = G(page.pageList, "page" + s).transform;
+				page.showFather[s] = Child(page.pageList, "page" + s).transform;
 				for (int n = s * 10 + 1; n <= Math.Min(s * 10 + 10, 35); n++)
 				{
-					GameObject level = G(page.showFather[s].gameObject, "level" + n, typeof(BoxCollider));
-					GameObject stars = G(level, "stars");
-					for (int k = 1; k <= 3; k++) G(stars, "star" + k, typeof(UISprite));
-					G(level, "btnClean", typeof(BoxCollider), typeof(UIImageButton));
-					C<UILabel>(level, "font").text = n.ToString();
-					G(level, "tex", typeof(UISprite));
+					GameObject level = Child(page.showFather[s].gameObject, "level" + n, typeof(BoxCollider));
+					GameObject stars = Child(level, "stars");
+					for (int k = 1; k <= 3; k++) Child(stars, "star" + k, typeof(UISprite));
+					Child(level, "btnClean", typeof(BoxCollider), typeof(UIImageButton));
+					Widget<UILabel>(level, "font").text = n.ToString();
+					Child(level, "tex", typeof(UISprite));
 					level.AddComponent<MissionUIShow>();
 				}
 			}
-			page.next = G(page.pageList, "btnNext", typeof(BoxCollider));
-			page.previous = G(page.pageList, "btnPrevious", typeof(BoxCollider));
-			page.back = G(go, "btnBack", typeof(BoxCollider));
-			page.nowEffect = G(go, "nowEffect");
-			G(page.nowEffect, "Light");
+			page.next = Child(page.pageList, "btnNext", typeof(BoxCollider));
+			page.previous = Child(page.pageList, "btnPrevious", typeof(BoxCollider));
+			page.back = Child(go, "btnBack", typeof(BoxCollider));
+			page.nowEffect = Child(go, "nowEffect");
+			Child(page.nowEffect, "Light");
 			page.nowEffect.SetActive(false);
-			page.noEngWindows = G(go, "NoEng");
+			page.noEngWindows = Child(go, "NoEng");
 		});
 	}
 
@@ -223,77 +202,61 @@ public class Job05MainmapTests : GameTest
 		MainmapPrefabs();
 		if (MusicManage.Instance == null) new GameObject("MusicManage").AddComponent<MusicManage>();
 		GameObject root = new GameObject("UI Root");
-		GameObject cam = G(root, "Camera");
+		GameObject cam = Child(root, "Camera");
 		cam.tag = "MainCamera";
 		UICamera.mainCamera = UICamera.currentCamera = cam.AddComponent<Camera>();
-		GameObject bar = G(cam, "UIPanel");
+		GameObject bar = Child(cam, "UIPanel");
 		bar.SetActive(false);
 		UIMainButtons buttons = bar.AddComponent<UIMainButtons>();
 		foreach (string b in new[] { "btnTeam", "btnSmith", "btnBag", "btnQianghua", "btnMail", "btnChoujiang", "btnTask", "btnHuodong" })
-			G(bar, b, typeof(BoxCollider), typeof(UISprite));
-		buttons.btn_back = G(bar, "btn_back", typeof(BoxCollider), typeof(UISprite), typeof(UIButton));
+			Child(bar, b, typeof(BoxCollider), typeof(UISprite));
+		buttons.btn_back = Child(bar, "btn_back", typeof(BoxCollider), typeof(UISprite), typeof(UIButton));
 		bar.SetActive(true);
 
-		GameObject anchor = G(cam, "Anchor");
+		GameObject anchor = Child(cam, "Anchor");
 		anchor.SetActive(false);
 		UIMain main = anchor.AddComponent<UIMain>();
 		UIField field = anchor.AddComponent<UIField>();
 		InitMian2D map = anchor.AddComponent<InitMian2D>();
 		MainMouse mouse = anchor.AddComponent<MainMouse>();
 		map.uiButton = bar;
-		map.noodObj = G(anchor, "NoodObj");
-		map.level = G(map.noodObj, "level").transform;
-		C<UILabel>(map.level.gameObject, "font");
-		map.hand = G(map.noodObj, "hand").transform;
+		map.noodObj = Child(anchor, "NoodObj");
+		map.level = Child(map.noodObj, "level").transform;
+		Widget<UILabel>(map.level.gameObject, "font");
+		map.hand = Child(map.noodObj, "hand").transform;
 		Transform[] marks = new[] { "duiwu", "qianghua", "youjian", "bao", "choujiang", "tiejiangpu", "renwu", "huodong" }
-			.Select(n => G(map.noodObj, n).transform).ToArray();
+			.Select(n => Child(map.noodObj, n).transform).ToArray();
 		map.duiwu = marks[0]; map.qianghua = marks[1]; map.youjian = marks[2]; map.bao = marks[3];
 		map.choujiang = marks[4]; map.tiejiangpu = marks[5]; map.renwu = marks[6]; map.huodong = marks[7];
 
-		mouse.uiBall = field.uiBall = G(anchor, "uiBall");
-		mouse.ball = field.ball = G(anchor, "ball");
+		mouse.uiBall = field.uiBall = Child(anchor, "uiBall");
+		mouse.ball = field.ball = Child(anchor, "ball");
 		mouse.CloseArray = new GameObject[0];
-		GameObject islands = G(field.uiBall, "islands");
+		GameObject islands = Child(field.uiBall, "islands");
 		float[] eluer = { 180, 180, 30, 150, 120, 60, 90 };
 		for (int i = 0; i < 7; i++)
 		{
-			field.allMainField[i] = G(islands, "island" + (i + 1), typeof(BoxCollider), typeof(UISprite));
+			field.allMainField[i] = Child(islands, "island" + (i + 1), typeof(BoxCollider), typeof(UISprite));
 			field.allMainField[i].AddComponent<LandSize>().eluer = eluer[i];
 		}
-		for (int j = 0; j < 4; j++) G(field.allMainField[6], "world" + (j + 1), typeof(UISprite));
-		field.ShowLandOpen = G(anchor, "ShowLandOpen");
+		for (int j = 0; j < 4; j++) Child(field.allMainField[6], "world" + (j + 1), typeof(UISprite));
+		field.ShowLandOpen = Child(anchor, "ShowLandOpen");
 		field.uiMainButtons = buttons;
-		field.fieldObj = G(anchor, "fieldlist");
+		field.fieldObj = Child(anchor, "fieldlist");
 		main.uiField = field;
 		main.needBigUI = new Transform[0];
-		main.cover = G(anchor, "cover");
-		G(main.cover, "coverBg", typeof(UISprite));
-		GameObject clouds = G(anchor, "Clouds", typeof(UIPanel));
-		main.leftCloud = G(clouds, "leftCloud", typeof(UISprite));
-		main.rightCloud = G(clouds, "rightCloud", typeof(UISprite));
-		main.mailMsg = G(anchor, "mailMsg", typeof(UILabel));
-		main.missionMsg = G(anchor, "missionMsg", typeof(UILabel));
-		main.towerParent = G(anchor, "towerParent").transform;
-		main.towerHead = C<UISprite>(anchor, "towerHead");
-		main.towerSide = C<UISprite>(anchor, "towerSide");
-		main.towerlab = C<UISprite>(anchor, "towerlab");
-		GameObject user = G(cam, "UIPanelUser");
-		user.SetActive(false);
-		UIUserinfo info = user.AddComponent<UIUserinfo>();
-		info.user_exp = C<UILabel>(user, "exp");
-		info.user_eng = C<UILabel>(user, "eng");
-		G(info.user_exp.gameObject, "cover", typeof(UISprite));
-		G(info.user_eng.gameObject, "cover", typeof(UISprite));
-		info.user_red = C<UILabel>(user, "red");
-		info.user_blue = C<UILabel>(user, "blue");
-		info.user_coin = C<UILabel>(user, "coin");
-		info.user_level = C<UILabel>(user, "level");
-		info.user_name = C<UILabel>(user, "name");
-		info.engCheckTime = C<UILabel>(user, "engTime");
-		info.user_avatar = C<UISprite>(user, "avatar");
-		info.vipBG = C<UISprite>(user, "vipBG");
-		info.vipLabel = C<UILabel>(user, "vip");
-		user.SetActive(true);
+		main.cover = Child(anchor, "cover");
+		Child(main.cover, "coverBg", typeof(UISprite));
+		GameObject clouds = Child(anchor, "Clouds", typeof(UIPanel));
+		main.leftCloud = Child(clouds, "leftCloud", typeof(UISprite));
+		main.rightCloud = Child(clouds, "rightCloud", typeof(UISprite));
+		main.mailMsg = Child(anchor, "mailMsg", typeof(UILabel));
+		main.missionMsg = Child(anchor, "missionMsg", typeof(UILabel));
+		main.towerParent = Child(anchor, "towerParent").transform;
+		main.towerHead = Widget<UISprite>(anchor, "towerHead");
+		main.towerSide = Widget<UISprite>(anchor, "towerSide");
+		main.towerlab = Widget<UISprite>(anchor, "towerlab");
+		UserInfo(cam);
 		anchor.SetActive(true);
 		return map;
 	}

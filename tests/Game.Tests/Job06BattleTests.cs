@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using P = Job05MainmapTests;
+using static UiPrefabs;
 
 // Job 6: the battle (scene Main) entered through the Transition scene for stage 1001: RankManager builds the wave
 // of the level XML from the stage's bundles, the team's soldiers and the monsters; the win posts stage/count, a loss
@@ -229,7 +229,7 @@ public class Job06BattleTests : GameTest
 		FeedbackClass.Global_GameMode = 0;
 		FeedbackClass.CurrentStageID = 1001;
 		UIClass.NextSceneName = "Main";
-		P.Loaded("Main");
+		Job05MainmapTests.Loaded("Main");
 		NoErrors();
 		EngineHost.Step();
 		EngineHost.RequestedLevel = null;
@@ -238,7 +238,7 @@ public class Job06BattleTests : GameTest
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
 		cam.SetActive(false);
-		cam.AddComponent<CameraFollow>().MaskMat = P.G(cam, "Mask", typeof(Renderer));
+		cam.AddComponent<CameraFollow>().MaskMat = Child(cam, "Mask", typeof(Renderer));
 		cam.SetActive(true);
 		cam.AddComponent<Controller>();
 		GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
@@ -260,138 +260,138 @@ public class Job06BattleTests : GameTest
 		}
 		Unit("AssetBundle/2001", typeof(Enemy), "Enemy");
 		Unit("AssetBundle/2002", typeof(Enemy), "Enemy");
-		P.P("Prefabs/Dorlerex/princess/Princess", go => {
+		Prefab("Prefabs/Dorlerex/princess/Princess", go => {
 			go.tag = "Princess";
 			go.AddComponent<Animator>();
 			go.AddComponent<Rigidbody>();
 			go.AddComponent<BoxCollider>();
 			go.AddComponent<PrincessMono>();
 		});
-		P.P("Prefabs/Dorlerex/Stage/SpriteInformation/Blood", go => {
+		Prefab("Prefabs/Dorlerex/Stage/SpriteInformation/Blood", go => {
 			go.AddComponent<Blood>();
-			P.G(go, "Front");
-			P.G(go, "Back");
+			Child(go, "Front");
+			Child(go, "Back");
 		});
-		P.P("Prefabs/Dorlerex/Stage/SpriteInformation/NumberSet", go => {
+		Prefab("Prefabs/Dorlerex/Stage/SpriteInformation/NumberSet", go => {
 			go.AddComponent<Number>();
-			for (int d = 0; d < 10; d++) P.G(go, d.ToString());
+			for (int d = 0; d < 10; d++) Child(go, d.ToString());
 		});
-		P.P("Prefabs/Dorlerex/Stage/Arrow", go => {
+		Prefab("Prefabs/Dorlerex/Stage/Arrow", go => {
 			UIArrow arrow = go.AddComponent<UIArrow>();
-			arrow.Direction = P.G(go, "Direction", typeof(Renderer));
+			arrow.Direction = Child(go, "Direction", typeof(Renderer));
 		});
-		P.P("Prefabs/renbenex/NewPrefab/NewGameUI", go => {
-			P.G(go, "Camera", typeof(Camera));
+		Prefab("Prefabs/renbenex/NewPrefab/NewGameUI", go => {
+			Child(go, "Camera", typeof(Camera));
 			GameUIController ui = go.AddComponent<GameUIController>();
 			ui.GameUI = new GameObject[0];
 			ui.PKUI = new GameObject[0];
-			ui.Shield = P.G(go, "Shield");
-			ui.PauseButton = new[] { P.G(go, "Pause0"), P.G(go, "Pause1") };
-			ui.TopLeftTrans = P.G(go, "TopLeft").transform;
-			ui.TopRightTrans = P.G(go, "TopRight").transform;
-			ui.BottomRightTrans = P.G(go, "BottomRight").transform;
-			ui.BottomTrans = P.G(go, "Bottom").transform;
-			ui.TopTrans = P.G(go, "Top").transform;
-			ui.LeftTrans = P.G(go, "Left").transform;
-			ui.myChooseRole = P.G(go, "ChooseRole").transform;
-			ui.myStopbutton = P.G(go, "Stop").transform;
-			ui.myBuffParent = P.G(go, "Buffs").transform;
-			ui.boxParent = P.G(go, "Boxes").transform;
-			ui.AllChildParent = P.G(go, "All").transform;
-			ui.buttomAnimation = P.G(go, "Bottom Animation", typeof(Animation)).GetComponent<Animation>();
+			ui.Shield = Child(go, "Shield");
+			ui.PauseButton = new[] { Child(go, "Pause0"), Child(go, "Pause1") };
+			ui.TopLeftTrans = Child(go, "TopLeft").transform;
+			ui.TopRightTrans = Child(go, "TopRight").transform;
+			ui.BottomRightTrans = Child(go, "BottomRight").transform;
+			ui.BottomTrans = Child(go, "Bottom").transform;
+			ui.TopTrans = Child(go, "Top").transform;
+			ui.LeftTrans = Child(go, "Left").transform;
+			ui.myChooseRole = Child(go, "ChooseRole").transform;
+			ui.myStopbutton = Child(go, "Stop").transform;
+			ui.myBuffParent = Child(go, "Buffs").transform;
+			ui.boxParent = Child(go, "Boxes").transform;
+			ui.AllChildParent = Child(go, "All").transform;
+			ui.buttomAnimation = Child(go, "Bottom Animation", typeof(Animation)).GetComponent<Animation>();
 			for (int i = 0; i < 6; i++)
 			{
-				UIDropMaterialController drop = P.C<UIDropMaterialController>(go, "Drop" + i);
-				drop.NumLabel = P.C<UILabel>(drop.gameObject, "Num");
+				UIDropMaterialController drop = Widget<UIDropMaterialController>(go, "Drop" + i);
+				drop.NumLabel = Widget<UILabel>(drop.gameObject, "Num");
 				drop.NumLabel.text = "0";
 				ui.DropMaterialNumList.Add(drop);
 			}
-			GameUItoMoveSoldier bar = P.C<GameUItoMoveSoldier>(go, "SoldierBar");
-			bar.MoveItem = P.C<G_ItemToMove>(bar.gameObject, "MoveItem");
-			bar.UIMiddlePanel = P.G(go, "Arean");
-			bar.CurrentAreanIndex = P.C<UILabel>(bar.UIMiddlePanel, "Cur");
-			bar.AllAreanIndex = P.C<UILabel>(bar.UIMiddlePanel, "All");
+			GameUItoMoveSoldier bar = Widget<GameUItoMoveSoldier>(go, "SoldierBar");
+			bar.MoveItem = Widget<G_ItemToMove>(bar.gameObject, "MoveItem");
+			bar.UIMiddlePanel = Child(go, "Arean");
+			bar.CurrentAreanIndex = Widget<UILabel>(bar.UIMiddlePanel, "Cur");
+			bar.AllAreanIndex = Widget<UILabel>(bar.UIMiddlePanel, "All");
 			for (int i = 0; i < 4; i++)
 			{
-				G_ItemSoldier slot = P.C<G_ItemSoldier>(bar.gameObject, "backupIcon" + i);
+				G_ItemSoldier slot = Widget<G_ItemSoldier>(bar.gameObject, "backupIcon" + i);
 				slot.gameObject.AddComponent<BoxCollider>();
-				slot.icon = P.C<UISprite>(slot.gameObject, "Icon");
-				slot.type = P.C<UISprite>(slot.gameObject, "Type");
-				slot.topbox = P.G(slot.gameObject, "TopBox");
-				slot.clock = P.G(slot.gameObject, "Clock");
-				slot.TeammaterIcon = P.G(slot.gameObject, "Teammater");
+				slot.icon = Widget<UISprite>(slot.gameObject, "Icon");
+				slot.type = Widget<UISprite>(slot.gameObject, "Type");
+				slot.topbox = Child(slot.gameObject, "TopBox");
+				slot.clock = Child(slot.gameObject, "Clock");
+				slot.TeammaterIcon = Child(slot.gameObject, "Teammater");
 				bar.soldierIconList.Add(slot);
 			}
 		});
-		P.P("Prefabs/renbenex/NewPrefab/StopUI", go => {
+		Prefab("Prefabs/renbenex/NewPrefab/StopUI", go => {
 			UIPause pause = go.AddComponent<UIPause>();
-			pause.buttonBack = P.C<UIEventListener>(go, "ButtonGoOn");
-			pause.buttonRestart = P.C<UIEventListener>(go, "ButtonRestart");
-			pause.buttonExit = P.C<UIEventListener>(go, "ButtonExit");
-			pause.starList = Enumerable.Range(0, 3).Select(i => P.C<UISprite>(go, "Star" + i)).ToArray();
-			pause.starLabelList = Enumerable.Range(0, 2).Select(i => P.C<UILabel>(go, "StarLabel" + i)).ToArray();
-			pause.mapnameLabel = P.C<UILabel>(go, "MapName");
-			pause.curmapnameLabel = P.C<UILabel>(go, "CurMap");
+			pause.buttonBack = Widget<UIEventListener>(go, "ButtonGoOn");
+			pause.buttonRestart = Widget<UIEventListener>(go, "ButtonRestart");
+			pause.buttonExit = Widget<UIEventListener>(go, "ButtonExit");
+			pause.starList = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(go, "Star" + i)).ToArray();
+			pause.starLabelList = Enumerable.Range(0, 2).Select(i => Widget<UILabel>(go, "StarLabel" + i)).ToArray();
+			pause.mapnameLabel = Widget<UILabel>(go, "MapName");
+			pause.curmapnameLabel = Widget<UILabel>(go, "CurMap");
 		});
-		P.P("Prefabs/renbenex/NewPrefab/LoseUI", go => {
+		Prefab("Prefabs/renbenex/NewPrefab/LoseUI", go => {
 			UICheckpointsFail fail = go.AddComponent<UICheckpointsFail>();
-			fail.EventHandle = new[] { "ButtonExit", "ButtonGoOn", "ButtonRestart" }.Select(n => P.C<UIEventListener>(go, n)).ToArray();
-			fail.CenterBG = Enumerable.Range(0, 3).Select(i => P.C<UISprite>(go, "Center" + i)).ToArray();
-			fail.RedNumLabel = P.C<UILabel>(go, "RedNum");
+			fail.EventHandle = new[] { "ButtonExit", "ButtonGoOn", "ButtonRestart" }.Select(n => Widget<UIEventListener>(go, n)).ToArray();
+			fail.CenterBG = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(go, "Center" + i)).ToArray();
+			fail.RedNumLabel = Widget<UILabel>(go, "RedNum");
 		});
-		P.P("Prefabs/nornetro/Settlement/SettleCenter", go => {
+		Prefab("Prefabs/nornetro/Settlement/SettleCenter", go => {
 			SettlementController settle = go.AddComponent<SettlementController>();
-			settle.PlayerExpFrontSprite = P.C<UISprite>(go, "ExpFront");
-			settle.PlayerExp = P.C<UILabel>(go, "Exp");
-			settle.ExpPanel = P.G(go, "ExpPanel");
-			P.G(settle.ExpPanel, "expicon");
-			P.G(settle.ExpPanel, "LevelUpData");
-			settle.CoinsPanel = P.G(go, "CoinsPanel");
-			P.G(settle.CoinsPanel, "CoinsIcon");
-			settle.CoinsValue = P.C<UILabel>(settle.CoinsPanel, "Coins");
-			UISprite[] bars = new[] { "Left", "Middle", "Right" }.Select(n => P.C<UISprite>(P.G(go, n), "Slider")).ToArray();
-			foreach (UISprite bar in bars) P.C<UISprite>(bar.transform.parent.gameObject, "Tag0");
+			settle.PlayerExpFrontSprite = Widget<UISprite>(go, "ExpFront");
+			settle.PlayerExp = Widget<UILabel>(go, "Exp");
+			settle.ExpPanel = Child(go, "ExpPanel");
+			Child(settle.ExpPanel, "expicon");
+			Child(settle.ExpPanel, "LevelUpData");
+			settle.CoinsPanel = Child(go, "CoinsPanel");
+			Child(settle.CoinsPanel, "CoinsIcon");
+			settle.CoinsValue = Widget<UILabel>(settle.CoinsPanel, "Coins");
+			UISprite[] bars = new[] { "Left", "Middle", "Right" }.Select(n => Widget<UISprite>(Child(go, n), "Slider")).ToArray();
+			foreach (UISprite bar in bars) Widget<UISprite>(bar.transform.parent.gameObject, "Tag0");
 			settle.LeftSlider = bars[0];
 			settle.MiddleSlider = bars[1];
 			settle.RightSlider = bars[2];
-			settle.LeftExpValue = P.C<UILabel>(go, "LeftExp");
-			settle.MiddleExpValue = P.C<UILabel>(go, "MiddleExp");
-			settle.RightExpValue = P.C<UILabel>(go, "RightExp");
-			settle.ClickContinue = P.C<UIEventListener>(go, "Continue");
-			settle.UIGrid = P.G(go, "Grid");
-			settle.BoxTemple = P.G(go, "Box");
+			settle.LeftExpValue = Widget<UILabel>(go, "LeftExp");
+			settle.MiddleExpValue = Widget<UILabel>(go, "MiddleExp");
+			settle.RightExpValue = Widget<UILabel>(go, "RightExp");
+			settle.ClickContinue = Widget<UIEventListener>(go, "Continue");
+			settle.UIGrid = Child(go, "Grid");
+			settle.BoxTemple = Child(go, "Box");
 			UIDropItemBoxController box = settle.BoxTemple.AddComponent<UIDropItemBoxController>();
-			box.IconParent = P.G(settle.BoxTemple, "Icon");
-			box.IconBG = P.C<UISprite>(settle.BoxTemple, "IconBG");
-			box.BoxIcon = P.C<UISprite>(settle.BoxTemple, "BoxIcon");
+			box.IconParent = Child(settle.BoxTemple, "Icon");
+			box.IconBG = Widget<UISprite>(settle.BoxTemple, "IconBG");
+			box.BoxIcon = Widget<UISprite>(settle.BoxTemple, "BoxIcon");
 		});
-		foreach (string icon in new[] { "weapon1", "item" }) P.P("Prefabs/IconPrefabs/" + icon, go => go.AddComponent<UISprite>());
-		P.P("Prefabs/nornetro/GameOver/PassedGame", go => {
+		IconPrefabs("weapon1", "item");
+		Prefab("Prefabs/nornetro/GameOver/PassedGame", go => {
 			UIGameOverController over = go.AddComponent<UIGameOverController>();
-			over.EventHandle = new[] { P.C<UIEventListener>(go, "Continue") };
-			over.StarDesInfo = Enumerable.Range(0, 3).Select(i => P.C<UILabel>(go, "StarDes" + i)).ToArray();
-			over.KillBossIndex = P.C<UILabel>(go, "KillBoss");
-			over.CrownNumIndex = P.C<UILabel>(go, "CrownNum");
-			over.StarTag = Enumerable.Range(0, 3).Select(i => P.G(go, "StarTag" + i)).ToArray();
-			over.AwardSets = P.G(go, "AwardSets");
-			over.AwardNum = P.C<UILabel>(over.AwardSets, "AwardNum");
-			over.AwardIcon = P.C<UISprite>(over.AwardSets, "AwardIcon");
-			over.AwardIndex = P.C<UILabel>(go, "AwardIndex");
-			over.AwardProp = P.C<UILabel>(go, "AwardProp");
-			over.Stars = Enumerable.Range(0, 3).Select(i => P.C<UISprite>(go, "BG0Star" + i)).ToArray();
+			over.EventHandle = new[] { Widget<UIEventListener>(go, "Continue") };
+			over.StarDesInfo = Enumerable.Range(0, 3).Select(i => Widget<UILabel>(go, "StarDes" + i)).ToArray();
+			over.KillBossIndex = Widget<UILabel>(go, "KillBoss");
+			over.CrownNumIndex = Widget<UILabel>(go, "CrownNum");
+			over.StarTag = Enumerable.Range(0, 3).Select(i => Child(go, "StarTag" + i)).ToArray();
+			over.AwardSets = Child(go, "AwardSets");
+			over.AwardNum = Widget<UILabel>(over.AwardSets, "AwardNum");
+			over.AwardIcon = Widget<UISprite>(over.AwardSets, "AwardIcon");
+			over.AwardIndex = Widget<UILabel>(go, "AwardIndex");
+			over.AwardProp = Widget<UILabel>(go, "AwardProp");
+			over.Stars = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(go, "BG0Star" + i)).ToArray();
 			over.StartEffectsObj = new GameObject[0];
-			over.MiddleOBJ = P.G(go, "Middle");
+			over.MiddleOBJ = Child(go, "Middle");
 		});
 	}
 
 	static void Unit(string path, Type unit, string tag)
 	{
-		P.P(path, go => {
+		Prefab(path, go => {
 			go.tag = tag;
 			go.AddComponent<Animator>();
 			go.AddComponent<Rigidbody>();
 			go.AddComponent<BoxCollider>();
-			GameObject box = P.G(go, "AtkBox", typeof(BoxCollider));
+			GameObject box = Child(go, "AtkBox", typeof(BoxCollider));
 			box.tag = "AtkBox";
 			go.AddComponent(unit);
 		});

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 using static Job05MainmapTests;
 
 // Job 7: sweep a cleared stage from the stage page (UISelectLevelN's clean button, UISaoDangController, UISaoDangResult,
@@ -101,29 +102,29 @@ public class Job07SweepTests : GameTest
 	// stop conditions, the start button with its spinner, and the buttons sending their events to the panel.
 	static void SweepPrefabs()
 	{
-		P("Prefabs/nornetro/SaoDangCenter/SaoDangPanel", go => {
+		Prefab("Prefabs/nornetro/SaoDangCenter/SaoDangPanel", go => {
 			UISaoDangController c = go.AddComponent<UISaoDangController>();
-			c.SaoDangUIPanel = G(go, "Panel");
-			c.SaoDangResultPanel = C<UIPanel>(go, "ResultPanel");
-			c.UIGrid = G(c.SaoDangResultPanel.gameObject, "Grid");
-			c.RaidsStopCondition = Enumerable.Range(0, 3).Select(i => C<UIToggle>(go, "Stop" + i)).ToList();
-			c.Shinee = Enumerable.Range(0, 3).Select(i => G(go, "Shinee" + i)).ToList();
-			c.Circle = Enumerable.Range(0, 3).Select(i => G(go, "Circle" + i)).ToList();
-			c.CircleBG = Enumerable.Range(0, 3).Select(i => C<UISprite>(go, "CircleBG" + i)).ToList();
-			c.EventBG = Enumerable.Range(0, 3).Select(i => C<UISprite>(go, "EventBG" + i)).ToList();
-			c.LoadingGm = G(go, "Loading");
-			c.RaidsButtonBG = C<UISprite>(go, "RaidsBG");
-			c.RaidsButtonLabel = C<UILabel>(go, "RaidsLabel");
+			c.SaoDangUIPanel = Child(go, "Panel");
+			c.SaoDangResultPanel = Widget<UIPanel>(go, "ResultPanel");
+			c.UIGrid = Child(c.SaoDangResultPanel.gameObject, "Grid");
+			c.RaidsStopCondition = Enumerable.Range(0, 3).Select(i => Widget<UIToggle>(go, "Stop" + i)).ToList();
+			c.Shinee = Enumerable.Range(0, 3).Select(i => Child(go, "Shinee" + i)).ToList();
+			c.Circle = Enumerable.Range(0, 3).Select(i => Child(go, "Circle" + i)).ToList();
+			c.CircleBG = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(go, "CircleBG" + i)).ToList();
+			c.EventBG = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(go, "EventBG" + i)).ToList();
+			c.LoadingGm = Child(go, "Loading");
+			c.RaidsButtonBG = Widget<UISprite>(go, "RaidsBG");
+			c.RaidsButtonLabel = Widget<UILabel>(go, "RaidsLabel");
 			foreach (string[] b in new[] { new[] { "OneRound", "OneRoundEvent" }, new[] { "TenRound", "TenRoundEvent" },
 				new[] { "ClearEnergy", "ClearEnergyEvent" }, new[] { "Raids", "RaidsEvent" }, new[] { "Close", "CloseEventHandle" } })
-				TransitionScene.Button(go, b[0], b[1]);
+				Button(go, b[0], go, b[1]);
 		});
-		P("Prefabs/nornetro/SaoDangCenter/SaoDangResult", go => {
+		Prefab("Prefabs/nornetro/SaoDangCenter/SaoDangResult", go => {
 			UISaoDangResult r = go.AddComponent<UISaoDangResult>();
-			r.Title = C<UILabel>(go, "Title");
-			r.CoinsValue = C<UILabel>(go, "Coins");
-			r.MaterialValue = C<UILabel>(go, "Material");
-			r.EquipValue = C<UILabel>(go, "Equip");
+			r.Title = Widget<UILabel>(go, "Title");
+			r.CoinsValue = Widget<UILabel>(go, "Coins");
+			r.MaterialValue = Widget<UILabel>(go, "Material");
+			r.EquipValue = Widget<UILabel>(go, "Equip");
 		});
 	}
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 using static Job08BagTests;
 
 // Job 9: the smithy (UISmithyController, its package panel and the charge branch) against the server stand-in.
@@ -20,23 +21,23 @@ public class Job09SmithyTests : GameTest
 	static UISmithyController Smithy(int entryType, int sid, int level)
 	{
 		SharedPrefabs();
-		P("Prefabs/nornetro/Effects/recharge", go => {
+		Prefab("Prefabs/nornetro/Effects/recharge", go => {
 			go.AddComponent<UIRechargeEffects>();
-			C<ParticleSystem>(go, "Effect_MidStar");
+			Widget<ParticleSystem>(go, "Effect_MidStar");
 		});
 		foreach (string fx in new[] { "engul_effect", "evolution_effect" })
-			P("Prefabs/nornetro/Effects/" + fx, go => { go.AddComponent<UIEngulfEffects>(); go.AddComponent<ParticleSystem>(); });
-		P("Prefabs/nornetro/Settlement/ExplosionProfab");
-		P("Prefabs/nornetro/PromptionCenter/PromptionPop", go => {
+			Prefab("Prefabs/nornetro/Effects/" + fx, go => { go.AddComponent<UIEngulfEffects>(); go.AddComponent<ParticleSystem>(); });
+		Prefab("Prefabs/nornetro/Settlement/ExplosionProfab");
+		Prefab("Prefabs/nornetro/PromptionCenter/PromptionPop", go => {
 			UIPromptionPopController p = go.AddComponent<UIPromptionPopController>();
 			Widgets(p, go, "EqupInfoPanle", "PromptionTitle", "PromptionConfrim", "SingleProperty", "AddIndex", "AddIndexDes", "AddValue", "DoubleAddProperty", "DesProperty", "Name", "AddLevel", "MaxIndex");
-			p.BG = C<UISprite>(InitDataScene.Child(go, "Icon"), "BG");
+			p.BG = Widget<UISprite>(Child(go, "Icon"), "BG");
 			p.StarsController = Stars(go);
 		});
-		P("Prefabs/nornetro/Enhance/StrengtheingComplete", go => {
+		Prefab("Prefabs/nornetro/Enhance/StrengtheingComplete", go => {
 			UIStrengtheingComplete c = go.AddComponent<UIStrengtheingComplete>();
 			Widgets(c, go, "EquipName", "NextLevel", "Value1", "Value2", "ValueIndex", "PromptionConfrim", "ClothEffects", "AddIndexDes");
-			c.EquipBG = C<UISprite>(InitDataScene.Child(go, "Icon"), "BG");
+			c.EquipBG = Widget<UISprite>(Child(go, "Icon"), "BG");
 			c.StarController = Stars(go);
 		});
 		UISmithyEquip fromBag = new GameObject("equipment_" + sid).AddComponent<UISmithyEquip>();
@@ -50,34 +51,34 @@ public class Job09SmithyTests : GameTest
 		foreach (string h in new[] { "H10", "H11", "H21", "H22", "H23", "H24" }) PlayerPrefs.SetInt(PlayerClass.Global_UserId + h, 1);
 
 		GameObject root = new GameObject("UI Root");
-		GameObject go = InitDataScene.Child(InitDataScene.Child(root, "Camera"), "Smithy");
+		GameObject go = Child(Child(root, "Camera"), "Smithy");
 		go.SetActive(false);
 		UISmithyController s = go.AddComponent<UISmithyController>();
-		s.MainBranch = Enumerable.Range(0, 3).Select(i => C<UISprite>(go, "Branch" + i)).ToArray();
-		s.MainBranchLabel = Enumerable.Range(0, 3).Select(i => C<UISprite>(go, "BranchLabel" + i)).ToArray();
-		s.MainBranchFrame = new[] { "Recharge", "Engulf", "Evolution" }.Select(n => InitDataScene.Child(go, n)).ToArray();
-		s.EventHandle = new[] { "RechargeButton", "TunshiButton", "IncreaseButton" }.Select(n => C<UIEventListener>(go, n)).ToArray();
-		s.RedDimondNum = C<UILabel>(go, "Red");
-		s.BlueDimondNum = C<UILabel>(go, "Blue");
-		s.CoinsValue = C<UILabel>(go, "Coins");
-		s.DragPanel = InitDataScene.Child(go, "DragPanel").transform;
-		s.Loading = InitDataScene.Child(go, "Loading");
-		s.Shield = Enumerable.Range(0, 5).Select(i => InitDataScene.Child(go, "Shield" + i)).ToArray();
-		s.CloseButton = UiPrefabs.Button(go, "Close", go, "CloseAction");
-		PackagePanel(InitDataScene.Child(go, "PackagePanel"), true);
+		s.MainBranch = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(go, "Branch" + i)).ToArray();
+		s.MainBranchLabel = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(go, "BranchLabel" + i)).ToArray();
+		s.MainBranchFrame = new[] { "Recharge", "Engulf", "Evolution" }.Select(n => Child(go, n)).ToArray();
+		s.EventHandle = new[] { "RechargeButton", "TunshiButton", "IncreaseButton" }.Select(n => Widget<UIEventListener>(go, n)).ToArray();
+		s.RedDimondNum = Widget<UILabel>(go, "Red");
+		s.BlueDimondNum = Widget<UILabel>(go, "Blue");
+		s.CoinsValue = Widget<UILabel>(go, "Coins");
+		s.DragPanel = Child(go, "DragPanel").transform;
+		s.Loading = Child(go, "Loading");
+		s.Shield = Enumerable.Range(0, 5).Select(i => Child(go, "Shield" + i)).ToArray();
+		s.CloseButton = Button(go, "Close", go, "CloseAction");
+		PackagePanel(Child(go, "PackagePanel"), true);
 
 		GameObject frame = s.MainBranchFrame[0];
 		UISmithyRechargeController r = frame.AddComponent<UISmithyRechargeController>();
-		r.ChargedCurrentValue = Enumerable.Range(0, 3).Select(i => C<UILabel>(frame, "Pool" + i)).ToArray();
-		r.ChargedCurrentValueSlider = Enumerable.Range(0, 3).Select(i => C<UISprite>(frame, "PoolBar" + i)).ToArray();
-		r.ChargedCurrentSliderTag = Enumerable.Range(0, 3).Select(i => C<UISprite>(frame, "PoolTag" + i)).ToArray();
-		r.ChargeCurrentTagTab = Enumerable.Range(0, 3).Select(i => C<UILabel>(frame, "PoolTab" + i)).ToArray();
-		r.CharegeDeritTrans = Enumerable.Range(0, 3).Select(i => InitDataScene.Child(frame, "From" + i).transform).ToArray();
-		r.CurrentChargedEquipTransp = Door(InitDataScene.Child(frame, "Altar"), "Door");
-		r.CurrentEquipExpSprite = C<UISprite>(frame, "Exp");
-		r.CurrentUsedExpSprite = C<UISprite>(frame, "UsedExp");
-		r.CurrentEquipExpValue = C<UILabel>(frame, "ExpValue");
-		r.ChargedButton = C<UISprite>(frame, "ChargeButton");
+		r.ChargedCurrentValue = Enumerable.Range(0, 3).Select(i => Widget<UILabel>(frame, "Pool" + i)).ToArray();
+		r.ChargedCurrentValueSlider = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(frame, "PoolBar" + i)).ToArray();
+		r.ChargedCurrentSliderTag = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(frame, "PoolTag" + i)).ToArray();
+		r.ChargeCurrentTagTab = Enumerable.Range(0, 3).Select(i => Widget<UILabel>(frame, "PoolTab" + i)).ToArray();
+		r.CharegeDeritTrans = Enumerable.Range(0, 3).Select(i => Child(frame, "From" + i).transform).ToArray();
+		r.CurrentChargedEquipTransp = Door(Child(frame, "Altar"), "Door");
+		r.CurrentEquipExpSprite = Widget<UISprite>(frame, "Exp");
+		r.CurrentUsedExpSprite = Widget<UISprite>(frame, "UsedExp");
+		r.CurrentEquipExpValue = Widget<UILabel>(frame, "ExpValue");
+		r.ChargedButton = Widget<UISprite>(frame, "ChargeButton");
 		r.ChargeEventAction = r.ChargedButton.gameObject;
 		UIButtonMessage charge = r.ChargeEventAction.AddComponent<UIButtonMessage>();
 		charge.target = frame;
@@ -86,59 +87,48 @@ public class Job09SmithyTests : GameTest
 
 		// The engulf and evolve controllers stay active (they keep their instances); their frames start hidden.
 		frame = s.MainBranchFrame[1];
-		UISmithyEngulfController e = C<UISmithyEngulfController>(go, "EngulfStation");
+		UISmithyEngulfController e = Widget<UISmithyEngulfController>(go, "EngulfStation");
 		Widgets(e, frame, "CostCoinsValue", "CurrentEngulfEquipTrans", "CurrentEquipExpValue", "CurrentEquipExpSprite", "CurrentEquipExpIncreaseSprite");
 		e.EngulfMaterialDoor = Enumerable.Range(0, 6).Select(i => Door(frame, "Material" + i)).ToArray();
 		e.EngulfEquipDoor = Door(frame, "EquipDoor");
-		e.EngulfEventButton = new[] { UiPrefabs.Button(frame, "BestButton", e.gameObject, "BestSelectEventAction"), UiPrefabs.Button(frame, "EngulfButton", e.gameObject, "EngulfEventAction") };
+		e.EngulfEventButton = new[] { Button(frame, "BestButton", e.gameObject, "BestSelectEventAction"), Button(frame, "EngulfButton", e.gameObject, "EngulfEventAction") };
 		e.MoFaZhen = MoFaZhen<UIMyRotation>(frame);
 
 		frame = s.MainBranchFrame[2];
-		UISmithyEvolutionController v = C<UISmithyEvolutionController>(go, "EvolutionStation");
+		UISmithyEvolutionController v = Widget<UISmithyEvolutionController>(go, "EvolutionStation");
 		Widgets(v, frame, "InitialAtkValue", "InitialValueIndex", "InitialValueIcon", "InitalLevel", "TargetEquipTrans", "TargetAtkValue", "TargetValueIndex", "TargetValueIcon", "NeedCoinsValue", "NextTargetLevel");
 		v.InitialEquipTrans = Door(frame, "Initial").transform;
-		InitDataScene.Child(v.InitialEquipTrans.gameObject, "SigleInfo");
-		InitDataScene.Child(v.TargetEquipTrans.gameObject, "SigleInfo");
-		InitDataScene.Child(v.TargetEquipTrans.gameObject, "BGFrame");
+		Child(v.InitialEquipTrans.gameObject, "SigleInfo");
+		Child(v.TargetEquipTrans.gameObject, "SigleInfo");
+		Child(v.TargetEquipTrans.gameObject, "BGFrame");
 		v.NeedEquipmentTransSets = Enumerable.Range(0, 3).Select(i => {
-			GameObject n = InitDataScene.Child(frame, "Need" + i);
-			foreach (string c in new[] { "Icon", "Fill", "MaxLevel", "num" }) InitDataScene.Child(n, c).SetActive(false);
-			InitDataScene.Child(n, "IconBG");
-			C<UISprite>(n.transform.FindChild("Icon").gameObject, "IconBG");
-			C<UILabel>(n.transform.FindChild("MaxLevel").gameObject, "Level");
+			GameObject n = Child(frame, "Need" + i);
+			foreach (string c in new[] { "Icon", "Fill", "MaxLevel", "num" }) Child(n, c).SetActive(false);
+			Child(n, "IconBG");
+			Widget<UISprite>(n.transform.FindChild("Icon").gameObject, "IconBG");
+			Widget<UILabel>(n.transform.FindChild("MaxLevel").gameObject, "Level");
 			n.transform.FindChild("num").gameObject.AddComponent<UILabel>();
 			return n.transform;
 		}).ToArray();
-		v.EngulfEventButton = UiPrefabs.Button(frame, "EvolveButton", v.gameObject, "EvolutionAction");
+		v.EngulfEventButton = Button(frame, "EvolveButton", v.gameObject, "EvolutionAction");
 		s.MainBranchFrame[1].SetActive(false);
 		s.MainBranchFrame[2].SetActive(false);
 		go.SetActive(true);
 		return s;
 	}
 
-	// Each named field of c gets a child of parent: the child itself, its transform or a new widget of the field's type.
-	internal static void Widgets(Component c, GameObject parent, params string[] names)
-	{
-		foreach (string n in names)
-		{
-			System.Reflection.FieldInfo f = c.GetType().GetField(n);
-			GameObject w = InitDataScene.Child(parent, n);
-			f.SetValue(c, f.FieldType == typeof(GameObject) ? w : f.FieldType == typeof(Transform) ? w.transform : (object)w.AddComponent(f.FieldType));
-		}
-	}
-
 	static UISmithyDoor Door(GameObject parent, string name)
 	{
-		UISmithyDoor d = C<UISmithyDoor>(parent, name);
+		UISmithyDoor d = Widget<UISmithyDoor>(parent, name);
 		d.Door = d.gameObject.AddComponent<UISprite>();
-		d.LeaderBG = C<UISprite>(d.gameObject, "LeaderBG");
-		d.PutIndex = InitDataScene.Child(d.gameObject, "PutIndex");
+		d.LeaderBG = Widget<UISprite>(d.gameObject, "LeaderBG");
+		d.PutIndex = Child(d.gameObject, "PutIndex");
 		return d;
 	}
 
 	static T MoFaZhen<T>(GameObject frame) where T : Component
 	{
-		T m = C<T>(frame, "MoFaZhen");
+		T m = Widget<T>(frame, "MoFaZhen");
 		m.gameObject.AddComponent<UISprite>();
 		m.gameObject.AddComponent<TweenAlpha>();
 		return m;
@@ -146,8 +136,8 @@ public class Job09SmithyTests : GameTest
 
 	static UIStarController Stars(GameObject parent)
 	{
-		UIStarController s = C<UIStarController>(parent, "Stars");
-		s.StarList = Enumerable.Range(0, 5).Select(i => InitDataScene.Child(s.gameObject, "Star" + i)).ToArray();
+		UIStarController s = Widget<UIStarController>(parent, "Stars");
+		s.StarList = Enumerable.Range(0, 5).Select(i => Child(s.gameObject, "Star" + i)).ToArray();
 		return s;
 	}
 
@@ -162,14 +152,14 @@ public class Job09SmithyTests : GameTest
 		Assert.Equal("50", r.ChargedCurrentValue[0].text);
 		Assert.Equal("50/50", r.CurrentEquipExpValue.text);
 		Click(r.ChargeEventAction);
-		UISystemPopUp pop = LastPop();
+		UISystemPopUp pop = LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject);
 		Assert.Equal(30, pop.ActionType);
 		Click(pop.ActionButton[0]);
 		EngineHost.RunUntil(() => r.ChargedCurrentValue[0].text == "40" || EngineHost.Errors.Count > 0);
 		NoErrors();
 		Assert.Equal("POST /Intensify/charged userid=10001&id=501", LastPost());
 		Assert.Equal("40", PlayerClass.Global_EquipmentList.First(e => e.id == "501").current_equipment_exp);
-		Assert.Equal(ChineseConfig.SmithyVar[20], LastPop().Content.text);
+		Assert.Equal(ChineseConfig.SmithyVar[20], LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject).Content.text);
 	}
 
 	static void Settle()
@@ -197,7 +187,7 @@ public class Job09SmithyTests : GameTest
 		Assert.Equal("50/50", e.CurrentEquipExpValue.text);
 		Assert.Equal("190", e.CostCoinsValue.text); // 200 a piece, less 5% for VIP 1
 		Click(e.EngulfEventButton[1]);
-		UISystemPopUp pop = LastPop();
+		UISystemPopUp pop = LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject);
 		Assert.Equal(31, pop.ActionType);
 		Click(pop.ActionButton[0]);
 		EngineHost.RunUntil(() => e.CurrentEngulfEquip == null || EngineHost.Errors.Count > 0);
@@ -219,7 +209,7 @@ public class Job09SmithyTests : GameTest
 		Assert.Equal("190", v.NeedCoinsValue.text);
 		Assert.Equal("+3", v.NextTargetLevel.text);
 		Click(v.EngulfEventButton);
-		pop = LastPop();
+		pop = LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject);
 		Assert.Equal(ChineseConfig.SmithyVar[22], pop.Content.text); // the spare sword 505 is itself levelled
 		Click(pop.ActionButton[0]);
 		EngineHost.RunUntil(() => v.CurrentEvolutionEquip == null || EngineHost.Errors.Count > 0);
@@ -247,7 +237,7 @@ public class Job09SmithyTests : GameTest
 		Assert.Equal(505, e.SelectedEngulfMaterial.Single().SpecialID);
 		Assert.Equal("40/50", e.CurrentEquipExpValue.text); // the +1 sword is worth 10
 		Click(e.EngulfEventButton[1]);
-		Assert.Equal(ChineseConfig.SmithyVar[21], LastPop().Content.text); // a levelled piece would be used up
+		Assert.Equal(ChineseConfig.SmithyVar[21], LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject).Content.text); // a levelled piece would be used up
 	}
 
 	[Fact]
@@ -262,14 +252,9 @@ public class Job09SmithyTests : GameTest
 		Assert.Equal("[00ff00]0[-]/1", need.FindChild("num").GetComponent<UILabel>().text);
 		Assert.True(need.FindChild("Fill").gameObject.activeSelf);
 		Click(v.EngulfEventButton);
-		Assert.Equal(ChineseConfig.SmithyVar[17], LastPop().Content.text);
-		Assert.Equal(0, LastPop().ActionType);
+		Assert.Equal(ChineseConfig.SmithyVar[17], LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject).Content.text);
+		Assert.Equal(0, LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject).ActionType);
 		Assert.Empty(GameServerHost.Requests);
-	}
-
-	static UISystemPopUp LastPop()
-	{
-		return UISmithyController.UISmithyControllerInstant.GetComponentsInChildren<UISystemPopUp>().Last();
 	}
 
 	[Fact]
@@ -280,7 +265,7 @@ public class Job09SmithyTests : GameTest
 		UISmithyRechargeController r = SmithyScene();
 		Serve("Intensify/charged", "{\"error\":1,\"msg\":\"no\"}");
 		Click(r.ChargeEventAction);
-		UISystemPopUp pop = LastPop();
+		UISystemPopUp pop = LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject);
 		Click(pop.ActionButton[0]);
 		EngineHost.RunUntil(() => pop.ActionType == 0);
 		NoErrors();
@@ -296,7 +281,7 @@ public class Job09SmithyTests : GameTest
 		PlayerClass.Global_Weapon_Debris = 0;
 		UISmithyRechargeController r = SmithyScene();
 		Click(r.ChargeEventAction);
-		Assert.Equal(ChineseConfig.SmithyVar[11], LastPop().Content.text);
-		Assert.Equal(0, LastPop().ActionType);
+		Assert.Equal(ChineseConfig.SmithyVar[11], LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject).Content.text);
+		Assert.Equal(0, LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject).ActionType);
 	}
 }

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 using static Job08BagTests;
-using static Job09SmithyTests;
 
 // Job 10: the members screen (UIMemberCenterController with UIMemberStrengthening), the team screen
 // (TeamChangeController, TeamManagerClass), the buffs before a stage (UIMemberBuffSelect) and the skill screen
@@ -13,10 +13,10 @@ public class Job10MembersTests : GameTest
 	// The role models as the prefabs have them: the model, its weapon holder and its idle animator.
 	static void Models()
 	{
-		P("AssetBundle/99001");
-		P("Prefabs/UIModel/p001", go => go.AddComponent<UIprincessDress>());
+		Prefab("AssetBundle/99001");
+		Prefab("Prefabs/UIModel/p001", go => go.AddComponent<UIprincessDress>());
 		foreach (string m in new[] { "1001_l", "1001", "1002", "1003", "1004" })
-			P("Prefabs/UIModel/" + m, go => {
+			Prefab("Prefabs/UIModel/" + m, go => {
 				go.AddComponent<modelselfItem>();
 				go.AddComponent<modelSkillController>().myAm = go.AddComponent<Animator>();
 			});
@@ -25,56 +25,56 @@ public class Job10MembersTests : GameTest
 	// A member slot: the listener with its detail, icon, selection ring and "coming" marks.
 	static UIEventListener Slot(GameObject parent, string name)
 	{
-		UIEventListener l = C<UIEventListener>(parent, name);
+		UIEventListener l = Widget<UIEventListener>(parent, name);
 		l.gameObject.AddComponent<BoxCollider>();
 		l.gameObject.AddComponent<UIButtonScale>();
 		UIMemberDetail d = l.gameObject.AddComponent<UIMemberDetail>();
 		Widgets(d, l.gameObject, "Icon", "Frame", "Comming", "CommingBG");
-		C<UISprite>(l.gameObject, "shinee");
+		Widget<UISprite>(l.gameObject, "shinee");
 		return l;
 	}
 
 	// The scene "TeamCenter-iphone": the member slots, the reserve pages, the info panel and the strengthen panel.
 	static UIMemberCenterController MemberScene()
 	{
-		UiPrefabs.SystemPopUp();
-		P("Prefabs/nornetro/GameOver/ExplosionProfab");
+		SystemPopUp();
+		Prefab("Prefabs/nornetro/GameOver/ExplosionProfab");
 		Models();
 		foreach (string h in new[] { "H6", "H7", "H8", "H30", "H42" }) PlayerPrefs.SetInt(PlayerClass.Global_UserId + h, 1);
 
-		GameObject anchor = InitDataScene.Child(InitDataScene.Child(new GameObject("UI Root"), "Camera"), "Anchor");
-		GameObject go = InitDataScene.Child(anchor, "MemberCenter");
+		GameObject anchor = Child(Child(new GameObject("UI Root"), "Camera"), "Anchor");
+		GameObject go = Child(anchor, "MemberCenter");
 		go.SetActive(false);
 		UIMemberCenterController m = go.AddComponent<UIMemberCenterController>();
 		Widgets(m, go, "SoldierSoulNum", "CoinsNum", "MemberLevelValue", "MemberCareenValue", "MemberPropertiesValue", "MemberPropertyIcon", "MemberATKValue", "MemberHPValue", "MemberAtkAddValue", "MemberHpAddValue", "MemberSkillValue", "MemberSkillLevel", "SwapPanel", "MemberInfoPanel", "ModleParent", "SoulUpgradePanel");
-		m.EventHandle = new[] { "ClosButton", "Weapon", "Ring" }.Select(n => C<UIEventListener>(go, n)).ToArray();
+		m.EventHandle = new[] { "ClosButton", "Weapon", "Ring" }.Select(n => Widget<UIEventListener>(go, n)).ToArray();
 		m.MemberEventHandle = Enumerable.Range(1, 4).Select(i => Slot(go, "Member" + i)).ToArray();
 		m.WaitEventHandle = Enumerable.Range(0, 8).Select(i => Slot(go, "Wait" + i)).ToArray();
-		m.MemberBG = Enumerable.Range(0, 4).Select(i => InitDataScene.Child(go, "MemberBG" + i)).ToArray();
-		m.WaitBG = Enumerable.Range(0, 4).Select(i => InitDataScene.Child(go, "WaitBG" + i)).ToArray();
-		m.Shield = Enumerable.Range(0, 7).Select(i => InitDataScene.Child(go, "Shield" + i)).ToArray();
+		m.MemberBG = Enumerable.Range(0, 4).Select(i => Child(go, "MemberBG" + i)).ToArray();
+		m.WaitBG = Enumerable.Range(0, 4).Select(i => Child(go, "WaitBG" + i)).ToArray();
+		m.Shield = Enumerable.Range(0, 7).Select(i => Child(go, "Shield" + i)).ToArray();
 		foreach (GameObject s in m.Shield) s.SetActive(false);
-		UIMemberPageController page = C<UIMemberPageController>(go, "WaitPages");
-		page.UIGridMember = new[] { InitDataScene.Child(page.gameObject, "Grid0"), InitDataScene.Child(page.gameObject, "Grid1") };
+		UIMemberPageController page = Widget<UIMemberPageController>(go, "WaitPages");
+		page.UIGridMember = new[] { Child(page.gameObject, "Grid0"), Child(page.gameObject, "Grid1") };
 		page.ButtonHandle = new[] { "Left", "Right" }.Select(n => {
-			GameObject b = InitDataScene.Child(page.gameObject, n);
+			GameObject b = Child(page.gameObject, n);
 			b.AddComponent<BoxCollider>();
-			return C<UISprite>(b, "Background");
+			return Widget<UISprite>(b, "Background");
 		}).ToArray();
 		m.WaitMemberPageController = page;
 
-		UIMemberStrengthening st = C<UIMemberStrengthening>(InitDataScene.Child(go, "Strengthen"), "Panel");
+		UIMemberStrengthening st = Widget<UIMemberStrengthening>(Child(go, "Strengthen"), "Panel");
 		st.MemberController = m;
 		Widgets(st, st.gameObject, "levelUp_Effect", "LevelUpgradePrice", "PropertyUpgradePrice", "UnlockPrice");
 		st.UpgradeEventHandle = new[] { "UpgradeLevelButton", "UpgradePropertyButton", "UnclockButton" }.Select(n => {
-			UIEventListener b = C<UIEventListener>(InitDataScene.Child(st.gameObject, n + "Frame"), n);
+			UIEventListener b = Widget<UIEventListener>(Child(st.gameObject, n + "Frame"), n);
 			b.gameObject.AddComponent<BoxCollider>();
-			C<UISprite>(b.gameObject, "1");
-			C<UILabel>(b.gameObject, "LevelUpIndex");
+			Widget<UISprite>(b.gameObject, "1");
+			Widget<UILabel>(b.gameObject, "LevelUpIndex");
 			return b;
 		}).ToArray();
-		st.SoulIcon = Enumerable.Range(0, 10).Select(i => C<UISprite>(st.gameObject, "Soul" + i)).ToList();
-		UISoldierUpgradePromption up = C<UISoldierUpgradePromption>(st.gameObject, "UpgradePromption");
+		st.SoulIcon = Enumerable.Range(0, 10).Select(i => Widget<UISprite>(st.gameObject, "Soul" + i)).ToList();
+		UISoldierUpgradePromption up = Widget<UISoldierUpgradePromption>(st.gameObject, "UpgradePromption");
 		Widgets(up, up.gameObject, "Value", "Icon");
 		up.gameObject.SetActive(false);
 		st.SoldierUpgradePromptionTemple = up.gameObject;
@@ -134,11 +134,11 @@ public class Job10MembersTests : GameTest
 		while (PlayerClass.Global_StageHistory.Count < 17) PlayerClass.Global_StageHistory.Add(PlayerClass.Global_StageHistory[0]);
 		PlayerClass.Global_Level = level;
 		PlayerClass.Global_SoldierSoul = souls;
-		P("Prefabs/nornetro/Settlement/ExplosionProfab");
-		P("Prefabs/nornetro/PromptionCenter/PromptionPop", go => {
+		Prefab("Prefabs/nornetro/Settlement/ExplosionProfab");
+		Prefab("Prefabs/nornetro/PromptionCenter/PromptionPop", go => {
 			UIPromptionPopController p = go.AddComponent<UIPromptionPopController>();
 			Widgets(p, go, "PromptionConfrim", "RoleInfoPanel", "RoleIcon", "RoleName");
-			p.ShareController = C<UIShareController>(go, "Share");
+			p.ShareController = Widget<UIShareController>(go, "Share");
 			Widgets(p.ShareController, p.ShareController.gameObject, "TitleIcon", "AwardObj", "ShareEvent", "SharePanel");
 		});
 		return MemberScene();
@@ -192,21 +192,21 @@ public class Job10MembersTests : GameTest
 	static TeamChangeController TeamScene()
 	{
 		Models();
-		P("Prefabs/zhanghao/topBeChangeScreen", go => go.AddComponent<TweenColor>().duration = 0.3f);
+		Prefab("Prefabs/zhanghao/topBeChangeScreen", go => go.AddComponent<TweenColor>().duration = 0.3f);
 		UIClass.TeamIDList.Clear();
-		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "TeamChange");
+		GameObject go = Child(new GameObject("UI Root"), "TeamChange");
 		go.SetActive(false);
 		TeamChangeController t = go.AddComponent<TeamChangeController>();
 		Widgets(t, go, "ButtonToClick", "BackButtonTrans", "BackgroundTrans");
-		t.princessModel = InitDataScene.Child(InitDataScene.Child(go, "Princess"), "Model");
+		t.princessModel = Child(Child(go, "Princess"), "Model");
 		t.TeamMemberList = new[] { "princess", "leader", "line01", "line02" }.Select(n => {
-			TeamMemberInfoItem item = C<TeamMemberInfoItem>(go, n);
+			TeamMemberInfoItem item = Widget<TeamMemberInfoItem>(go, n);
 			Widgets(item, item.gameObject, "Name_sp", "Level_label");
-			C<modelselfItem>(item.gameObject, "Model");
+			Widget<modelselfItem>(item.gameObject, "Model");
 			return item.gameObject;
 		}).ToList();
 		t.moveGameObjs = new HallScrolls[0];
-		UiPrefabs.Button(go, "Back", go, "ButtonBackClick");
+		Button(go, "Back", go, "ButtonBackClick");
 		go.SetActive(true);
 		EngineHost.Step();
 		EngineHost.RunUntil(() => t.princessModel.GetComponent<UIprincessDress>().Dress != null || EngineHost.Errors.Count > 0);
@@ -250,31 +250,28 @@ public class Job10MembersTests : GameTest
 		LoggedIn();
 		PlayerClass.Global_ItemList.Remove(PlayerClass.Global_ItemList.Cast<StructPlayerItemList>().First(i => i.item_id == "11009"));
 		while (PlayerClass.Global_StageHistory.Count < 12) PlayerClass.Global_StageHistory.Add(PlayerClass.Global_StageHistory[0]);
-		UiPrefabs.SystemPopUp();
-		EngineHost.AddResource("Prefabs/yululu/Common/SystemPopUp", Resources.Load("Prefabs/nornetro/Common/SystemPopUp"));
+		SystemPopUp();
 		new GameObject("UIPanelUser");
-		GameObject go = InitDataScene.Child(InitDataScene.Child(new GameObject("UI Root"), "MemberBuffSelect"), "Select");
+		GameObject go = Child(Child(new GameObject("UI Root"), "MemberBuffSelect"), "Select");
 		go.SetActive(false);
 		UIMemberBuffSelect b = go.AddComponent<UIMemberBuffSelect>();
 		b.SelectBuffID = new List<int>();
 		b.BuffButton = Enumerable.Range(1, 4).Select(i => {
-			GameObject s = UiPrefabs.Button(go, "Buff" + i, go, "ButtonBuff" + i + "Click");
-			s.AddComponent<BoxCollider>();
-			C<UILabel>(s, "Label");
-			InitDataScene.Child(s, "Buy");
-			InitDataScene.Child(s, "Icon");
-			C<UISprite>(s, "BG");
-			C<UISprite>(s, "Frame");
+			GameObject s = Button(go, "Buff" + i, go, "ButtonBuff" + i + "Click");
+			Child(s, "Buy");
+			Child(s, "Icon");
+			Widget<UISprite>(s, "BG");
+			Widget<UISprite>(s, "Frame");
 			return s;
 		}).ToArray();
-		b.BuffSelected = b.BuffSummatry = b.BuffButton.Select((s, i) => C<UIEventListener>(s, "buff" + (i + 1))).ToArray();
+		b.BuffSelected = b.BuffSummatry = b.BuffButton.Select((s, i) => Widget<UIEventListener>(s, "buff" + (i + 1))).ToArray();
 		foreach (UIEventListener l in b.BuffSelected) l.gameObject.AddComponent<BoxCollider>();
 		Widgets(b, go, "EnergyValue", "MapName", "MapNum", "UIGridPanel", "LeftButton", "RightButton", "BuffSummary", "ActiveFriendPromption", "missionName");
-		b.Stars = Enumerable.Range(0, 3).Select(i => C<UISprite>(go, "Star" + i)).ToArray();
-		C<UISprite>(b.LeftButton, "Background");
-		C<UISprite>(b.RightButton, "Background");
+		b.Stars = Enumerable.Range(0, 3).Select(i => Widget<UISprite>(go, "Star" + i)).ToArray();
+		Widget<UISprite>(b.LeftButton, "Background");
+		Widget<UISprite>(b.RightButton, "Background");
 		b.ActiveFriendPromption.SetActive(false);
-		b.ConfirmButton = UiPrefabs.Button(go, "Start", go, "ButtonConfrimClick");
+		b.ConfirmButton = Button(go, "Start", go, "ButtonConfrimClick");
 		b.ConfirmButton.SetActive(false);
 		go.SetActive(true);
 		b.UpdateTeamateList();
@@ -342,33 +339,33 @@ public class Job10MembersTests : GameTest
 	// box, and the road) and the weapons in their bundles.
 	static SkillUpgradeController SkillScene()
 	{
-		UiPrefabs.SystemPopUp();
-		P("Prefabs/nornetro/Settlement/ExplosionProfab");
-		P("Prefabs/IconPrefabs/skillicon", go => {
+		SystemPopUp();
+		Prefab("Prefabs/nornetro/Settlement/ExplosionProfab");
+		Prefab("Prefabs/IconPrefabs/skillicon", go => {
 			SkillBtnObject i = go.AddComponent<SkillBtnObject>();
 			Widgets(i, go, "skill_icon", "skill_level", "select_icon");
 			i.select_icon.gameObject.SetActive(false);
 		});
 		foreach (string r in new[] { "1001", "1002" })
-			P("Prefabs/nornetro/SkillCaptain/" + r, go => {
-				GameObject u = InitDataScene.Child(go, "Soldier");
+			Prefab("Prefabs/nornetro/SkillCaptain/" + r, go => {
+				GameObject u = Child(go, "Soldier");
 				u.tag = "Soldiers";
 				u.AddComponent<Animator>();
 				u.AddComponent<Rigidbody>();
-				InitDataScene.Child(u, "AtkBox").AddComponent<BoxCollider>().gameObject.tag = "AtkBox";
+				Widget<BoxCollider>(u, "AtkBox").gameObject.tag = "AtkBox";
 				u.AddComponent<Soldiers>();
-				InitDataScene.Child(go, "Road").tag = "Road";
+				Child(go, "Road").tag = "Road";
 			});
-		P("AssetBundle/31001");
-		P("AssetBundle/32001");
+		Prefab("AssetBundle/31001");
+		Prefab("AssetBundle/32001");
 		PlayerPrefs.SetInt(PlayerClass.Global_UserId + "H33", 1);
-		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "SkillUpgrade");
+		GameObject go = Child(new GameObject("UI Root"), "SkillUpgrade");
 		go.SetActive(false);
 		SkillUpgradeController s = go.AddComponent<SkillUpgradeController>();
 		Widgets(s, go, "CloseBTN", "ButtonBar", "TopLeft", "TopRight", "Leader_icon", "Soldier_icon", "Top_skill_icon", "Top_skill_name", "Top_skill_level", "Top_skill_desc", "Right_skill_desc", "Total_coins", "Upgrade_coins", "Upgrade_btn_sprite", "PlayButton", "ErrorBoard");
-		s.StrengtheingEffectionController = C<UISpecialStrengtheingController>(go, "Strengtheing");
-		s.StrengtheingEffectionController.Icon = C<UISprite>(s.StrengtheingEffectionController.gameObject, "Icon");
-		s.UpgradeButton = UiPrefabs.Button(go, "UpgradeButton", go, "skillUpgradeClick");
+		s.StrengtheingEffectionController = Widget<UISpecialStrengtheingController>(go, "Strengtheing");
+		s.StrengtheingEffectionController.Icon = Widget<UISprite>(s.StrengtheingEffectionController.gameObject, "Icon");
+		s.UpgradeButton = Button(go, "UpgradeButton", go, "skillUpgradeClick");
 		s.Shield = new GameObject[0];
 		go.SetActive(true);
 		EngineHost.RunUntil(() => Demo() != null || EngineHost.Errors.Count > 0);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 11: the mail centre lists the player's mail under three tabs, marks a mail read, claims an award mail
 // (then deletes it) and accepts a friend invite.
@@ -10,73 +11,33 @@ public class Job11MailTests : GameTest
 {
 	UIMailCenterController mail;
 
-	static GameObject C(GameObject parent, string name) { return InitDataScene.Child(parent, name); }
-	static UILabel Label(GameObject parent, string name) { return C(parent, name).AddComponent<UILabel>(); }
-	static UISprite Sprite(GameObject parent, string name) { return C(parent, name).AddComponent<UISprite>(); }
-
-	// A button of the prefab: a collider, a sprite and a label, and a UIButtonMessage to the controller.
-	GameObject Button(GameObject parent, string name, GameObject target, string function)
-	{
-		GameObject b = C(parent, name);
-		b.AddComponent<BoxCollider>();
-		Sprite(b, "Sprite");
-		Label(b, "Label");
-		UIButtonMessage m = b.AddComponent<UIButtonMessage>();
-		m.target = target;
-		m.functionName = function;
-		return b;
-	}
-
 	// The main map with its header (UIPanelUser) and the mail centre prefab opened on it.
 	void OpenMailCenter()
 	{
 		InitDataScene.Prefabs();
-		GameObject pop = Prefab("Prefabs/nornetro/Common/SystemPopUp");
-		pop.SetActive(false);
-		UISystemPopUp sp = pop.AddComponent<UISystemPopUp>();
-		sp.Content = Label(pop, "Content");
-		sp.ActionButton = new GameObject[] { C(pop, "Confirm"), C(pop, "Cancel") };
-		pop.SetActive(true);
-		GameObject item = Prefab("Prefabs/nornetro/MailCenter/MailDetail");
-		item.SetActive(false);
-		UIMailDetail d = item.AddComponent<UIMailDetail>();
-		d.Title = Label(item, "Title");
-		d.Date = Label(item, "Date");
-		d.ReadIndex = Sprite(item, "ReadIndex");
-		d.Frame = Sprite(item, "Frame");
-		d.SelectedFrame = C(item, "SelectedFrame");
-		d.SelectedFrame.SetActive(false);
-		d.ShowDetail = UIEventListener.Get(item);
-		item.SetActive(true);
-		Prefab("Prefabs/IconPrefabs/item", typeof(UISprite));
-		GameObject fx = Prefab("Prefabs/nornetro/MissionCenter/AwardItemEffects", typeof(UIAwardItemEffects));
-		fx.GetComponent<UIAwardItemEffects>().ItemNum = Label(fx, "ItemNum");
+		SystemPopUp();
+		Prefab("Prefabs/nornetro/MailCenter/MailDetail", item => {
+			UIMailDetail d = item.AddComponent<UIMailDetail>();
+			d.Title = Widget<UILabel>(item, "Title");
+			d.Date = Widget<UILabel>(item, "Date");
+			d.ReadIndex = Widget<UISprite>(item, "ReadIndex");
+			d.Frame = Widget<UISprite>(item, "Frame");
+			d.SelectedFrame = Child(item, "SelectedFrame");
+			d.SelectedFrame.SetActive(false);
+			d.ShowDetail = UIEventListener.Get(item);
+		});
+		IconPrefabs("item");
+		AwardEffectsPrefab();
 
 		GameObject root = new GameObject("UI Root");
-		GameObject map = C(root, "Mainmap");
+		GameObject map = Child(root, "Mainmap");
 		map.SetActive(false);
 		UIMain.instance = map.AddComponent<UIMain>();
 		map.AddComponent<InitMian2D>();
 		UIClass.VipLevel = PlayerClass.Global_UserVipLevel;
-		GameObject header = C(root, "UIPanelUser");
-		header.SetActive(false);
-		UIUserinfo info = header.AddComponent<UIUserinfo>();
-		info.user_exp = Label(header, "exp");
-		Sprite(info.user_exp.gameObject, "bar");
-		info.user_eng = Label(header, "eng");
-		Sprite(info.user_eng.gameObject, "bar");
-		info.user_red = Label(header, "red");
-		info.user_blue = Label(header, "blue");
-		info.user_coin = Label(header, "coin");
-		info.user_level = Label(header, "level");
-		info.user_name = Label(header, "name");
-		info.engCheckTime = Label(header, "time");
-		info.user_avatar = Sprite(header, "avatar");
-		info.vipBG = Sprite(header, "vipBG");
-		info.vipLabel = Label(header, "vip");
-		header.SetActive(true);
+		UserInfo(root);
 
-		GameObject go = C(root, "MailCenter");
+		GameObject go = Child(root, "MailCenter");
 		go.SetActive(false);
 		mail = go.AddComponent<UIMailCenterController>();
 		mail.MailMarksSprite = new List<UISprite>();
@@ -86,28 +47,28 @@ public class Job11MailTests : GameTest
 		mail.MailNumPop = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject tab = C(go, i.ToString());
+			GameObject tab = Child(go, i.ToString());
 			mail.MailMarksSprite.Add(tab.AddComponent<UISprite>());
 			mail.MailMarks.Add(UIEventListener.Get(tab));
-			mail.MailNumPop[i] = C(tab, "Pop");
-			mail.MailNumValue[i] = Label(tab, "Num");
-			mail.EventHandlePanel.Add(C(C(go, "Clip" + i), "Panel" + i));
+			mail.MailNumPop[i] = Child(tab, "Pop");
+			mail.MailNumValue[i] = Widget<UILabel>(tab, "Num");
+			mail.EventHandlePanel.Add(Child(Child(go, "Clip" + i), "Panel" + i));
 		}
-		mail.CurrentPageInfo = Label(go, "Page");
-		mail.LeftIndex = Button(go, "Left", go, "LeftButtonClick");
-		mail.RightIndex = Button(go, "Right", go, "RightButtonClick");
-		mail.AcceptButton = Button(go, "Accept", go, "AcceptButtonClick");
-		mail.RefuseButton = Button(go, "Refuse", go, "RefuseButtonClick");
-		mail.DeleteButton = Button(go, "Delete", go, "DeleteButtonClick");
-		mail.AwardButton = Button(go, "Award", go, "AcceptCurrentAward");
-		mail.CurrentMailTitle = Label(go, "MailTitle");
-		mail.CurrentMailDetail = Label(go, "MailDetail");
-		mail.TipsObj = C(go, "Tips");
-		Label(mail.TipsObj, "tips1v");
-		mail.AwardObjInfo = C(go, "AwardInfo");
-		mail.AwardObjName = Label(mail.AwardObjInfo, "Name");
-		mail.Value = Label(mail.AwardObjInfo, "Value");
-		mail.Loading = C(go, "Loading");
+		mail.CurrentPageInfo = Widget<UILabel>(go, "Page");
+		mail.LeftIndex = Button(go, "Left", go, "LeftButtonClick", "Sprite");
+		mail.RightIndex = Button(go, "Right", go, "RightButtonClick", "Sprite");
+		mail.AcceptButton = Button(go, "Accept", go, "AcceptButtonClick", "Sprite");
+		mail.RefuseButton = Button(go, "Refuse", go, "RefuseButtonClick", "Sprite");
+		mail.DeleteButton = Button(go, "Delete", go, "DeleteButtonClick", "Sprite");
+		mail.AwardButton = Button(go, "Award", go, "AcceptCurrentAward", "Sprite");
+		mail.CurrentMailTitle = Widget<UILabel>(go, "MailTitle");
+		mail.CurrentMailDetail = Widget<UILabel>(go, "MailDetail");
+		mail.TipsObj = Child(go, "Tips");
+		Widget<UILabel>(mail.TipsObj, "tips1v");
+		mail.AwardObjInfo = Child(go, "AwardInfo");
+		mail.AwardObjName = Widget<UILabel>(mail.AwardObjInfo, "Name");
+		mail.Value = Widget<UILabel>(mail.AwardObjInfo, "Value");
+		mail.Loading = Child(go, "Loading");
 		go.SetActive(true);
 		EngineHost.RunUntil(() => mail.EventHandlePanel[0].transform.childCount > 0 || EngineHost.Errors.Count > 0);
 		EngineHost.Step();

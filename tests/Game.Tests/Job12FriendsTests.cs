@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 12: the friends panel lists friends and recommended players, shows a friend's detail, deletes a friend,
 // adds a recommended player and searches by nickname; the add-friend popup posts the chosen teammate's name.
@@ -9,100 +10,73 @@ public class Job12FriendsTests : GameTest
 	UIHaoyoupanelController panel;
 	GameObject root;
 
-	static GameObject C(GameObject parent, string name) { return InitDataScene.Child(parent, name); }
-	static UILabel Label(GameObject parent, string name) { return C(parent, name).AddComponent<UILabel>(); }
-
-	static GameObject Button(GameObject parent, string name, GameObject target, string function)
-	{
-		GameObject b = C(parent, name);
-		b.AddComponent<BoxCollider>();
-		C(b, "Background").AddComponent<UISprite>();
-		UIButtonMessage m = b.AddComponent<UIButtonMessage>();
-		m.target = target;
-		m.functionName = function;
-		return b;
-	}
-
-	static void Popup(string path)
-	{
-		GameObject pop = Prefab(path);
-		pop.SetActive(false);
-		UISystemPopUp sp = pop.AddComponent<UISystemPopUp>();
-		sp.Content = Label(pop, "Content");
-		sp.ActionButton = new GameObject[] { Button(pop, "Confirm", pop, "ConfirmAction"), Button(pop, "Cancel", pop, "CancleAction") };
-		pop.SetActive(true);
-	}
-
 	// A friend card of the prefab: labels, icon, and an action panel whose buttons message the card.
 	static void Card(string name, string action)
 	{
-		GameObject card = Prefab("Prefabs/yululu/HaoYouCenter/" + name);
-		card.SetActive(false);
-		UIEventListener.Get(card);
-		UIFriendDetail d = card.AddComponent<UIFriendDetail>();
-		d.lblLV = Label(card, "LV");
-		d.lblName = Label(card, "Name");
-		d.lblHP = Label(card, "HP");
-		d.lblATK = Label(card, "ATK");
-		d.EffectsValue = Label(card, "Effects");
-		d.Iconname = C(card, "Icon").AddComponent<UISprite>();
-		d.SelectedFrame = C(card, "SelectedFrame");
-		d.SelectedFrame.SetActive(false);
-		d.ActionPanel = C(card, "ActionPanel");
-		Button(d.ActionPanel, "Check", card, "CheckFriendDetail");
-		Button(d.ActionPanel, action, card, action);
-		d.ActionPanel.SetActive(false);
-		card.SetActive(true);
+		Prefab("Prefabs/yululu/HaoYouCenter/" + name, card => {
+			UIEventListener.Get(card);
+			UIFriendDetail d = card.AddComponent<UIFriendDetail>();
+			d.lblLV = Widget<UILabel>(card, "LV");
+			d.lblName = Widget<UILabel>(card, "Name");
+			d.lblHP = Widget<UILabel>(card, "HP");
+			d.lblATK = Widget<UILabel>(card, "ATK");
+			d.EffectsValue = Widget<UILabel>(card, "Effects");
+			d.Iconname = Widget<UISprite>(card, "Icon");
+			d.SelectedFrame = Child(card, "SelectedFrame");
+			d.SelectedFrame.SetActive(false);
+			d.ActionPanel = Child(card, "ActionPanel");
+			Button(d.ActionPanel, "Check", card, "CheckFriendDetail");
+			Button(d.ActionPanel, action, card, action);
+			d.ActionPanel.SetActive(false);
+		});
 	}
 
 	void OpenPanel()
 	{
 		InitDataScene.Prefabs();
-		Popup("Prefabs/nornetro/Common/SystemPopUp");
-		Popup("Prefabs/yululu/Common/SystemPopUp");
+		SystemPopUp();
 		Card("haoyou", "DeleteFriend");
 		Card("Wangyou", "AddFriend");
-		foreach (string icon in new[] { "weapon1", "weapon2", "weapon3", "weapon4", "ring", "cloth", "item" })
-			Prefab("Prefabs/IconPrefabs/" + icon, typeof(UISprite));
+		IconPrefabs("weapon1", "weapon2", "weapon3", "weapon4", "ring", "cloth", "item");
 
 		root = new GameObject("UI Root");
-		GameObject go = C(C(root, "Anchor"), "HaoyouCenter");
+		GameObject go = Child(Child(root, "Anchor"), "HaoyouCenter");
 		go.SetActive(false);
 		go.AddComponent<UIPanel>();
 		panel = go.AddComponent<UIHaoyoupanelController>();
-		GameObject clip = C(go, "Clip");
-		panel.FriendPanel = C(clip, "FriendPanel");
-		panel.WangyouPanel = C(clip, "WangyouPanel");
+		GameObject clip = Child(go, "Clip");
+		panel.FriendPanel = Child(clip, "FriendPanel");
+		panel.WangyouPanel = Child(clip, "WangyouPanel");
 		panel.FriendIndex = Button(go, "FriendTab", go, "FriendShow").AddComponent<UISprite>();
 		panel.WangIndex = Button(go, "WangTab", go, "WangyouShow").AddComponent<UISprite>();
 		panel.LeftIndex = Button(go, "Left", go, "LeftButtonClick");
 		panel.RightIndex = Button(go, "Right", go, "RightButtonClick");
 		panel.ResetButton = Button(go, "Reset", go, "ResetWangClick");
 		Button(go, "Search", go, "SearchRelativeFriend");
-		panel.SearchFriendInput = Label(go, "SearchInput");
-		panel.CurrentPageInfo = Label(go, "Page");
-		panel.Loading = C(go, "Loading");
-		GameObject detail = C(go, "Detail");
+		panel.SearchFriendInput = Widget<UILabel>(go, "SearchInput");
+		panel.CurrentPageInfo = Widget<UILabel>(go, "Page");
+		panel.Loading = Child(go, "Loading");
+		GameObject detail = Child(go, "Detail");
 		detail.SetActive(false);
 		panel.DetailController = detail.AddComponent<UIDetailPanelController>();
-		panel.DetailController.BG = C(detail, "BG");
+		panel.DetailController.BG = Child(detail, "BG");
 		panel.DetailController.BG.AddComponent<UISprite>();
-		panel.DetailController.DetailPanel = C(detail, "DetailPanel");
+		panel.DetailController.DetailPanel = Child(detail, "DetailPanel");
 		panel.DetailController.EventHandle = UIEventListener.Get(panel.DetailController.BG);
-		panel.Lv = Label(detail, "Lv");
-		panel.Careen = Label(detail, "Careen");
-		panel.PropertyIcon = C(detail, "Property").AddComponent<UISprite>();
-		panel.Exp = Label(detail, "Exp");
-		panel.Life = Label(detail, "Life");
-		panel.Atk = Label(detail, "Atk");
-		panel.Skill = C(detail, "Skill").AddComponent<UISprite>();
+		panel.Lv = Widget<UILabel>(detail, "Lv");
+		panel.Careen = Widget<UILabel>(detail, "Careen");
+		panel.PropertyIcon = Widget<UISprite>(detail, "Property");
+		panel.Exp = Widget<UILabel>(detail, "Exp");
+		panel.Life = Widget<UILabel>(detail, "Life");
+		panel.Atk = Widget<UILabel>(detail, "Atk");
+		panel.Skill = Widget<UISprite>(detail, "Skill");
 		panel.WeaponBG = new UISprite[3];
 		panel.WeaponMaxLevel = new UILabel[3];
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject slot = C(detail, "Slot" + i);
-			panel.WeaponBG[i] = C(slot, "BG").AddComponent<UISprite>();
-			panel.WeaponMaxLevel[i] = Label(C(slot, "Max"), "Level");
+			GameObject slot = Child(detail, "Slot" + i);
+			panel.WeaponBG[i] = Widget<UISprite>(slot, "BG");
+			panel.WeaponMaxLevel[i] = Widget<UILabel>(Child(slot, "Max"), "Level");
 		}
 		go.SetActive(true);
 		EngineHost.RunUntil(() => !panel.Loading.activeSelf && GameServerHost.Requests.Count > 0 || EngineHost.Errors.Count > 0);
@@ -196,8 +170,8 @@ public class Job12FriendsTests : GameTest
 		GameObject pop = new GameObject("AddNewFriend");
 		pop.SetActive(false);
 		UIFriendRequest request = pop.AddComponent<UIFriendRequest>();
-		request.Name = Label(pop, "Name");
-		request.Level = Label(pop, "Level");
+		request.Name = Widget<UILabel>(pop, "Name");
+		request.Level = Widget<UILabel>(pop, "Level");
 		pop.SetActive(true);
 		EngineHost.Step();
 		Assert.Equal("[\u597d\u53cb\u4e19]", request.Name.text);

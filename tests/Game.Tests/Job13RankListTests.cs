@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 13: the rank list downloads the four boards, lays out rows with medals or numbers, pages through them and
 // switches between all/friends and level/arena.
@@ -8,55 +9,40 @@ public class Job13RankListTests : GameTest
 	UIRankListController rank;
 	GameObject go;
 
-	static GameObject C(GameObject parent, string name) { return InitDataScene.Child(parent, name); }
-	static UILabel Label(GameObject parent, string name) { return C(parent, name).AddComponent<UILabel>(); }
-
-	GameObject Button(string name, string function)
-	{
-		GameObject b = C(go, name);
-		b.AddComponent<BoxCollider>();
-		C(b, "Background").AddComponent<UISprite>();
-		UIButtonMessage m = b.AddComponent<UIButtonMessage>();
-		m.target = go;
-		m.functionName = function;
-		return b;
-	}
-
 	void OpenRankList()
 	{
 		InitDataScene.Prefabs();
-		GameObject row = Prefab("Prefabs/nornetro/RankListCenter/RankMember");
-		row.SetActive(false);
-		UIRankMember m = row.AddComponent<UIRankMember>();
-		m.AwardIndexBG = C(row, "AwardIndexBG");
-		m.RankListBG = C(row, "BG").AddComponent<UISprite>();
-		m.AwardIndex = C(m.AwardIndexBG, "AwardIndex").AddComponent<UISprite>();
-		m.RankNum = Label(row, "RankNum");
-		m.Icon = C(row, "Icon").AddComponent<UISprite>();
-		m.Name = Label(row, "Name");
-		m.Level = Label(row, "Level");
-		m.AtkValue = Label(row, "AtkValue");
-		C(row, "AtkIndex");
-		row.SetActive(true);
+		Prefab("Prefabs/nornetro/RankListCenter/RankMember", row => {
+			UIRankMember m = row.AddComponent<UIRankMember>();
+			m.AwardIndexBG = Child(row, "AwardIndexBG");
+			m.RankListBG = Widget<UISprite>(row, "BG");
+			m.AwardIndex = Widget<UISprite>(m.AwardIndexBG, "AwardIndex");
+			m.RankNum = Widget<UILabel>(row, "RankNum");
+			m.Icon = Widget<UISprite>(row, "Icon");
+			m.Name = Widget<UILabel>(row, "Name");
+			m.Level = Widget<UILabel>(row, "Level");
+			m.AtkValue = Widget<UILabel>(row, "AtkValue");
+			Child(row, "AtkIndex");
+		});
 
-		go = C(new GameObject("UI Root"), "RankListCenter");
+		go = Child(new GameObject("UI Root"), "RankListCenter");
 		go.SetActive(false);
 		rank = go.AddComponent<UIRankListController>();
-		rank.UIAllGridPanel = C(go, "AllGrid");
-		rank.UIFriendGridPanel = C(go, "FriendGrid");
-		rank.UIAllGridArenaPanel = C(go, "AllArenaGrid");
-		rank.UIFriendGridArenaPanel = C(go, "FriendArenaGrid");
-		rank.CurrentPageNum = Label(go, "Page");
-		rank.LeftButton = Button("Left", "LeftButtonClick");
-		rank.RightButton = Button("Right", "RightButtonClick");
-		rank.AllButtonShow = Button("AllButton", "CheckListState").AddComponent<UISprite>();
-		rank.FriendButtonShow = Button("FriendButton", "CheckListState").AddComponent<UISprite>();
-		Button("LevelButton", "CheckListState");
-		Button("ArenaButton", "CheckListState");
-		rank.levelEffect = C(go, "LevelEffect");
-		rank.arenaEffect = C(go, "ArenaEffect");
-		rank.Loading = C(go, "Loading");
-		rank.UISetsPanel = C(go, "Sets");
+		rank.UIAllGridPanel = Child(go, "AllGrid");
+		rank.UIFriendGridPanel = Child(go, "FriendGrid");
+		rank.UIAllGridArenaPanel = Child(go, "AllArenaGrid");
+		rank.UIFriendGridArenaPanel = Child(go, "FriendArenaGrid");
+		rank.CurrentPageNum = Widget<UILabel>(go, "Page");
+		rank.LeftButton = Button(go, "Left", go, "LeftButtonClick");
+		rank.RightButton = Button(go, "Right", go, "RightButtonClick");
+		rank.AllButtonShow = Button(go, "AllButton", go, "CheckListState").AddComponent<UISprite>();
+		rank.FriendButtonShow = Button(go, "FriendButton", go, "CheckListState").AddComponent<UISprite>();
+		Button(go, "LevelButton", go, "CheckListState");
+		Button(go, "ArenaButton", go, "CheckListState");
+		rank.levelEffect = Child(go, "LevelEffect");
+		rank.arenaEffect = Child(go, "ArenaEffect");
+		rank.Loading = Child(go, "Loading");
+		rank.UISetsPanel = Child(go, "Sets");
 		rank.RankPanel = go.AddComponent<UIPanel>();
 		go.SetActive(true);
 		EngineHost.RunUntil(() => !rank.Loading.activeSelf || UIClass.ErrorPanle != null || EngineHost.Errors.Count > 0);

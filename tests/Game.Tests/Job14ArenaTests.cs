@@ -2,85 +2,64 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 14: the arena screen (arena/opponents), buying attempts (arena/buy), clearing the cooldown (arena/clearcd),
 // challenging an opponent (arena/opponent) and settling the fight (arena/count).
 public class Job14ArenaTests : GameTest
 {
-	// The confirm pop-up, as the prefab has it under both spellings of its folder that the code loads.
-	internal static void PopUpPrefabs()
-	{
-		foreach (string path in new[] { "Prefabs/nornetro/common/SystemPopUp", "Prefabs/nornetro/Common/SystemPopUp" })
-		{
-			GameObject go = InitDataScene.Prefab(path);
-			go.SetActive(false);
-			UISystemPopUp pop = go.AddComponent<UISystemPopUp>();
-			pop.Content = InitDataScene.Child(go, "Content").AddComponent<UILabel>();
-			pop.ActionButton = new[] { InitDataScene.Child(go, "Confirm"), InitDataScene.Child(go, "Cancel") };
-			UIButtonMessage confirm = pop.ActionButton[0].AddComponent<UIButtonMessage>();
-			confirm.target = go;
-			confirm.functionName = "ConfirmAction";
-			go.SetActive(true);
-		}
-	}
-
-	internal static UISystemPopUp LastPopUp(GameObject parent)
-	{
-		return parent.GetComponentsInChildren<UISystemPopUp>().Last();
-	}
-
 	static UIArenaCenterController ArenaScene()
 	{
-		PopUpPrefabs();
-		InitDataScene.Prefab(UIClass.MainBG_Str);
-		Prefab("Prefabs/UIModel/" + PlayerClass.Global_CaptainId + "_l", typeof(modelselfItem));
-		GameObject help = Prefab("Prefabs/nornetro/ArenaCenter/ArenaHelpPanel", typeof(UIArenaHelpPanel));
-		help.GetComponent<UIArenaHelpPanel>().ContentPanel = InitDataScene.Child(help, "Content");
-		help.GetComponent<UIArenaHelpPanel>().Loading = InitDataScene.Child(help, "Loading");
-		GameObject row = Prefab("Prefabs/nornetro/ArenaCenter/Competer", typeof(UIArenaOpponent), typeof(UIEventListener));
-		UIArenaOpponent o = row.GetComponent<UIArenaOpponent>();
-		o.Name = InitDataScene.Child(row, "Name").AddComponent<UILabel>();
-		o.Level = InitDataScene.Child(row, "Level").AddComponent<UILabel>();
-		o.Rank = InitDataScene.Child(row, "Rank").AddComponent<UILabel>();
-		o.Icon = InitDataScene.Child(row, "Icon").AddComponent<UISprite>();
-		GameObject res = Prefab("Prefabs/nornetro/ArenaCenter/Result", typeof(UIArenaResult));
-		UIArenaResult r = res.GetComponent<UIArenaResult>();
-		r.RevengeButton = InitDataScene.Child(res, "Revenge");
-		r.ArenaResult = InitDataScene.Child(res, "Result").AddComponent<UILabel>();
-		r.OpponentName = InitDataScene.Child(res, "OpponentName").AddComponent<UILabel>();
-		r.UserName = InitDataScene.Child(res, "UserName").AddComponent<UILabel>();
-		r.ArenaResultIcon = InitDataScene.Child(res, "Icon").AddComponent<UISprite>();
+		SystemPopUp();
+		Prefab(UIClass.MainBG_Str);
+		Prefab("Prefabs/UIModel/" + PlayerClass.Global_CaptainId + "_l", go => go.AddComponent<modelselfItem>());
+		Prefab("Prefabs/nornetro/ArenaCenter/ArenaHelpPanel", go => {
+			UIArenaHelpPanel help = go.AddComponent<UIArenaHelpPanel>();
+			help.ContentPanel = Child(go, "Content");
+			help.Loading = Child(go, "Loading");
+		});
+		Prefab("Prefabs/nornetro/ArenaCenter/Competer", go => {
+			UIArenaOpponent o = go.AddComponent<UIArenaOpponent>();
+			go.AddComponent<UIEventListener>();
+			o.Name = Widget<UILabel>(go, "Name");
+			o.Level = Widget<UILabel>(go, "Level");
+			o.Rank = Widget<UILabel>(go, "Rank");
+			o.Icon = Widget<UISprite>(go, "Icon");
+		});
+		Prefab("Prefabs/nornetro/ArenaCenter/Result", go => {
+			UIArenaResult r = go.AddComponent<UIArenaResult>();
+			r.RevengeButton = Child(go, "Revenge");
+			r.ArenaResult = Widget<UILabel>(go, "Result");
+			r.OpponentName = Widget<UILabel>(go, "OpponentName");
+			r.UserName = Widget<UILabel>(go, "UserName");
+			r.ArenaResultIcon = Widget<UISprite>(go, "Icon");
+		});
 
-		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "ArenaCenter");
+		GameObject go = Child(new GameObject("UI Root"), "ArenaCenter");
 		go.SetActive(false);
 		UIArenaCenterController c = go.AddComponent<UIArenaCenterController>();
-		c.LeaderPanel = InitDataScene.Child(go, "LeaderPanel");
-		c.JiFenValue = InitDataScene.Child(go, "JiFen").AddComponent<UILabel>();
-		c.RankValue = InitDataScene.Child(go, "Rank").AddComponent<UILabel>();
-		c.RedDimond = InitDataScene.Child(go, "RedDimond").AddComponent<UILabel>();
-		c.BingHun = InitDataScene.Child(go, "BingHun").AddComponent<UILabel>();
-		c.ArenaRestTimes = InitDataScene.Child(go, "RestTimes").AddComponent<UILabel>();
-		c.ArenaCountTime = InitDataScene.Child(go, "CountTime").AddComponent<UILabel>();
-		c.CDCountOBJ = InitDataScene.Child(go, "CD");
-		c.CDCountTime = InitDataScene.Child(c.CDCountOBJ, "CDTime").AddComponent<UILabel>();
+		c.LeaderPanel = Child(go, "LeaderPanel");
+		c.JiFenValue = Widget<UILabel>(go, "JiFen");
+		c.RankValue = Widget<UILabel>(go, "Rank");
+		c.RedDimond = Widget<UILabel>(go, "RedDimond");
+		c.BingHun = Widget<UILabel>(go, "BingHun");
+		c.ArenaRestTimes = Widget<UILabel>(go, "RestTimes");
+		c.ArenaCountTime = Widget<UILabel>(go, "CountTime");
+		c.CDCountOBJ = Child(go, "CD");
+		c.CDCountTime = Widget<UILabel>(c.CDCountOBJ, "CDTime");
 		c.AwardSets = new List<UISprite>();
 		c.AwardNumSets = new List<UILabel>();
 		for (int i = 0; i < 3; i++)
 		{
-			c.AwardSets.Add(InitDataScene.Child(go, "Award" + i).AddComponent<UISprite>());
-			c.AwardNumSets.Add(InitDataScene.Child(go, "AwardNum" + i).AddComponent<UILabel>());
+			c.AwardSets.Add(Widget<UISprite>(go, "Award" + i));
+			c.AwardNumSets.Add(Widget<UILabel>(go, "AwardNum" + i));
 		}
-		c.ArenaOpponentController = InitDataScene.Child(go, "TeamPanel").AddComponent<UIArenaTeamPanel>();
-		c.ArenaOpponentController.UIGrid = InitDataScene.Child(c.ArenaOpponentController.gameObject, "Grid");
-		c.ArenaResultController = InitDataScene.Child(go, "ResultPanel").AddComponent<UIArenaResultPanel>();
-		c.ArenaResultController.UIGrid = InitDataScene.Child(c.ArenaResultController.gameObject, "Grid");
-		c.LoadingOBJ = InitDataScene.Child(go, "Loading");
-		c.PlusChance = InitDataScene.Child(go, "PlusChance");
-		c.PlusChance.AddComponent<BoxCollider>();
-		InitDataScene.Child(c.PlusChance, "Background").AddComponent<UISprite>();
-		UIButtonMessage plus = c.PlusChance.AddComponent<UIButtonMessage>();
-		plus.target = go;
-		plus.functionName = "PlusArenaEntryTime";
+		c.ArenaOpponentController = Widget<UIArenaTeamPanel>(go, "TeamPanel");
+		c.ArenaOpponentController.UIGrid = Child(c.ArenaOpponentController.gameObject, "Grid");
+		c.ArenaResultController = Widget<UIArenaResultPanel>(go, "ResultPanel");
+		c.ArenaResultController.UIGrid = Child(c.ArenaResultController.gameObject, "Grid");
+		c.LoadingOBJ = Child(go, "Loading");
+		c.PlusChance = Button(go, "PlusChance", go, "PlusArenaEntryTime");
 		go.SetActive(true);
 		EngineHost.RunUntil(() => !c.LoadingOBJ.activeSelf || EngineHost.Errors.Count > 0);
 		NoErrors();
@@ -123,11 +102,11 @@ public class Job14ArenaTests : GameTest
 
 		// After the fight: the settle panel posts the result and shows the soul won.
 		EngineHost.Reset();
-		GameObject panel = InitDataScene.Child(new GameObject("UI Root"), "Settle");
+		GameObject panel = Child(new GameObject("UI Root"), "Settle");
 		panel.SetActive(false);
 		UIArenaSettle settle = panel.AddComponent<UIArenaSettle>();
-		settle.SoulValue = InitDataScene.Child(panel, "Soul").AddComponent<UILabel>();
-		settle.Loading = InitDataScene.Child(panel, "Loading");
+		settle.SoulValue = Widget<UILabel>(panel, "Soul");
+		settle.Loading = Child(panel, "Loading");
 		panel.SetActive(true);
 		EngineHost.RunUntil(() => !settle.Loading.activeSelf || EngineHost.Errors.Count > 0);
 		NoErrors();

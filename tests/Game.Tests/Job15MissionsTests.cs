@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 15: the mission screens (user/task/act/list, task/award) and the achievement screen (user/achievement,
 // user/achievementaward).
@@ -8,66 +9,56 @@ public class Job15MissionsTests : GameTest
 {
 	static GameObject Root()
 	{
-		Job14ArenaTests.PopUpPrefabs();
-		foreach (string icon in new[] { "weapon1", "item" }) Prefab("Prefabs/IconPrefabs/" + icon, typeof(UISprite));
-		GameObject fx = Prefab("Prefabs/nornetro/MissionCenter/AwardItemEffects", typeof(UIAwardItemEffects));
-		fx.GetComponent<UIAwardItemEffects>().ItemNum = InitDataScene.Child(fx, "Num").AddComponent<UILabel>();
+		SystemPopUp();
+		IconPrefabs("weapon1", "item");
+		AwardEffectsPrefab();
 		GameObject root = new GameObject("UI Root");
-		InitDataScene.Child(root, "UIPanelUser"); // the main map's header, told to refresh after a claim
-		return InitDataScene.Child(root, "Anchor");
-	}
-
-	static GameObject Button(GameObject parent, string name, GameObject target, string function)
-	{
-		GameObject b = InitDataScene.Child(parent, name);
-		b.AddComponent<BoxCollider>();
-		InitDataScene.Child(b, "Sprite").AddComponent<UISprite>();
-		InitDataScene.Child(b, "Background").AddComponent<UISprite>();
-		UIButtonMessage m = b.AddComponent<UIButtonMessage>();
-		m.target = target;
-		m.functionName = function;
-		return b;
+		Child(root, "UIPanelUser"); // the main map's header, told to refresh after a claim
+		return Child(root, "Anchor");
 	}
 
 	static UIMissionController MissionCenter()
 	{
 		GameObject anchor = Root();
-		GameObject row = Prefab("Prefabs/nornetro/MissionCenter/MissionDetail", typeof(UIMissionDetail), typeof(UIEventListener));
-		UIMissionDetail d = row.GetComponent<UIMissionDetail>();
-		d.MissionTitle = InitDataScene.Child(row, "Title").AddComponent<UILabel>();
-		d.ShineeFrame = InitDataScene.Child(row, "Frame");
-		d.TagIndex = InitDataScene.Child(row, "Tag");
-		d.TagIndex.SetActive(false);
-		d.EventHandleActoin = row.GetComponent<UIEventListener>();
-		GameObject award = Prefab("Prefabs/nornetro/MissionCenter/AwardItem", typeof(UIMissionAwardItem), typeof(UIEventListener));
-		award.GetComponent<UIMissionAwardItem>().EventHandle = award.GetComponent<UIEventListener>();
-		award.GetComponent<UIMissionAwardItem>().ItemAmount = InitDataScene.Child(award, "Amount").AddComponent<UILabel>();
+		Prefab("Prefabs/nornetro/MissionCenter/MissionDetail", row => {
+			UIMissionDetail d = row.AddComponent<UIMissionDetail>();
+			d.EventHandleActoin = row.AddComponent<UIEventListener>();
+			d.MissionTitle = Widget<UILabel>(row, "Title");
+			d.ShineeFrame = Child(row, "Frame");
+			d.TagIndex = Child(row, "Tag");
+			d.TagIndex.SetActive(false);
+		});
+		Prefab("Prefabs/nornetro/MissionCenter/AwardItem", award => {
+			UIMissionAwardItem a = award.AddComponent<UIMissionAwardItem>();
+			a.EventHandle = award.AddComponent<UIEventListener>();
+			a.ItemAmount = Widget<UILabel>(award, "Amount");
+		});
 
-		GameObject go = InitDataScene.Child(anchor, "MissionCenter");
+		GameObject go = Child(anchor, "MissionCenter");
 		go.SetActive(false);
 		UIMissionController c = go.AddComponent<UIMissionController>();
-		c.UIsetPanel = InitDataScene.Child(go, "SetPanel");
-		c.MissionSetPanel = InitDataScene.Child(c.UIsetPanel, "Clip").AddComponent<UIPanel>();
+		c.UIsetPanel = Child(go, "SetPanel");
+		c.MissionSetPanel = Widget<UIPanel>(c.UIsetPanel, "Clip");
 		c.UIMissionSetsGrid = new GameObject[3];
 		c.SpecialMissonNum = new UILabel[3];
 		c.EventHandleAction = new UIEventListener[3];
 		for (int i = 0; i < 3; i++)
 		{
-			c.UIMissionSetsGrid[i] = InitDataScene.Child(c.MissionSetPanel.gameObject, "Grid" + i);
-			c.SpecialMissonNum[i] = InitDataScene.Child(InitDataScene.Child(go, "Badge" + i), "Num").AddComponent<UILabel>();
-			c.EventHandleAction[i] = UIEventListener.Get(InitDataScene.Child(go, i.ToString()));
+			c.UIMissionSetsGrid[i] = Child(c.MissionSetPanel.gameObject, "Grid" + i);
+			c.SpecialMissonNum[i] = Widget<UILabel>(Child(go, "Badge" + i), "Num");
+			c.EventHandleAction[i] = UIEventListener.Get(Child(go, i.ToString()));
 		}
-		c.MissionTitle = InitDataScene.Child(go, "Title").AddComponent<UILabel>();
-		c.MissonDetail = InitDataScene.Child(go, "Detail").AddComponent<UILabel>();
-		c.MissonTarget = InitDataScene.Child(go, "Target").AddComponent<UILabel>();
-		c.MissonAwardTp = InitDataScene.Child(go, "AwardTp");
-		c.AwardButton = new[] { Button(go, "Award", go, "AwardButtonClick"), Button(go, "NoAward", go, "") };
-		c.CurrentPageNum = InitDataScene.Child(go, "Page").AddComponent<UILabel>();
-		c.PageButton = new[] { Button(go, "Left", go, "LeftButtonClick"), Button(go, "Right", go, "RightButtonClick") };
-		c.LoadingOBJ = InitDataScene.Child(go, "Loading");
-		c.MissionDetailPanel = InitDataScene.Child(go, "DetailPanel");
-		c.hand = InitDataScene.Child(go, "Hand");
-		c.buttonOff = Button(go, "Close", go, "ButtonOffOnClick");
+		c.MissionTitle = Widget<UILabel>(go, "Title");
+		c.MissonDetail = Widget<UILabel>(go, "Detail");
+		c.MissonTarget = Widget<UILabel>(go, "Target");
+		c.MissonAwardTp = Child(go, "AwardTp");
+		c.AwardButton = new[] { Button(go, "Award", go, "AwardButtonClick", "Sprite"), Button(go, "NoAward", sprite: "Sprite") };
+		c.CurrentPageNum = Widget<UILabel>(go, "Page");
+		c.PageButton = new[] { Button(go, "Left", go, "LeftButtonClick", "Sprite"), Button(go, "Right", go, "RightButtonClick", "Sprite") };
+		c.LoadingOBJ = Child(go, "Loading");
+		c.MissionDetailPanel = Child(go, "DetailPanel");
+		c.hand = Child(go, "Hand");
+		c.buttonOff = Button(go, "Close", go, "ButtonOffOnClick", "Sprite");
 		go.SetActive(true);
 		EngineHost.RunUntil(() => !c.LoadingOBJ.activeSelf || EngineHost.Errors.Count > 0);
 		NoErrors();
@@ -113,41 +104,38 @@ public class Job15MissionsTests : GameTest
 		Click(c.AwardButton[0]);
 		EngineHost.RunUntil(() => c.transform.parent.GetComponentsInChildren<UISystemPopUp>().Length > 0 || EngineHost.Errors.Count > 0);
 		NoErrors();
-		Assert.Equal("done already", Job14ArenaTests.LastPopUp(c.transform.parent.gameObject).Content.text);
+		Assert.Equal("done already", LastPopUp(c.transform.parent.gameObject).Content.text);
 		Assert.Equal("2", c.SpecialMissonNum[0].text);
 	}
 
 	static UIAchievementController AchievementCenter()
 	{
 		GameObject anchor = Root();
-		GameObject row = Prefab("Prefabs/nornetro/ChengjiuCenter/AchievementDetail", typeof(UIAchievementDetail));
-		UIAchievementDetail d = row.GetComponent<UIAchievementDetail>();
-		d.Flag = InitDataScene.Child(row, "Flag");
-		d.Detail = InitDataScene.Child(row, "Detail").AddComponent<UILabel>();
-		d.Icon = InitDataScene.Child(row, "Icon").AddComponent<UISprite>();
-		d.BG = InitDataScene.Child(row, "BG").AddComponent<UISprite>();
-		d.IconBG = InitDataScene.Child(row, "IconBG").AddComponent<UISprite>();
-		GameObject share = Button(row, "Share", null, "");
-		d.ShareEvent = UIEventListener.Get(share);
-		InitDataScene.Child(share, "Label").AddComponent<UILabel>();
-		GameObject box = InitDataScene.Child(share, "Award");
-		InitDataScene.Child(box, "Label").AddComponent<UILabel>();
-		InitDataScene.Child(box, "Background").AddComponent<UISprite>();
+		Prefab("Prefabs/nornetro/ChengjiuCenter/AchievementDetail", row => {
+			UIAchievementDetail d = row.AddComponent<UIAchievementDetail>();
+			d.Flag = Child(row, "Flag");
+			d.Detail = Widget<UILabel>(row, "Detail");
+			d.Icon = Widget<UISprite>(row, "Icon");
+			d.BG = Widget<UISprite>(row, "BG");
+			d.IconBG = Widget<UISprite>(row, "IconBG");
+			d.ShareEvent = UIEventListener.Get(Button(row, "Share"));
+			Button(d.ShareEvent.gameObject, "Award");
+		});
 
-		GameObject go = InitDataScene.Child(anchor, "ChengjiuCenter");
+		GameObject go = Child(anchor, "ChengjiuCenter");
 		go.SetActive(false);
 		UIAchievementController c = go.AddComponent<UIAchievementController>();
-		c.UIGridPanelSets = Enumerable.Range(0, 5).Select(i => InitDataScene.Child(go, "Grid" + i)).ToList();
-		c.UIEventHandleSets = Enumerable.Range(0, 5).Select(i => UIEventListener.Get(InitDataScene.Child(go, i.ToString()))).ToList();
-		foreach (UIEventListener tab in c.UIEventHandleSets) InitDataScene.Child(tab.gameObject, "Frame");
-		c.EventPanelProgress = Enumerable.Range(0, 5).Select(i => InitDataScene.Child(go, "Bar" + i).AddComponent<UISlider>()).ToArray();
+		c.UIGridPanelSets = Enumerable.Range(0, 5).Select(i => Child(go, "Grid" + i)).ToList();
+		c.UIEventHandleSets = Enumerable.Range(0, 5).Select(i => UIEventListener.Get(Child(go, i.ToString()))).ToList();
+		foreach (UIEventListener tab in c.UIEventHandleSets) Child(tab.gameObject, "Frame");
+		c.EventPanelProgress = Enumerable.Range(0, 5).Select(i => Widget<UISlider>(go, "Bar" + i)).ToArray();
 		c.LeftIndex = Button(go, "Left", go, "LeftButtonClick");
 		c.RightIndex = Button(go, "Right", go, "RightButtonClick");
-		c.TotalAchievementNum = InitDataScene.Child(go, "Total").AddComponent<UILabel>();
-		c.CurrentPageInfo = InitDataScene.Child(go, "Page").AddComponent<UILabel>();
-		c.Loading = InitDataScene.Child(go, "Loading");
-		c.ChengjiuPanel = InitDataScene.Child(go, "Panel");
-		c.ChengjiuSoftPanel = InitDataScene.Child(c.ChengjiuPanel, "Soft").AddComponent<UIPanel>();
+		c.TotalAchievementNum = Widget<UILabel>(go, "Total");
+		c.CurrentPageInfo = Widget<UILabel>(go, "Page");
+		c.Loading = Child(go, "Loading");
+		c.ChengjiuPanel = Child(go, "Panel");
+		c.ChengjiuSoftPanel = Widget<UIPanel>(c.ChengjiuPanel, "Soft");
 		go.SetActive(true);
 		EngineHost.RunUntil(() => c.CurrentPageInfo.text != "" || EngineHost.Errors.Count > 0);
 		EngineHost.Step();
@@ -170,15 +158,16 @@ public class Job15MissionsTests : GameTest
 		Assert.Equal("1", done.ShareEvent.transform.Find("Award/Label").GetComponent<UILabel>().text);
 
 		// Claiming the award: the answer's basic is loaded and the row turns to its share state.
-		GameObject pop = Prefab("Prefabs/nornetro/PromptionCenter/AchiveShareController", typeof(UIShareController));
-		UIShareController share = pop.GetComponent<UIShareController>();
-		share.AchiveShare = true;
-		share.AchiveIcon = InitDataScene.Child(pop, "Icon").AddComponent<UISprite>();
-		share.AchiveLabel = InitDataScene.Child(pop, "Label").AddComponent<UILabel>();
-		share.AwardObj = InitDataScene.Child(pop, "Award");
-		share.SharePanel = InitDataScene.Child(pop, "Panel");
-		share.ExitEvent = UIEventListener.Get(InitDataScene.Child(pop, "Exit"));
-		share.ShareEvent = UIEventListener.Get(InitDataScene.Child(pop, "Share"));
+		Prefab("Prefabs/nornetro/PromptionCenter/AchiveShareController", pop => {
+			UIShareController share = pop.AddComponent<UIShareController>();
+			share.AchiveShare = true;
+			share.AchiveIcon = Widget<UISprite>(pop, "Icon");
+			share.AchiveLabel = Widget<UILabel>(pop, "Label");
+			share.AwardObj = Child(pop, "Award");
+			share.SharePanel = Child(pop, "Panel");
+			share.ExitEvent = UIEventListener.Get(Child(pop, "Exit"));
+			share.ShareEvent = UIEventListener.Get(Child(pop, "Share"));
+		});
 		PlayerClass.Global_RedCoins = 0;
 		Click(done.ShareEvent.gameObject);
 		EngineHost.RunUntil(() => !done.ShareEvent.transform.Find("Award").gameObject.activeSelf || EngineHost.Errors.Count > 0);
@@ -205,30 +194,29 @@ public class Job15MissionsTests : GameTest
 		SysConfigClass.Global_TaskList1 = new System.Collections.Generic.List<StructTaskList> { Task("9", "B", "0,3"), Task("2", "A", "1") };
 		GameObject anchor = Root();
 		Prefab("Prefabs/Loading/loading");
-		GameObject item = Prefab("Prefabs/zhanghao/NewPrefab/MissionItem", typeof(MissionItem));
-		MissionItem mi = item.GetComponent<MissionItem>();
-		mi.backSprite = InitDataScene.Child(item, "Back").AddComponent<UISprite>();
-		mi.labeltitle = InitDataScene.Child(item, "Title").AddComponent<UILabel>();
-		mi.OkSprite = InitDataScene.Child(item, "Ok");
-		mi.ChooseSprite = InitDataScene.Child(item, "Choose");
-		GameObject award = Prefab("Prefabs/zhanghao/NewPrefab/MissionAward", typeof(MissionAwardItem));
-		award.GetComponent<MissionAwardItem>().labelinfo = InitDataScene.Child(award, "Label").AddComponent<UILabel>();
-		GameObject icon = Prefab("Prefabs/zhanghao/NewPrefab/equipicon", typeof(equipIcon));
-		icon.GetComponent<equipIcon>().icon_bk = InitDataScene.Child(icon, "Bk").AddComponent<UISprite>();
+		Prefab("Prefabs/zhanghao/NewPrefab/MissionItem", item => {
+			MissionItem mi = item.AddComponent<MissionItem>();
+			mi.backSprite = Widget<UISprite>(item, "Back");
+			mi.labeltitle = Widget<UILabel>(item, "Title");
+			mi.OkSprite = Child(item, "Ok");
+			mi.ChooseSprite = Child(item, "Choose");
+		});
+		Prefab("Prefabs/zhanghao/NewPrefab/MissionAward", award => award.AddComponent<MissionAwardItem>().labelinfo = Widget<UILabel>(award, "Label"));
+		Prefab("Prefabs/zhanghao/NewPrefab/equipicon", icon => icon.AddComponent<equipIcon>().icon_bk = Widget<UISprite>(icon, "Bk"));
 
-		GameObject go = InitDataScene.Child(anchor, "Mission");
+		GameObject go = Child(anchor, "Mission");
 		go.SetActive(false);
 		MissionUIController c = go.AddComponent<MissionUIController>();
-		c.awardInfoLabel = Enumerable.Range(0, 3).Select(i => InitDataScene.Child(go, "Info" + i).AddComponent<UILabel>()).ToArray();
-		c.awardParent = InitDataScene.Child(go, "Award").transform;
-		c.ButtonNoGet = InitDataScene.Child(go, "NoGet");
-		c.popObject = Enumerable.Range(0, 3).Select(i => InitDataScene.Child(go, "Pop" + i)).ToArray();
-		foreach (GameObject pop in c.popObject) InitDataScene.Child(pop, "Num").AddComponent<UILabel>();
-		c.TitleButtonParent = InitDataScene.Child(go, "Titles").transform;
-		c.FYLabel = InitDataScene.Child(go, "Page").AddComponent<UILabel>();
-		c.FYleftSprite = InitDataScene.Child(go, "Left").AddComponent<UISprite>();
-		c.FYrightSprite = InitDataScene.Child(go, "Right").AddComponent<UISprite>();
-		c.popTransParent = c.popTransParent2 = InitDataScene.Child(go, "PopParent").transform;
+		c.awardInfoLabel = Enumerable.Range(0, 3).Select(i => Widget<UILabel>(go, "Info" + i)).ToArray();
+		c.awardParent = Child(go, "Award").transform;
+		c.ButtonNoGet = Child(go, "NoGet");
+		c.popObject = Enumerable.Range(0, 3).Select(i => Child(go, "Pop" + i)).ToArray();
+		foreach (GameObject pop in c.popObject) Widget<UILabel>(pop, "Num");
+		c.TitleButtonParent = Child(go, "Titles").transform;
+		c.FYLabel = Widget<UILabel>(go, "Page");
+		c.FYleftSprite = Widget<UISprite>(go, "Left");
+		c.FYrightSprite = Widget<UISprite>(go, "Right");
+		c.popTransParent = c.popTransParent2 = Child(go, "PopParent").transform;
 		go.SetActive(true);
 		EngineHost.RunUntil(() => c.awardInfoLabel[0].text != "" || EngineHost.Errors.Count > 0);
 		EngineHost.Step();

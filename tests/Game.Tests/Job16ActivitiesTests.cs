@@ -3,53 +3,40 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 16: daily sign-in and month boxes (activity/dailyinfo, activity/daily, activity/monthaward), the seven-day
 // panel (MainActivityClass), activities (activity/list, activity/award), gift bags (activity/openbag), news.
 public class Job16ActivitiesTests : GameTest
 {
-	static GameObject C(GameObject parent, string name) { return InitDataScene.Child(parent, name); }
-	static T W<T>(GameObject parent, string name) where T : Component { return C(parent, name).AddComponent<T>(); }
-
-	// A button as the prefabs have it: collider, background sprite and label.
-	static GameObject Button(GameObject parent, string name, GameObject target, string function)
-	{
-		GameObject b = C(parent, name);
-		b.AddComponent<BoxCollider>();
-		W<UISprite>(b, "Background");
-		W<UILabel>(b, "Label");
-		UIButtonMessage m = b.AddComponent<UIButtonMessage>();
-		m.target = target;
-		m.functionName = function;
-		return b;
-	}
-
 	static GameObject Anchor()
 	{
-		Job14ArenaTests.PopUpPrefabs();
-		foreach (string p in new[] { "Prefabs/IconPrefabs/item", "Prefabs/IconPrefabs/weapon1", "Prefabs/EquipmentIcon/libao" }) Prefab(p, typeof(UISprite));
-		GameObject fx = Prefab("Prefabs/nornetro/MissionCenter/AwardItemEffects", typeof(UIAwardItemEffects));
-		fx.GetComponent<UIAwardItemEffects>().ItemNum = W<UILabel>(fx, "Num");
+		SystemPopUp();
+		IconPrefabs("item", "weapon1");
+		Prefab("Prefabs/EquipmentIcon/libao", go => go.AddComponent<UISprite>());
+		AwardEffectsPrefab();
 		GameObject root = new GameObject("UI Root");
-		C(root, "UIPanelUser");
-		return C(root, "Anchor");
+		Child(root, "UIPanelUser");
+		return Child(root, "Anchor");
 	}
 
 	static UIDailyActivityController DailyScene()
 	{
 		GameObject anchor = Anchor();
-		GameObject day = Prefab("Prefabs/nornetro/ActivityCenter/Day");
-		C(day, "Cover");
-		W<UISprite>(day, "bg");
-		W<UILabel>(day, "Label");
-		GameObject box = Prefab("Prefabs/nornetro/ActivityCenter/AwardBox", typeof(UIAwardBox));
-		UIAwardBox b = box.GetComponent<UIAwardBox>();
-		b.Icon = W<UISprite>(box, "Icon");
-		b.Times = W<UILabel>(box, "Times");
-		b.AwardButton = Button(box, "Button", null, "");
-		b.EventAction = UIEventListener.Get(b.AwardButton);
+		Prefab("Prefabs/nornetro/ActivityCenter/Day", day => {
+			Child(day, "Cover");
+			Widget<UISprite>(day, "bg");
+			Widget<UILabel>(day, "Label");
+		});
+		Prefab("Prefabs/nornetro/ActivityCenter/AwardBox", box => {
+			UIAwardBox b = box.AddComponent<UIAwardBox>();
+			b.Icon = Widget<UISprite>(box, "Icon");
+			b.Times = Widget<UILabel>(box, "Times");
+			b.AwardButton = Button(box, "Button");
+			b.EventAction = UIEventListener.Get(b.AwardButton);
+		});
 
-		GameObject go = C(anchor, "DailyActivity");
+		GameObject go = Child(anchor, "DailyActivity");
 		go.SetActive(false);
 		UIDailyActivityController c = go.AddComponent<UIDailyActivityController>();
 		c.AwardIcon = new UISprite[7];
@@ -57,20 +44,20 @@ public class Job16ActivitiesTests : GameTest
 		c.EventHandle = new UIEventListener[7];
 		for (int i = 0; i < 7; i++)
 		{
-			GameObject slot = C(go, "Day" + i);
-			C(slot, "Cover").SetActive(false);
-			W<UISprite>(slot, "DayBG");
-			c.AwardIcon[i] = W<UISprite>(slot, "Icon");
-			c.AwardValue[i] = W<UILabel>(slot, "Value");
-			c.EventHandle[i] = UIEventListener.Get(C(slot, "Receive"));
+			GameObject slot = Child(go, "Day" + i);
+			Child(slot, "Cover").SetActive(false);
+			Widget<UISprite>(slot, "DayBG");
+			c.AwardIcon[i] = Widget<UISprite>(slot, "Icon");
+			c.AwardValue[i] = Widget<UILabel>(slot, "Value");
+			c.EventHandle[i] = UIEventListener.Get(Child(slot, "Receive"));
 			c.EventHandle[i].gameObject.SetActive(false);
 		}
-		c.CloseAction = UIEventListener.Get(C(go, "Close"));
-		c.DailySinController = W<UIGenerateDaily>(go, "Calendar");
-		c.DailySinController.SignTimes = W<UILabel>(go, "SignTimes");
-		c.AwardBoxController = W<UIGenerateAwardBox>(go, "Boxes");
+		c.CloseAction = UIEventListener.Get(Child(go, "Close"));
+		c.DailySinController = Widget<UIGenerateDaily>(go, "Calendar");
+		c.DailySinController.SignTimes = Widget<UILabel>(go, "SignTimes");
+		c.AwardBoxController = Widget<UIGenerateAwardBox>(go, "Boxes");
 		c.AwardBoxController.PageButtonEvent = new[] { "LeftButton", "RightButton" }
-			.Select(n => UIEventListener.Get(Button(c.AwardBoxController.gameObject, n, null, ""))).ToArray();
+			.Select(n => UIEventListener.Get(Button(c.AwardBoxController.gameObject, n))).ToArray();
 		c.AwardBoxRecieved = new List<string>();
 		go.SetActive(true);
 		EngineHost.RunUntil(() => c.DailySinController.SignTimes.text != "" || EngineHost.Errors.Count > 0);
@@ -130,7 +117,7 @@ public class Job16ActivitiesTests : GameTest
 		Click(c.EventHandle[1].gameObject);
 		EngineHost.RunUntil(() => c.transform.parent.GetComponentsInChildren<UISystemPopUp>().Length > 0 || EngineHost.Errors.Count > 0);
 		NoErrors();
-		Assert.Equal("signed today", Job14ArenaTests.LastPopUp(c.transform.parent.gameObject).Content.text);
+		Assert.Equal("signed today", LastPopUp(c.transform.parent.gameObject).Content.text);
 		Assert.Equal("3", c.DailySinController.SignTimes.text);
 		Assert.True(c.EventHandle[1].gameObject.activeSelf);
 	}
@@ -145,7 +132,7 @@ public class Job16ActivitiesTests : GameTest
 		Assert.Equal(2, UIClass.TodayMainActivityCurrentCondition);
 
 		GameObject anchor = Anchor();
-		GameObject go = C(anchor, "MainActivity");
+		GameObject go = Child(anchor, "MainActivity");
 		go.SetActive(false);
 		UIMainActivityController c = go.AddComponent<UIMainActivityController>();
 		c.ActivityStationIcon = new UISprite[7];
@@ -155,11 +142,11 @@ public class Job16ActivitiesTests : GameTest
 		c.AcitivityAwardValue = new UILabel[7];
 		for (int i = 0; i < 7; i++)
 		{
-			c.ActivityStationIcon[i] = W<UISprite>(go, "Station" + i);
-			c.ActivityReceived[i] = C(go, "Received" + i);
-			c.ActivityWait[i] = C(go, "Wait" + i);
-			c.ActivityBGStation[i] = W<UISprite>(go, "BG" + i);
-			c.AcitivityAwardValue[i] = W<UILabel>(go, "Value" + i);
+			c.ActivityStationIcon[i] = Widget<UISprite>(go, "Station" + i);
+			c.ActivityReceived[i] = Child(go, "Received" + i);
+			c.ActivityWait[i] = Child(go, "Wait" + i);
+			c.ActivityBGStation[i] = Widget<UISprite>(go, "BG" + i);
+			c.AcitivityAwardValue[i] = Widget<UILabel>(go, "Value" + i);
 			c.AcitivityAwardValue[i].text = (i + 1).ToString();
 		}
 		GameObject button = Button(go, "Button", go, "ReceiveCurrentActivityAward");
@@ -185,33 +172,37 @@ public class Job16ActivitiesTests : GameTest
 		LoggedIn();
 		int bags = PlayerClass.Global_BonusList.Count;
 		GameObject anchor = Anchor();
-		GameObject row = Prefab("Prefabs/nornetro/ActivityCenter/UpgradeActivity", typeof(UIUpgradeActivityDetail));
-		row.GetComponent<UIUpgradeActivityDetail>().Title = W<UILabel>(row, "Title");
-		row.GetComponent<UIUpgradeActivityDetail>().ShineeFrame = C(row, "Frame");
-		GameObject info1 = Prefab("Prefabs/nornetro/ActivityCenter/UpgraderActivityInfo1");
-		W<UILabel>(info1, "Title");
-		W<UILabel>(info1, "content");
-		GameObject tier = Prefab("Prefabs/nornetro/ActivityCenter/UpgraderActivityInfo2", typeof(UIUpgradeActivityBonusInfo));
-		UIUpgradeActivityBonusInfo t = tier.GetComponent<UIUpgradeActivityBonusInfo>();
-		t.BonusCondition = W<UILabel>(tier, "Condition");
-		GameObject receive = Button(tier, "Button", tier, "ReceiveCurrentAward");
-		t.awardButtonBG = receive.transform.Find("Background").GetComponent<UISprite>();
-		t.awardButtonLabel = receive.transform.Find("Label").GetComponent<UILabel>();
-		t.bouseHand = C(tier, "Hand");
+		Prefab("Prefabs/nornetro/ActivityCenter/UpgradeActivity", row => {
+			UIUpgradeActivityDetail d = row.AddComponent<UIUpgradeActivityDetail>();
+			d.Title = Widget<UILabel>(row, "Title");
+			d.ShineeFrame = Child(row, "Frame");
+		});
+		Prefab("Prefabs/nornetro/ActivityCenter/UpgraderActivityInfo1", info => {
+			Widget<UILabel>(info, "Title");
+			Widget<UILabel>(info, "content");
+		});
+		Prefab("Prefabs/nornetro/ActivityCenter/UpgraderActivityInfo2", tier => {
+			UIUpgradeActivityBonusInfo t = tier.AddComponent<UIUpgradeActivityBonusInfo>();
+			t.BonusCondition = Widget<UILabel>(tier, "Condition");
+			GameObject receive = Button(tier, "Button", tier, "ReceiveCurrentAward");
+			t.awardButtonBG = receive.transform.Find("Background").GetComponent<UISprite>();
+			t.awardButtonLabel = receive.transform.Find("Label").GetComponent<UILabel>();
+			t.bouseHand = Child(tier, "Hand");
+		});
 
-		GameObject go = C(anchor, "UpgradeActivityPanel(Clone)");
+		GameObject go = Child(anchor, "UpgradeActivityPanel(Clone)");
 		go.SetActive(false);
 		UIUpgradeActivityController c = go.AddComponent<UIUpgradeActivityController>();
-		c.UIGrid = C(go, "Grid");
-		c.UpgradeInfoUIGrid = C(go, "InfoGrid");
-		c.UISetsPanel = C(go, "Sets");
-		c.UpgradeActivityPanel = W<UIPanel>(go, "ListPanel");
-		c.UpgradeActivityInfoPanel = W<UIPanel>(go, "InfoPanel");
-		c.Title = W<UILabel>(go, "Title");
-		c.Loading = C(go, "Loading");
-		c.CurrentPageNum = W<UILabel>(go, "Page");
+		c.UIGrid = Child(go, "Grid");
+		c.UpgradeInfoUIGrid = Child(go, "InfoGrid");
+		c.UISetsPanel = Child(go, "Sets");
+		c.UpgradeActivityPanel = Widget<UIPanel>(go, "ListPanel");
+		c.UpgradeActivityInfoPanel = Widget<UIPanel>(go, "InfoPanel");
+		c.Title = Widget<UILabel>(go, "Title");
+		c.Loading = Child(go, "Loading");
+		c.CurrentPageNum = Widget<UILabel>(go, "Page");
 		c.PageButton = new[] { Button(go, "Left", go, "LeftButtonClick"), Button(go, "Right", go, "RightButtonClick") };
-		c.closeHand = C(go, "CloseHand");
+		c.closeHand = Child(go, "CloseHand");
 		go.SetActive(true);
 		EngineHost.RunUntil(() => !c.Loading.activeSelf || EngineHost.Errors.Count > 0);
 		NoErrors();
@@ -235,19 +226,16 @@ public class Job16ActivitiesTests : GameTest
 		LoggedIn();
 		PlayerPrefs.SetInt("10001H17", 1); // the bag guide is done
 		GameObject anchor = Anchor();
-		BasicUIController header = W<BasicUIController>(anchor, "Basic");
-		header.redCardLabel = W<UILabel>(anchor, "Red");
-		header.blueStonLabel = W<UILabel>(anchor, "Blue");
-		header.CoinLabel = W<UILabel>(anchor, "Coin");
+		BasicUIController header = CoinBar(anchor);
 		PlayerClass.Global_RedCoins = 0;
-		GameObject go = C(anchor, "BonusDetailInfo");
+		GameObject go = Child(anchor, "BonusDetailInfo");
 		go.SetActive(false);
 		UIBonusDetailInfo d = go.AddComponent<UIBonusDetailInfo>();
-		d.Name = W<UILabel>(go, "Name");
-		d.Icon = W<UISprite>(go, "Icon");
-		d.Content = W<UILabel>(go, "Content");
-		d.BonusItemEffection = C(go, "Effection");
-		d.BonusItemEffection.AddComponent<UIAwardItemEffects>().ItemNum = W<UILabel>(d.BonusItemEffection, "Num");
+		d.Name = Widget<UILabel>(go, "Name");
+		d.Icon = Widget<UISprite>(go, "Icon");
+		d.Content = Widget<UILabel>(go, "Content");
+		d.BonusItemEffection = Child(go, "Effection");
+		d.BonusItemEffection.AddComponent<UIAwardItemEffects>().ItemNum = Widget<UILabel>(d.BonusItemEffection, "Num");
 		d.BonusItemEffection.SetActive(false);
 		go.SetActive(true);
 		ActivityBonusStruct bag = PlayerClass.Global_BonusList[0];
@@ -268,24 +256,28 @@ public class Job16ActivitiesTests : GameTest
 	{
 		LoggedIn();
 		GameObject anchor = Anchor();
-		GameObject row = Prefab("Prefabs/nornetro/ActivityCenter/AnounceMent", typeof(UIAnnounceMentDetail));
-		row.GetComponent<UIAnnounceMentDetail>().Title = W<UILabel>(row, "Title");
-		row.GetComponent<UIAnnounceMentDetail>().ShineeFrame = C(row, "Frame");
-		GameObject info = Prefab("Prefabs/nornetro/ActivityCenter/AnnounceInfo", typeof(BoxCollider));
-		W<UILabel>(info, "content");
-		GameObject go = C(anchor, "Announcement");
+		Prefab("Prefabs/nornetro/ActivityCenter/AnounceMent", row => {
+			UIAnnounceMentDetail d = row.AddComponent<UIAnnounceMentDetail>();
+			d.Title = Widget<UILabel>(row, "Title");
+			d.ShineeFrame = Child(row, "Frame");
+		});
+		Prefab("Prefabs/nornetro/ActivityCenter/AnnounceInfo", info => {
+			info.AddComponent<BoxCollider>();
+			Widget<UILabel>(info, "content");
+		});
+		GameObject go = Child(anchor, "Announcement");
 		go.SetActive(false);
 		UIAnnouncementController c = go.AddComponent<UIAnnouncementController>();
-		c.AnnounceMentTitle = W<UILabel>(go, "Title");
-		c.UIGrid = C(go, "Grid");
-		c.AnnounceInfoUIGrid = C(go, "InfoGrid");
-		c.CurrentPageNum = W<UILabel>(go, "Page");
+		c.AnnounceMentTitle = Widget<UILabel>(go, "Title");
+		c.UIGrid = Child(go, "Grid");
+		c.AnnounceInfoUIGrid = Child(go, "InfoGrid");
+		c.CurrentPageNum = Widget<UILabel>(go, "Page");
 		c.PageButton = new[] { Button(go, "Left", go, "LeftButtonClick"), Button(go, "Right", go, "RightButtonClick") };
-		c.UISetsPanel = C(go, "Sets");
-		c.AnnounceMentPanel = W<UIPanel>(go, "ListPanel");
-		c.AnnounceMentInfoPanel = W<UIPanel>(go, "InfoPanel");
-		c.Loading = C(go, "Loading");
-		c.CurrentAnnouceTitle = W<UILabel>(go, "NewsTitle");
+		c.UISetsPanel = Child(go, "Sets");
+		c.AnnounceMentPanel = Widget<UIPanel>(go, "ListPanel");
+		c.AnnounceMentInfoPanel = Widget<UIPanel>(go, "InfoPanel");
+		c.Loading = Child(go, "Loading");
+		c.CurrentAnnouceTitle = Widget<UILabel>(go, "NewsTitle");
 		go.SetActive(true);
 		EngineHost.Step();
 		NoErrors();

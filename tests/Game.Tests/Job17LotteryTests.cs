@@ -1,69 +1,45 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 17: the draw screen (LotteryController with the slot machine Lottery, the star window LotterUIWin and the
 // prize reveal LotteryShowIcon): a red-card single draw asks drop/lottery, stops the reels and lays the prizes out.
 public class Job17LotteryTests : GameTest
 {
-	static GameObject Asset(string path, GameObject go)
-	{
-		EngineHost.AddResource(path, go);
-		return go;
-	}
-
-	static GameObject Arrow(GameObject parent, string name)
-	{
-		GameObject b = InitDataScene.Child(parent, name);
-		b.AddComponent<BoxCollider>();
-		InitDataScene.Child(b, "Background").AddComponent<UISprite>();
-		return b;
-	}
-
 	// The prefabs the screen loads: the red star window, the slot machine, the reveal panel and its icons, the pop.
 	static void Prefabs()
 	{
-		GameObject win = new GameObject("LotteryUI_Red");
-		LotterUIWin w = win.AddComponent<LotterUIWin>();
-		w.starOne = InitDataScene.Child(win, "Star");
-		w.starOne.AddComponent<starMoveOut>();
-		w.starParent = InitDataScene.Child(win, "Stars").transform;
-		w.starV3 = Enumerable.Range(0, 10).Select(i => new Vector3(i * 40, 200, 0)).ToArray();
-		w.maxCutTime = 1f;
-		Asset("Prefabs/renbenex/NewPrefab/LotteryUI_Red", win);
-		GameObject star = new GameObject("startPrefab");
-		star.AddComponent<UISprite>();
-		star.AddComponent<UIMyRotation>();
-		star.AddComponent<starMoveOut>();
-		Asset("Prefabs/renbenex/NewPrefab/startPrefab", star);
-
-		GameObject machine = new GameObject("laohuji");
-		Lottery l = machine.AddComponent<Lottery>();
-		machine.AddComponent<Animator>();
-		l.AnimationTarget = InitDataScene.Child(machine, "Reel");
-		l.AnimationTarget.AddComponent<Renderer>();
-		l.AnimationHandle = InitDataScene.Child(machine, "Handle");
-		l.LotteryOnce = InitDataScene.Child(machine, "anniu_1");
-		l.LotteryTen = InitDataScene.Child(machine, "anniu_2");
-		Asset("Prefabs/Lottery/laohuji", machine);
-
-		GameObject award = new GameObject("LotteryUI_Award");
-		award.AddComponent<LotteryShowIcon>().UIGrid = InitDataScene.Child(award, "Grid");
-		Asset("Prefabs/renbenex/NewPrefab/LotteryUI_Award", award);
-		Asset("Prefabs/renbenex/NewPrefab/Light", new GameObject("Light"));
-		GameObject icon = new GameObject("AwardIcon");
-		icon.AddComponent<AwardIcon>().backSprite = InitDataScene.Child(icon, "Back").AddComponent<UISprite>();
-		Asset("Prefabs/renbenex/NewPrefab/AwardIcon", icon);
-		foreach (string kind in new[] { "item", "weapon1" })
-			Asset("Prefabs/IconPrefabs/" + kind, new GameObject(kind)).AddComponent<UISprite>();
-		GameObject cell = new GameObject("AwardEquip");
-		cell.AddComponent<UILotteryAward>();
-		cell.AddComponent<UIEventListener>();
-		InitDataScene.Child(cell, "IconBG").AddComponent<UISprite>();
-		Asset("Prefabs/nornetro/Choujiang/AwardEquip", cell);
-		GameObject pop = new GameObject("simplePop");
-		pop.AddComponent<SimplePopController>().label = InitDataScene.Child(pop, "Label").AddComponent<UILabel>();
-		Asset("Prefabs/renbenex/NewPrefab/simplePop", pop);
+		Prefab("Prefabs/renbenex/NewPrefab/LotteryUI_Red", win => {
+			LotterUIWin w = win.AddComponent<LotterUIWin>();
+			w.starOne = Child(win, "Star", typeof(starMoveOut));
+			w.starParent = Child(win, "Stars").transform;
+			w.starV3 = Enumerable.Range(0, 10).Select(i => new Vector3(i * 40, 200, 0)).ToArray();
+			w.maxCutTime = 1f;
+		});
+		Prefab("Prefabs/renbenex/NewPrefab/startPrefab", star => {
+			star.AddComponent<UISprite>();
+			star.AddComponent<UIMyRotation>();
+			star.AddComponent<starMoveOut>();
+		});
+		Prefab("Prefabs/Lottery/laohuji", machine => {
+			Lottery l = machine.AddComponent<Lottery>();
+			machine.AddComponent<Animator>();
+			l.AnimationTarget = Child(machine, "Reel", typeof(Renderer));
+			l.AnimationHandle = Child(machine, "Handle");
+			l.LotteryOnce = Child(machine, "anniu_1");
+			l.LotteryTen = Child(machine, "anniu_2");
+		});
+		Prefab("Prefabs/renbenex/NewPrefab/LotteryUI_Award", award => award.AddComponent<LotteryShowIcon>().UIGrid = Child(award, "Grid"));
+		Prefab("Prefabs/renbenex/NewPrefab/Light");
+		Prefab("Prefabs/renbenex/NewPrefab/AwardIcon", icon => icon.AddComponent<AwardIcon>().backSprite = Widget<UISprite>(icon, "Back"));
+		IconPrefabs("item", "weapon1");
+		Prefab("Prefabs/nornetro/Choujiang/AwardEquip", cell => {
+			cell.AddComponent<UILotteryAward>();
+			cell.AddComponent<UIEventListener>();
+			Widget<UISprite>(cell, "IconBG");
+		});
+		Prefab("Prefabs/renbenex/NewPrefab/simplePop", pop => pop.AddComponent<SimplePopController>().label = Widget<UILabel>(pop, "Label"));
 	}
 
 	// The Lottery-iphone scene, opened for the red-card machine (method 1) by a player past the draw tutorial.
@@ -73,24 +49,21 @@ public class Job17LotteryTests : GameTest
 		UIClass.LotteryMethod = 1;
 		PlayerPrefs.SetInt(PlayerClass.Global_UserId + "H36", 1);
 		Prefabs();
-		GameObject go = InitDataScene.Child(InitDataScene.Child(new GameObject("UI Root"), "Lottery"), "LotteryScene");
+		GameObject go = Child(Child(new GameObject("UI Root"), "Lottery"), "LotteryScene");
 		go.SetActive(false);
 		LotteryController c = go.AddComponent<LotteryController>();
-		LotteryPopController p = InitDataScene.Child(go, "Pop").AddComponent<LotteryPopController>();
-		p.StoreSprite = new[] { InitDataScene.Child(InitDataScene.Child(p.gameObject, "Cost"), "Icon").AddComponent<UISprite>() };
-		p.PopObj = new[] { InitDataScene.Child(p.gameObject, "popOne") };
-		p.labelOne = InitDataScene.Child(p.gameObject, "One").AddComponent<UILabel>();
-		p.labelTen = InitDataScene.Child(p.gameObject, "Ten").AddComponent<UILabel>();
-		BasicUIController b = InitDataScene.Child(go, "Basic").AddComponent<BasicUIController>();
-		b.redCardLabel = InitDataScene.Child(b.gameObject, "Red").AddComponent<UILabel>();
-		b.blueStonLabel = InitDataScene.Child(b.gameObject, "Blue").AddComponent<UILabel>();
-		b.CoinLabel = InitDataScene.Child(b.gameObject, "Coin").AddComponent<UILabel>();
-		c.TopParent = InitDataScene.Child(go, "Top").transform;
-		c.PageNum = InitDataScene.Child(go, "PageNum").AddComponent<UILabel>();
-		c.LeftButton = Arrow(go, "LeftButton");
-		c.RightButton = Arrow(go, "RightButton");
-		c.AwardUGrid = InitDataScene.Child(go, "AwardGrid");
-		c.CloseButton = InitDataScene.Child(go, "CloseButton");
+		LotteryPopController p = Widget<LotteryPopController>(go, "Pop");
+		p.StoreSprite = new[] { Widget<UISprite>(Child(p.gameObject, "Cost"), "Icon") };
+		p.PopObj = new[] { Child(p.gameObject, "popOne") };
+		p.labelOne = Widget<UILabel>(p.gameObject, "One");
+		p.labelTen = Widget<UILabel>(p.gameObject, "Ten");
+		CoinBar(go);
+		c.TopParent = Child(go, "Top").transform;
+		c.PageNum = Widget<UILabel>(go, "PageNum");
+		c.LeftButton = Button(go, "LeftButton");
+		c.RightButton = Button(go, "RightButton");
+		c.AwardUGrid = Child(go, "AwardGrid");
+		c.CloseButton = Child(go, "CloseButton");
 		go.SetActive(true);
 		EngineHost.Step();
 		EngineHost.Step();

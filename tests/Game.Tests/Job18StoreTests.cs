@@ -1,58 +1,42 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 18: the store (UIStoreCenterController lists the buff shelf as UIStoreItem cells; buying goes through the
 // confirm pop-up to shop/buff), the energy offer (UIStoreEnergy) and the out-of-energy panel (UIEngShow, shop/buff).
 public class Job18StoreTests : GameTest
 {
-	static GameObject Arrow(GameObject parent, string name)
-	{
-		GameObject b = InitDataScene.Child(parent, name);
-		b.AddComponent<BoxCollider>();
-		InitDataScene.Child(b, "Background").AddComponent<UISprite>();
-		UIEventListener.Get(b);
-		return b;
-	}
-
-	static GameObject Buy(GameObject cell)
-	{
-		UIButtonMessage buy = InitDataScene.Child(cell, "Buy").AddComponent<UIButtonMessage>();
-		buy.target = cell;
-		buy.functionName = "BuyButtonClick";
-		return buy.gameObject;
-	}
-
 	// The store scene's panel and the Store cell prefab; pop-ups open four levels above a cell, on the panel.
 	static UIStoreCenterController Store()
 	{
-		Job14ArenaTests.PopUpPrefabs();
-		GameObject cell = new GameObject("Store");
-		UIStoreItem item = cell.AddComponent<UIStoreItem>();
-		item.StoreDetail = UIEventListener.Get(InitDataScene.Child(cell, "Icon"));
-		item.StoreICon = item.StoreDetail.gameObject.AddComponent<UISprite>();
-		item.DetailInfo = InitDataScene.Child(cell, "DetailInfo");
-		item.Detail = InitDataScene.Child(item.DetailInfo, "Detail").AddComponent<UILabel>();
-		item.DetailInfo.SetActive(false);
-		item.NeedRedDimondNum = InitDataScene.Child(cell, "Price").AddComponent<UILabel>();
-		item.Title = InitDataScene.Child(cell, "Title").AddComponent<UILabel>();
-		item.StoreNum = InitDataScene.Child(cell, "Num").AddComponent<UILabel>();
-		Buy(cell);
-		EngineHost.AddResource("Prefabs/nornetro/StoreCenter/Store", cell);
+		SystemPopUp();
+		Prefab("Prefabs/nornetro/StoreCenter/Store", cell => {
+			UIStoreItem item = cell.AddComponent<UIStoreItem>();
+			item.StoreDetail = UIEventListener.Get(Child(cell, "Icon"));
+			item.StoreICon = item.StoreDetail.gameObject.AddComponent<UISprite>();
+			item.DetailInfo = Child(cell, "DetailInfo");
+			item.Detail = Widget<UILabel>(item.DetailInfo, "Detail");
+			item.DetailInfo.SetActive(false);
+			item.NeedRedDimondNum = Widget<UILabel>(cell, "Price");
+			item.Title = Widget<UILabel>(cell, "Title");
+			item.StoreNum = Widget<UILabel>(cell, "Num");
+			Button(cell, "Buy", cell, "BuyButtonClick");
+		});
 
-		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "StoreCenter");
+		GameObject go = Child(new GameObject("UI Root"), "StoreCenter");
 		go.SetActive(false);
 		UIStoreCenterController c = go.AddComponent<UIStoreCenterController>();
-		c.UISets = InitDataScene.Child(go, "UISets");
-		c.StoreSetPanel = InitDataScene.Child(c.UISets, "StorePanel").AddComponent<UIPanel>();
-		c.UIGridPanel = InitDataScene.Child(c.StoreSetPanel.gameObject, "Grid");
-		c.UIPanelBG = InitDataScene.Child(InitDataScene.Child(go, "BG"), "PanelBG");
-		c.RedDimondNum = InitDataScene.Child(go, "Red").AddComponent<UILabel>();
-		c.BlueDimondNum = InitDataScene.Child(go, "Blue").AddComponent<UILabel>();
-		c.CoinsNum = InitDataScene.Child(go, "Coins").AddComponent<UILabel>();
-		c.CurrentPageNum = InitDataScene.Child(go, "Page").AddComponent<UILabel>();
-		c.ShouYinTai = new[] { InitDataScene.Child(go, "ShouYinTai0"), InitDataScene.Child(go, "ShouYinTai1") };
-		c.EventHandle = new[] { Arrow(go, "LeftButton").GetComponent<UIEventListener>(), Arrow(go, "RightButton").GetComponent<UIEventListener>() };
+		c.UISets = Child(go, "UISets");
+		c.StoreSetPanel = Widget<UIPanel>(c.UISets, "StorePanel");
+		c.UIGridPanel = Child(c.StoreSetPanel.gameObject, "Grid");
+		c.UIPanelBG = Child(Child(go, "BG"), "PanelBG");
+		c.RedDimondNum = Widget<UILabel>(go, "Red");
+		c.BlueDimondNum = Widget<UILabel>(go, "Blue");
+		c.CoinsNum = Widget<UILabel>(go, "Coins");
+		c.CurrentPageNum = Widget<UILabel>(go, "Page");
+		c.ShouYinTai = new[] { Child(go, "ShouYinTai0"), Child(go, "ShouYinTai1") };
+		c.EventHandle = new[] { UIEventListener.Get(Button(go, "LeftButton")), UIEventListener.Get(Button(go, "RightButton")) };
 		go.SetActive(true);
 		EngineHost.Step();
 		EngineHost.Step();
@@ -66,14 +50,12 @@ public class Job18StoreTests : GameTest
 
 	static UIEngShow EngShow()
 	{
-		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "EngShow");
+		GameObject go = Child(new GameObject("UI Root"), "EngShow");
 		go.SetActive(false);
 		UIEngShow e = go.AddComponent<UIEngShow>();
-		e.font = InitDataScene.Child(go, "Font").AddComponent<UILabel>();
-		e.theLabel = InitDataScene.Child(go, "Label");
-		UIButtonMessage ok = InitDataScene.Child(go, "Confirm").AddComponent<UIButtonMessage>();
-		ok.target = go;
-		ok.functionName = "ConfirmAction";
+		e.font = Widget<UILabel>(go, "Font");
+		e.theLabel = Child(go, "Label");
+		Button(go, "Confirm", go, "ConfirmAction");
 		go.SetActive(true);
 		return e;
 	}
@@ -106,13 +88,13 @@ public class Job18StoreTests : GameTest
 		Assert.Contains(PlayerClass.Global_ItemList.Cast<StructPlayerItemList>(), i => i.item_id == "11009" && i.item_amount == "4");
 
 		// The energy cell of the store offers a refill to 120 through the energy pop-up.
-		GameObject energy = InitDataScene.Child(c.UIGridPanel, "Energy");
+		GameObject energy = Child(c.UIGridPanel, "Energy");
 		energy.SetActive(false);
 		UIStoreEnergy se = energy.AddComponent<UIStoreEnergy>();
-		se.StoreDetail = UIEventListener.Get(InitDataScene.Child(energy, "Icon"));
-		se.DetailInfo = InitDataScene.Child(energy, "DetailInfo");
+		se.StoreDetail = UIEventListener.Get(Child(energy, "Icon"));
+		se.DetailInfo = Child(energy, "DetailInfo");
 		energy.SetActive(true);
-		Click(Buy(energy));
+		Click(Button(energy, "Buy", energy, "BuyButtonClick"));
 		pop = c.UISets.GetComponentInChildren<UISystemPopUp>();
 		Assert.Equal(2, pop.ActionType);
 		Assert.Equal(ChineseConfig.EnergyRecharge[0] + "30\n" + ChineseConfig.EnergyRecharge[1] + "120", pop.Content.text);

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 19: VIP page (UIVIPController), recharge (UIRechargeController: order/addorder, the store's pay call,
 // pay/check/o/, shop/redcard) and the first-charge bonus (UIRechargeFirstController: activity/award).
@@ -8,52 +9,40 @@ using Xunit;
 // store's native callback on "RedcardChargePanel".
 public class Job19RechargeTests : GameTest
 {
-	static GameObject Button(GameObject parent, string name)
-	{
-		GameObject b = InitDataScene.Child(parent, name);
-		b.AddComponent<BoxCollider>();
-		InitDataScene.Child(b, "Background").AddComponent<UISprite>();
-		InitDataScene.Child(b, "Label").AddComponent<UILabel>();
-		UIEventListener.Get(b);
-		return b;
-	}
-
 	// The Recharge prefab: a root that the panel scales and closes, holding the panel with its two red-card slots,
 	// named as the store's product numbers ("iap_0" + (8 - name)) of the cards they show.
 	static void RechargePrefab()
 	{
-		Job14ArenaTests.PopUpPrefabs();
-		GameObject prefab = new GameObject("Recharge");
-		GameObject panel = InitDataScene.Child(prefab, "Panel");
-		UIRechargeController r = panel.AddComponent<UIRechargeController>();
-		r.EventHandle = new[] { Button(panel, "6").GetComponent<UIEventListener>(), Button(panel, "7").GetComponent<UIEventListener>() };
-		r.RedDimondNum = new[] { InitDataScene.Child(panel, "Num0").AddComponent<UILabel>(), InitDataScene.Child(panel, "Num1").AddComponent<UILabel>() };
-		r.OldMoneyValue = new[] { InitDataScene.Child(panel, "Old0").AddComponent<UILabel>(), InitDataScene.Child(panel, "Old1").AddComponent<UILabel>() };
-		r.CurrentTitle = new[] { InitDataScene.Child(panel, "Title0").AddComponent<UILabel>(), InitDataScene.Child(panel, "Title1").AddComponent<UILabel>() };
-		r.OldMoneyLine = new[] { InitDataScene.Child(panel, "Line0"), InitDataScene.Child(panel, "Line1") };
-		UIButtonMessage buy = InitDataScene.Child(panel, "Buy").AddComponent<UIButtonMessage>();
-		buy.target = panel;
-		buy.functionName = "ButtonBuyClick";
-		EngineHost.AddResource("Prefabs/nornetro/MainMap/Recharge", prefab);
+		SystemPopUp();
+		Prefab("Prefabs/nornetro/MainMap/Recharge", prefab => {
+			GameObject panel = Child(prefab, "Panel");
+			UIRechargeController r = panel.AddComponent<UIRechargeController>();
+			r.EventHandle = new[] { UIEventListener.Get(Button(panel, "6")), UIEventListener.Get(Button(panel, "7")) };
+			r.RedDimondNum = new[] { Widget<UILabel>(panel, "Num0"), Widget<UILabel>(panel, "Num1") };
+			r.OldMoneyValue = new[] { Widget<UILabel>(panel, "Old0"), Widget<UILabel>(panel, "Old1") };
+			r.CurrentTitle = new[] { Widget<UILabel>(panel, "Title0"), Widget<UILabel>(panel, "Title1") };
+			r.OldMoneyLine = new[] { Child(panel, "Line0"), Child(panel, "Line1") };
+			Button(panel, "Buy", panel, "ButtonBuyClick");
+		});
 	}
 
 	static UIVIPController Vip(GameObject parent)
 	{
-		GameObject go = InitDataScene.Child(parent, "VIP");
+		GameObject go = Child(parent, "VIP");
 		go.SetActive(false);
 		UIVIPController v = go.AddComponent<UIVIPController>();
 		v.PageButton = new[] { Button(go, "LeftButton"), Button(go, "RightButton") };
 		v.EventHandle = new[] { "LeftButton", "RightButton", "CloseButton", "RechargeButton" }
-			.Select(n => (go.transform.Find(n) ? go.transform.Find(n).gameObject : Button(go, n)).GetComponent<UIEventListener>()).ToArray();
-		v.VIPTitleIndex = InitDataScene.Child(go, "TitleIndex").AddComponent<UILabel>();
-		v.VIPValue = InitDataScene.Child(go, "Value").AddComponent<UILabel>();
-		v.VIPProgress = InitDataScene.Child(go, "Progress").AddComponent<UILabel>();
-		v.VIPProgressValue = InitDataScene.Child(go, "ProgressValue").AddComponent<UISprite>();
-		v.CurrentVIPTitle = InitDataScene.Child(go, "Title").AddComponent<UILabel>();
-		v.CurrentVIPInfoPanel = InitDataScene.Child(go, "InfoPanel").AddComponent<UIPanel>();
-		v.CurrentVIPInfo = InitDataScene.Child(v.CurrentVIPInfoPanel.gameObject, "Info").AddComponent<UILabel>();
+			.Select(n => UIEventListener.Get(go.transform.Find(n) ? go.transform.Find(n).gameObject : Button(go, n))).ToArray();
+		v.VIPTitleIndex = Widget<UILabel>(go, "TitleIndex");
+		v.VIPValue = Widget<UILabel>(go, "Value");
+		v.VIPProgress = Widget<UILabel>(go, "Progress");
+		v.VIPProgressValue = Widget<UISprite>(go, "ProgressValue");
+		v.CurrentVIPTitle = Widget<UILabel>(go, "Title");
+		v.CurrentVIPInfoPanel = Widget<UIPanel>(go, "InfoPanel");
+		v.CurrentVIPInfo = Widget<UILabel>(v.CurrentVIPInfoPanel.gameObject, "Info");
 		v.CurrentVIPInfo.gameObject.AddComponent<BoxCollider>();
-		v.CurrentPageValue = InitDataScene.Child(go, "Page").AddComponent<UILabel>();
+		v.CurrentPageValue = Widget<UILabel>(go, "Page");
 		go.SetActive(true);
 		EngineHost.Step();
 		return v;
@@ -61,24 +50,15 @@ public class Job19RechargeTests : GameTest
 
 	static UIRechargeFirstController FirstCharge(GameObject parent)
 	{
-		GameObject go = InitDataScene.Child(parent, "FirstCharge");
+		GameObject go = Child(parent, "FirstCharge");
 		go.SetActive(false);
 		UIRechargeFirstController f = go.AddComponent<UIRechargeFirstController>();
-		f.EventHandle = new[] { Button(go, "CloseButton").GetComponent<UIEventListener>(), Button(go, "RechargeButton").GetComponent<UIEventListener>() };
-		f.AwardFrame = new[] { InitDataScene.Child(InitDataScene.Child(go, "Award0"), "Frame").AddComponent<UISprite>(),
-			InitDataScene.Child(InitDataScene.Child(go, "Award1"), "Frame").AddComponent<UISprite>() };
+		f.EventHandle = new[] { UIEventListener.Get(Button(go, "CloseButton")), UIEventListener.Get(Button(go, "RechargeButton")) };
+		f.AwardFrame = new[] { Widget<UISprite>(Child(go, "Award0"), "Frame"),
+			Widget<UISprite>(Child(go, "Award1"), "Frame") };
 		go.SetActive(true);
 		EngineHost.Step();
 		return f;
-	}
-
-	static void IconPrefabs()
-	{
-		Prefab("Prefabs/IconPrefabs/item", typeof(UISprite));
-		Prefab("Prefabs/IconPrefabs/weapon1", typeof(UISprite));
-		GameObject fx = new GameObject("AwardItemEffects");
-		fx.AddComponent<UIAwardItemEffects>().ItemNum = InitDataScene.Child(fx, "Num").AddComponent<UILabel>();
-		EngineHost.AddResource("Prefabs/nornetro/MissionCenter/AwardItemEffects", fx);
 	}
 
 	static UIRechargeController Panel(GameObject parent)
@@ -94,7 +74,7 @@ public class Job19RechargeTests : GameTest
 		new GameObject("Music").AddComponent<MusicManage>();
 		RechargePrefab();
 		GameObject root = new GameObject("UI Root");
-		UIVIPController v = Vip(InitDataScene.Child(root, "Panel"));
+		UIVIPController v = Vip(Child(root, "Panel"));
 		Assert.Equal("VIP 1", v.VIPValue.text);
 		Assert.Equal("0/100", v.VIPProgress.text);
 		Assert.Equal(string.Format(ChineseConfig.VipDesc[15], "100", "2"), v.VIPTitleIndex.text);
@@ -132,8 +112,9 @@ public class Job19RechargeTests : GameTest
 	{
 		LoggedIn();
 		RechargePrefab();
-		IconPrefabs();
-		GameObject parent = InitDataScene.Child(new GameObject("UI Root"), "Panel");
+		IconPrefabs("item", "weapon1");
+		AwardEffectsPrefab();
+		GameObject parent = Child(new GameObject("UI Root"), "Panel");
 		new GameObject("UIPanelUser");
 		UIRechargeFirstController f = FirstCharge(parent);
 		Assert.Equal(new[] { "huodong029", "huodong028" }, f.AwardFrame.Select(s => s.spriteName));
@@ -158,7 +139,7 @@ public class Job19RechargeTests : GameTest
 	{
 		LoggedIn();
 		RechargePrefab();
-		GameObject parent = InitDataScene.Child(new GameObject("UI Root"), "Panel");
+		GameObject parent = Child(new GameObject("UI Root"), "Panel");
 		((GameObject)Object.Instantiate(Resources.Load("Prefabs/nornetro/MainMap/Recharge"))).transform.parent = parent.transform;
 		UIRechargeController r = Panel(parent);
 		Click(r.transform.Find("Buy").gameObject);
@@ -171,7 +152,8 @@ public class Job19RechargeTests : GameTest
 		Assert.Equal("closed", r.transform.parent.Find("PopInfo").GetComponent<UISystemPopUp>().Content.text);
 		Assert.Contains(GameServerHost.Requests, q => q.Contains("productid=com.online.xiaohuoban.iap_02"));
 
-		IconPrefabs();
+		IconPrefabs("item", "weapon1");
+		AwardEffectsPrefab();
 		PlayerClass.Global_ChargeAmount = 10;
 		PlayerClass.Global_VIP_First_Charge_Get = 0;
 		UIRechargeFirstController f = FirstCharge(parent);

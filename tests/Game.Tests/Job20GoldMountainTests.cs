@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 20: the gold mountain screen (entries left, fee per difficulty, entering a run) and its settlement
 // (UIGoldSettle: stage/coinmountain).
@@ -9,18 +10,16 @@ public class Job20GoldMountainTests : GameTest
 	// The GoldMountain prefab: the rest label, one fee label and one entry button per difficulty.
 	static UIGoldMountainController Mountain()
 	{
-		Job14ArenaTests.PopUpPrefabs();
-		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "GoldMountain");
+		SystemPopUp();
+		GameObject go = Child(new GameObject("UI Root"), "GoldMountain");
 		go.SetActive(false);
 		UIGoldMountainController c = go.AddComponent<UIGoldMountainController>();
-		c.RestTime = InitDataScene.Child(go, "RestTime").AddComponent<UILabel>();
+		c.RestTime = Widget<UILabel>(go, "RestTime");
 		c.CostRedDimond = new UILabel[3];
 		for (int i = 0; i < 3; i++)
 		{
-			c.CostRedDimond[i] = InitDataScene.Child(go, "Cost" + i).AddComponent<UILabel>();
-			UIButtonMessage b = InitDataScene.Child(go, "Entry" + i).AddComponent<UIButtonMessage>();
-			b.target = go;
-			b.functionName = "EntryGameCenter" + i;
+			c.CostRedDimond[i] = Widget<UILabel>(go, "Cost" + i);
+			Button(go, "Entry" + i, go, "EntryGameCenter" + i);
 		}
 		go.SetActive(true);
 		EngineHost.Step();
@@ -30,13 +29,11 @@ public class Job20GoldMountainTests : GameTest
 	// The settlement panel of the gold mountain run, with its exit button.
 	static UIGoldSettle Settle()
 	{
-		GameObject go = InitDataScene.Child(new GameObject("UI Root"), "GoldSettle");
+		GameObject go = Child(new GameObject("UI Root"), "GoldSettle");
 		go.SetActive(false);
 		UIGoldSettle s = go.AddComponent<UIGoldSettle>();
-		s.GoldAmount = InitDataScene.Child(go, "GoldAmount").AddComponent<UILabel>();
-		UIButtonMessage exit = InitDataScene.Child(go, "Exit").AddComponent<UIButtonMessage>();
-		exit.target = go;
-		exit.functionName = "ExitGoldEvent";
+		s.GoldAmount = Widget<UILabel>(go, "GoldAmount");
+		Button(go, "Exit", go, "ExitGoldEvent");
 		go.SetActive(true);
 		EngineHost.Step();
 		return s;
@@ -89,7 +86,7 @@ public class Job20GoldMountainTests : GameTest
 		Assert.Null(EngineHost.RequestedLevel);
 
 		EngineHost.Reset();
-		Job14ArenaTests.PopUpPrefabs();
+		SystemPopUp();
 		Serve("stage/coinmountain", "{\"error\":1,\"msg\":\"late\"}");
 		UIGoldSettle s = Settle();
 		Click(s.transform.Find("Exit").gameObject);

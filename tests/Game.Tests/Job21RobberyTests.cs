@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 21: robbery. The Robbot-iphone screen (snatch/info, snatch/refresh, snatch/battle), the settlement shown after the
 // robbery battle and the stop box of that battle (snatch/result).
@@ -13,40 +14,39 @@ public class Job21RobberyTests : GameTest
 	public Job21RobberyTests()
 	{
 		LoggedIn();
-		Prefab("Prefabs/IconPrefabs/item", typeof(UISprite));
-		Prefab("Prefabs/IconPrefabs/weapon1", typeof(UISprite));
-		UiPrefabs.SystemPopUp();
+		IconPrefabs("item", "weapon1");
+		SystemPopUp();
 		root = new GameObject("UI Root");
 	}
 
 	static UIThiefDetail Thief(GameObject parent, string name)
 	{
-		GameObject go = InitDataScene.Child(parent, name);
+		GameObject go = Child(parent, name);
 		UIThiefDetail t = go.AddComponent<UIThiefDetail>();
 		t.BG = go.AddComponent<UISprite>();
-		t.Icon = InitDataScene.Child(go, "Icon").AddComponent<UISprite>();
-		t.Name = InitDataScene.Child(go, "Name").AddComponent<UILabel>();
-		t.Level = InitDataScene.Child(go, "Level").AddComponent<UILabel>();
-		t.Cover = InitDataScene.Child(go, "Cover");
+		t.Icon = Widget<UISprite>(go, "Icon");
+		t.Name = Widget<UILabel>(go, "Name");
+		t.Level = Widget<UILabel>(go, "Level");
+		t.Cover = Child(go, "Cover");
 		foreach (GameObject g in new[] { t.Icon.gameObject, t.Name.gameObject, t.Level.gameObject, t.Cover }) g.SetActive(false); // an empty place
 		return t;
 	}
 
 	UIRobbotController Screen()
 	{
-		GameObject go = InitDataScene.Child(root, "RobbotCenter");
+		GameObject go = Child(root, "RobbotCenter");
 		go.SetActive(false);
 		UIRobbotController c = go.AddComponent<UIRobbotController>();
 		c.EventAction = new[] { "HelpButton", "ClosButton", "RefreshButton", "RobbotButton" }
-			.Select(n => UIEventListener.Get(InitDataScene.Child(go, n))).ToArray();
+			.Select(n => UIEventListener.Get(Child(go, n))).ToArray();
 		c.ThiefList = new[] { Thief(go, "Thief0"), Thief(go, "Thief1"), Thief(go, "Thief2") };
-		c.CurrentRobbotTimes = InitDataScene.Child(go, "Times").AddComponent<UILabel>();
-		c.RefreshRestTime = InitDataScene.Child(go, "RestTime").AddComponent<UILabel>();
-		c.AwardFramSets = Enumerable.Range(0, 4).Select(i => InitDataScene.Child(go, "Award" + i)).ToArray();
-		c.Loading = InitDataScene.Child(go, "Loading");
-		c.FreeRefresh = InitDataScene.Child(go, "FreeRefresh");
-		c.PayRefresh = InitDataScene.Child(go, "PayRefresh");
-		c.MiddlePanel = InitDataScene.Child(go, "MiddlePanel");
+		c.CurrentRobbotTimes = Widget<UILabel>(go, "Times");
+		c.RefreshRestTime = Widget<UILabel>(go, "RestTime");
+		c.AwardFramSets = Enumerable.Range(0, 4).Select(i => Child(go, "Award" + i)).ToArray();
+		c.Loading = Child(go, "Loading");
+		c.FreeRefresh = Child(go, "FreeRefresh");
+		c.PayRefresh = Child(go, "PayRefresh");
+		c.MiddlePanel = Child(go, "MiddlePanel");
 		go.SetActive(true);
 		EngineHost.RunUntil(() => c.CurrentRobbotTimes.text != "" || EngineHost.Errors.Count > 0);
 		return c;
@@ -106,13 +106,13 @@ public class Job21RobberyTests : GameTest
 	{
 		UIClass.RobbotTeamID = "S7001";
 		UIClass.CurrentRobbotList = new List<thief> { new thief { Name = "A", Level = "4", RoleID = "1004" }, new thief { Name = "B", Level = "3", RoleID = "1001" } };
-		UiPrefabs.Build("Prefabs/nornetro/RobbotCenter/RobbotItem", p => InitDataScene.Child(p, "IconBG").AddComponent<UISprite>());
-		UiPrefabs.Build("Prefabs/nornetro/RobbotCenter/RobootSettleSuccess", p => {
+		Prefab("Prefabs/nornetro/RobbotCenter/RobbotItem", p => Widget<UISprite>(p, "IconBG"));
+		Prefab("Prefabs/nornetro/RobbotCenter/RobootSettleSuccess", p => {
 			UIRobbotSettle s = p.AddComponent<UIRobbotSettle>();
 			s.ThiefList = new[] { Thief(p, "Thief0"), Thief(p, "Thief1") };
-			s.Loading = InitDataScene.Child(p, "Loading");
-			s.BottomPanel = InitDataScene.Child(InitDataScene.Child(p, "Panel"), "BottomPanel");
-			UiPrefabs.Button(p, "ExitButton", p, "ExitRobbotSettle");
+			s.Loading = Child(p, "Loading");
+			s.BottomPanel = Child(Child(p, "Panel"), "BottomPanel");
+			Button(p, "ExitButton", p, "ExitRobbotSettle");
 		});
 		GameObject battle = new GameObject("GameManager");
 		battle.SetActive(false); // the battle that has just ended, cleared one of the opponents
@@ -143,10 +143,10 @@ public class Job21RobberyTests : GameTest
 	{
 		UIClass.RobbotTeamID = "S7001";
 		FeedbackClass.Global_GameMode = 3;
-		GameObject box = InitDataScene.Child(root, "RobbotStop");
+		GameObject box = Child(root, "RobbotStop");
 		box.SetActive(false);
 		UIRobbotStop stop = box.AddComponent<UIRobbotStop>();
-		stop.EventAction = new[] { UIEventListener.Get(InitDataScene.Child(box, "ConfirmButton")), UIEventListener.Get(InitDataScene.Child(box, "CancleButton")) };
+		stop.EventAction = new[] { UIEventListener.Get(Child(box, "ConfirmButton")), UIEventListener.Get(Child(box, "CancleButton")) };
 		box.SetActive(true);
 		EngineHost.Step();
 

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 22: the settings panel (sound and music switches, log out), the share box it opens (/user/share after the share
 // SDK reports success) and the exit box.
@@ -12,33 +13,33 @@ public class Job22SettingsTests : GameTest
 	{
 		LoggedIn();
 		UIClass.AudionActive = UIClass.MusicActive = 1;
-		UiPrefabs.SystemPopUp();
-		UiPrefabs.Build("Prefabs/Garrorio/ShareToFriendsPop", p => {
+		SystemPopUp();
+		Prefab("Prefabs/Garrorio/ShareToFriendsPop", p => {
 			UIShareController s = p.AddComponent<UIShareController>();
-			s.TitleIcon = InitDataScene.Child(p, "TitleIcon").AddComponent<UISprite>();
-			s.AwardObj = InitDataScene.Child(p, "Award");
-			s.ExitEvent = UIEventListener.Get(InitDataScene.Child(p, "ExitButton"));
-			s.ShareEvent = UIEventListener.Get(InitDataScene.Child(p, "ShareButton"));
-			s.SharePanel = InitDataScene.Child(p, "SharePanel");
+			s.TitleIcon = Widget<UISprite>(p, "TitleIcon");
+			s.AwardObj = Child(p, "Award");
+			s.ExitEvent = UIEventListener.Get(Child(p, "ExitButton"));
+			s.ShareEvent = UIEventListener.Get(Child(p, "ShareButton"));
+			s.SharePanel = Child(p, "SharePanel");
 		});
 		root = new GameObject("UI Root");
 	}
 
 	UISettingController Settings()
 	{
-		GameObject go = InitDataScene.Child(root, "SystemSetting");
+		GameObject go = Child(root, "SystemSetting");
 		go.SetActive(false);
 		UISettingController c = go.AddComponent<UISettingController>();
 		string[] names = { "AudioButton", "BindButton", "AccountButton", "CancleButton", "CloseButton", "MusicButton", "HelpButton", "ShareButton", "PushButton" };
-		GameObject buttons = InitDataScene.Child(go, "SettingController");
+		GameObject buttons = Child(go, "SettingController");
 		c.EventHandle = names.Select(n => {
-			GameObject b = InitDataScene.Child(buttons, n);
-			InitDataScene.Child(b, "Background").AddComponent<UISprite>();
-			InitDataScene.Child(b, "Label").AddComponent<UILabel>();
+			GameObject b = Child(buttons, n);
+			Widget<UISprite>(b, "Background");
+			Widget<UILabel>(b, "Label");
 			return UIEventListener.Get(b);
 		}).ToList();
-		c.Content = InitDataScene.Child(go, "Content").AddComponent<UILabel>();
-		c.PushLabel = InitDataScene.Child(go, "PushLabel").AddComponent<UILabel>();
+		c.Content = Widget<UILabel>(go, "Content");
+		c.PushLabel = Widget<UILabel>(go, "PushLabel");
 		go.SetActive(true);
 		EngineHost.Step();
 		return c;
@@ -104,11 +105,11 @@ public class Job22SettingsTests : GameTest
 
 	UIExit ExitBox()
 	{
-		GameObject box = InitDataScene.Child(root, "Exit");
+		GameObject box = Child(root, "Exit");
 		box.SetActive(false);
 		UIExit exit = box.AddComponent<UIExit>();
-		exit.buttonYES = UIEventListener.Get(InitDataScene.Child(box, "btnYES"));
-		exit.buttonNO = UIEventListener.Get(InitDataScene.Child(box, "btnNO"));
+		exit.buttonYES = UIEventListener.Get(Child(box, "btnYES"));
+		exit.buttonNO = UIEventListener.Get(Child(box, "btnNO"));
 		box.SetActive(true);
 		EngineHost.Step();
 		return exit;

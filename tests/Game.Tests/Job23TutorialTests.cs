@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 23: tutorials and guides: the tip pop-ups (UITutorialController, UITutorialShow), the pointing hand
 // (UITutorialAncle), the bag guide (NewGuide_Bag) and the per-player steps kept in PlayerPrefs as "<userid>H<n>".
@@ -15,15 +16,15 @@ public class Job23TutorialTests : GameTest
 
 	static void TutorialPrefab(string name, int tips)
 	{
-		UiPrefabs.Build("Prefabs/nornetro/TutorialCenter/" + name, p => {
+		Prefab("Prefabs/nornetro/TutorialCenter/" + name, p => {
 			UITutorialShow s = p.AddComponent<UITutorialShow>();
-			s.Tips = InitDataScene.Child(p, "Tips").AddComponent<UISprite>();
-			s.TipsTitle = InitDataScene.Child(p, "TipsTitle").AddComponent<UISprite>();
-			s.TipsDetail = InitDataScene.Child(p, "TipsDetail").AddComponent<UISprite>();
+			s.Tips = Widget<UISprite>(p, "Tips");
+			s.TipsTitle = Widget<UISprite>(p, "TipsTitle");
+			s.TipsDetail = Widget<UISprite>(p, "TipsDetail");
 			s.TutorialTotalTips = tips;
 			s.StartTutorialIndex = 1;
-			s.PanelChild = InitDataScene.Child(p, "Panel");
-			UiPrefabs.Button(s.PanelChild, "Mask", p, "ShowTutorialTips");
+			s.PanelChild = Child(p, "Panel");
+			Button(s.PanelChild, "Mask", p, "ShowTutorialTips");
 		});
 	}
 
@@ -60,13 +61,13 @@ public class Job23TutorialTests : GameTest
 	[Fact]
 	public void HandPointsThenLoopsADragUntilTurnedBack()
 	{
-		UiPrefabs.Build("Prefabs/nornetro/TutorialCenter/TutorialAncle", p => {
+		Prefab("Prefabs/nornetro/TutorialCenter/TutorialAncle", p => {
 			UITutorialAncle a = p.AddComponent<UITutorialAncle>();
-			a.TypeAncle = new[] { InitDataScene.Child(p, "Click"), InitDataScene.Child(p, "Drag") };
-			a.TypeDes = new[] { InitDataScene.Child(a.TypeAncle[0], "Des").AddComponent<UILabel>(), InitDataScene.Child(a.TypeAncle[1], "Des").AddComponent<UILabel>() };
-			a.Hand = InitDataScene.Child(p, "Hand");
+			a.TypeAncle = new[] { Child(p, "Click"), Child(p, "Drag") };
+			a.TypeDes = new[] { Widget<UILabel>(a.TypeAncle[0], "Des"), Widget<UILabel>(a.TypeAncle[1], "Des") };
+			a.Hand = Child(p, "Hand");
 			a.Hand.SetActive(false);
-			a.Ancle = InitDataScene.Child(p, "Ancle");
+			a.Ancle = Child(p, "Ancle");
 		});
 		UITutorialAncle hand = UIGlobalEquipmentController.GenerateTutorialAncle(root.transform).GetComponent<UITutorialAncle>();
 		hand.ActiveCurrentTypeAncle(0, "tap here");
@@ -98,28 +99,28 @@ public class Job23TutorialTests : GameTest
 	[Fact]
 	public void BagGuideWaitsForTheBonusBoxThenMarksItsStepAndLeadsToClose()
 	{
-		GameObject bar = InitDataScene.Child(root, "Basic");
+		GameObject bar = Child(root, "Basic");
 		bar.SetActive(false);
 		BasicUIController basic = bar.AddComponent<BasicUIController>();
-		basic.redCardLabel = basic.blueStonLabel = basic.CoinLabel = InitDataScene.Child(bar, "Label").AddComponent<UILabel>();
-		InitDataScene.Child(bar, "ClosButton").transform.localPosition = new Vector3(400f, 300f, 0f);
+		basic.redCardLabel = basic.blueStonLabel = basic.CoinLabel = Widget<UILabel>(bar, "Label");
+		Child(bar, "ClosButton").transform.localPosition = new Vector3(400f, 300f, 0f);
 		bar.SetActive(true);
-		GameObject guide = InitDataScene.Child(root, "NewGuide");
+		GameObject guide = Child(root, "NewGuide");
 		guide.SetActive(false);
 		NewGuide_Bag bag = guide.AddComponent<NewGuide_Bag>();
-		bag.bonus = InitDataScene.Child(guide, "bonus");
+		bag.bonus = Child(guide, "bonus");
 		bag.bonus.AddComponent<BoxCollider>();
 		UIEventListener.Get(bag.bonus);
-		bag.hand = InitDataScene.Child(guide, "hand");
+		bag.hand = Child(guide, "hand");
 		guide.SetActive(true);
 		EngineHost.Step();
 
 		guide.SendMessage("BonusOpen"); // the bonus box is not there yet: it looks again every 0.5 s
 		EngineHost.RunUntil(() => Time.time > 1f);
 		Assert.True(bag.bonus.GetComponent<BoxCollider>().enabled);
-		UiPrefabs.Build("Prefabs/nornetro/BagCenter/BonusDetailInfo", p => {
-			InitDataScene.Child(p, "Open").AddComponent<BoxCollider>().transform.localPosition = new Vector3(50f, -20f, 0f);
-			InitDataScene.Child(p, "Close").AddComponent<BoxCollider>();
+		Prefab("Prefabs/nornetro/BagCenter/BonusDetailInfo", p => {
+			Widget<BoxCollider>(p, "Open").transform.localPosition = new Vector3(50f, -20f, 0f);
+			Widget<BoxCollider>(p, "Close");
 		});
 		GameObject box = Object.Instantiate(Resources.Load("Prefabs/nornetro/BagCenter/BonusDetailInfo")) as GameObject;
 		box.transform.parent = root.transform;

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static UiPrefabs;
 
 // Job 24: the princess: her dress model (UIprincessDress, from the equipment bundle of the cloth's model) and her detail
 // panel (UIPrincessDetail: the worn cloth's bonus, star frame and icon, and the cloth's detail box).
@@ -18,28 +19,28 @@ public class Job24PrincessTests : GameTest
 	public void DetailShowsTheWornClothAndOpensItsBox()
 	{
 		Assert.Equal(99001, PlayerClass.Global_CurrentClothId); // worn by the captain in the player's data
-		Prefab("Prefabs/EquipmentIcon/31001", typeof(UISprite)); // no icon of its own: the first one is shown
-		Prefab("Prefabs/IconPrefabs/item", typeof(UISprite));
-		UiPrefabs.Build("Prefabs/nornetro/MemberCenter/EquipDetailInfo", p => {
+		Prefab("Prefabs/EquipmentIcon/31001", go => go.AddComponent<UISprite>()); // no icon of its own: the first one is shown
+		IconPrefabs("item");
+		Prefab("Prefabs/nornetro/MemberCenter/EquipDetailInfo", p => {
 			UIEquipDetailController d = p.AddComponent<UIEquipDetailController>();
-			d.nameLabel = InitDataScene.Child(p, "Name").AddComponent<UILabel>();
-			d.qhdengjiLabel = d.jinyanLabel = d.explabel = d.ptValue = InitDataScene.Child(p, "Label").AddComponent<UILabel>();
-			d.gongjiShowLabel = InitDataScene.Child(p, "PropertyName").AddComponent<UILabel>();
-			d.gongjiLabel = InitDataScene.Child(p, "Property").AddComponent<UILabel>();
-			d.zhiyeLabel = InitDataScene.Child(p, "Career").AddComponent<UILabel>();
-			d.jinyanSprite = d.ptSprite = InitDataScene.Child(p, "Sprite").AddComponent<UISprite>();
-			d.starList = Enumerable.Range(0, 5).Select(i => InitDataScene.Child(p, "Star" + i)).ToArray();
-			d.icon = InitDataScene.Child(p, "Icon").AddComponent<equipIcon>();
+			d.nameLabel = Widget<UILabel>(p, "Name");
+			d.qhdengjiLabel = d.jinyanLabel = d.explabel = d.ptValue = Widget<UILabel>(p, "Label");
+			d.gongjiShowLabel = Widget<UILabel>(p, "PropertyName");
+			d.gongjiLabel = Widget<UILabel>(p, "Property");
+			d.zhiyeLabel = Widget<UILabel>(p, "Career");
+			d.jinyanSprite = d.ptSprite = Widget<UISprite>(p, "Sprite");
+			d.starList = Enumerable.Range(0, 5).Select(i => Child(p, "Star" + i)).ToArray();
+			d.icon = Widget<equipIcon>(p, "Icon");
 			d.icon.icon_bk = d.icon.gameObject.AddComponent<UISprite>();
 		});
-		GameObject go = InitDataScene.Child(root, "PrincessDetail");
+		GameObject go = Child(root, "PrincessDetail");
 		go.SetActive(false);
 		UIPrincessDetail detail = go.AddComponent<UIPrincessDetail>();
-		detail.PrincessName = InitDataScene.Child(go, "Name").AddComponent<UILabel>();
-		detail.PrincessCareen = InitDataScene.Child(go, "Career").AddComponent<UILabel>();
-		detail.PrincessEffection = InitDataScene.Child(go, "Effect").AddComponent<UILabel>();
-		detail.PrincessClothBG = InitDataScene.Child(InitDataScene.Child(go, "Cloth"), "BG").AddComponent<UISprite>();
-		detail.EventHandle = UIEventListener.Get(InitDataScene.Child(go, "Button"));
+		detail.PrincessName = Widget<UILabel>(go, "Name");
+		detail.PrincessCareen = Widget<UILabel>(go, "Career");
+		detail.PrincessEffection = Widget<UILabel>(go, "Effect");
+		detail.PrincessClothBG = Widget<UISprite>(Child(go, "Cloth"), "BG");
+		detail.EventHandle = UIEventListener.Get(Child(go, "Button"));
 		go.SetActive(true);
 		EngineHost.Step();
 		NoErrors();
@@ -60,10 +61,9 @@ public class Job24PrincessTests : GameTest
 	[Fact]
 	public void DressIsLoadedFromItsBundleKeptAndTakenOff()
 	{
-		GameObject cloth = InitDataScene.Prefab("AssetBundle/99001"); // the cloth model inside the bundle
-		cloth.AddComponent<Animator>();
+		Prefab("AssetBundle/99001", go => go.AddComponent<Animator>()); // the cloth model inside the bundle
 		NetworkRes.NetworkResources.Clear(); // no bundle kept from before
-		GameObject model = InitDataScene.Child(root, "p001");
+		GameObject model = Child(root, "p001");
 		UIprincessDress dress = model.AddComponent<UIprincessDress>();
 
 		dress.DressId = "99001";

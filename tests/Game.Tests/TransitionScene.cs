@@ -1,4 +1,5 @@
 using UnityEngine;
+using static UiPrefabs;
 
 // The scene `Transition` as its scene file would have it: the music object, a UI root with its camera and panel, the
 // loading object with UILoadingController, its dots label and its bar sprite; and the prefabs it loads from Resources
@@ -11,14 +12,14 @@ public static class TransitionScene
 		Prefabs();
 		if (MusicManage.Instance == null) new GameObject("Music").AddComponent<MusicManage>();
 		GameObject root = new GameObject("UI Root");
-		GameObject cam = InitDataScene.Child(root, "Camera");
+		GameObject cam = Child(root, "Camera");
 		cam.tag = "MainCamera";
 		UICamera.mainCamera = UICamera.currentCamera = cam.AddComponent<Camera>();
-		GameObject loading = InitDataScene.Child(InitDataScene.Child(cam, "Panel"), "Loading");
+		GameObject loading = Child(Child(cam, "Panel"), "Loading");
 		loading.SetActive(false);
 		UILoadingController c = loading.AddComponent<UILoadingController>();
-		c.Points = InitDataScene.Child(loading, "Points").AddComponent<UILabel>();
-		c.LoadPrecent = InitDataScene.Child(loading, "LoadPrecent").AddComponent<UISprite>();
+		c.Points = Widget<UILabel>(loading, "Points");
+		c.LoadPrecent = Widget<UISprite>(loading, "LoadPrecent");
 		loading.SetActive(true);
 		return c;
 	}
@@ -41,42 +42,16 @@ public static class TransitionScene
 			Model("Prefabs/UIModel/" + i);
 			Model("Prefabs/UIModel/" + i + "_l");
 		}
-		PopUp();
+		SystemPopUp();
 		InitDataScene.Prefabs();
 	}
 
 	// A running model: its animator, the skill controller that drives it, the weapon holder that the loading screen hides.
 	static void Model(string path)
 	{
-		GameObject m = new GameObject(System.IO.Path.GetFileName(path));
-		m.SetActive(false);
-		InitDataScene.Child(m, "weaponParent");
-		m.AddComponent<modelSkillController>().myAm = m.AddComponent<Animator>();
-		EngineHost.AddResource(path, m);
-		m.SetActive(true);
-	}
-
-	// The message pop-up (Http.ShowMsgPop and the panels' own pop-ups): its text and two buttons with their labels,
-	// sending ConfirmAction and CancleAction to the pop-up.
-	public static void PopUp()
-	{
-		GameObject pop = new GameObject("SystemPopUp");
-		pop.SetActive(false);
-		UISystemPopUp p = pop.AddComponent<UISystemPopUp>();
-		p.Content = InitDataScene.Child(pop, "Content").AddComponent<UILabel>();
-		p.ActionButton = new GameObject[] { Button(pop, "Confirm", "ConfirmAction"), Button(pop, "Cancel", "CancleAction") };
-		EngineHost.AddResource("Prefabs/nornetro/Common/SystemPopUp", pop);
-		pop.SetActive(true);
-	}
-
-	// A button that sends functionName to target when clicked, with its text label.
-	public static GameObject Button(GameObject target, string name, string functionName)
-	{
-		GameObject b = InitDataScene.Child(target, name);
-		InitDataScene.Child(b, "Label").AddComponent<UILabel>();
-		UIButtonMessage m = b.AddComponent<UIButtonMessage>();
-		m.target = target;
-		m.functionName = functionName;
-		return b;
+		Prefab(path, m => {
+			Child(m, "weaponParent");
+			m.AddComponent<modelSkillController>().myAm = m.AddComponent<Animator>();
+		});
 	}
 }
