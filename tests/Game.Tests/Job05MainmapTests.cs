@@ -119,6 +119,87 @@ public class Job05MainmapTests : GameTest
 		Assert.Null(EngineHost.RequestedLevel);
 	}
 
+	// The 3D world map (UIMainmap, UISelectWorld): a tap on a normal world brings the five normal worlds forward, the
+	// others back; once they are there a tap on one of them asks for the map of its field.
+	[Fact]
+	public void TapOnWorldBringsItsKindForwardAndSecondTapOpensItsField()
+	{
+		UIMainmap map = WorldMap();
+		UISelectWorld.currentFieldNum = 0;
+		Tap("world0");
+		UISelectWorld select = map.GetComponent<UISelectWorld>();
+		Assert.Equal(new[] { "world0", "world2", "world4", "world5", "world6" }, select.worldObjectArray.Cast<GameObject>().Select(w => w.name));
+		Assert.Equal("Mainmap", GameObject.Find("world4").transform.parent.name);
+		Assert.NotNull(GameObject.Find("cover"));
+		EngineHost.RunUntil(() => Time.time > 1f);
+		NoErrors();
+		Assert.Equal(UIMainmap.MODESelectWorld, map.currentMode);
+		Assert.Equal(new Vector3(1, -24, -63), GameObject.Find("world0").transform.localPosition);
+		Assert.Equal(new Vector3(105, -39, 150), GameObject.Find("world1").transform.localPosition);
+		Assert.True(map.panelBack.transform.Find("btnBack/Background").gameObject.activeSelf);
+		Tap("world4");
+		NoErrors();
+		Assert.Equal(3, UISelectWorld.currentFieldNum);
+		Assert.Equal("Mainmap2D", EngineHost.RequestedLevel);
+		UISelectWorld.currentFieldNum = 1; // static: the field the other jobs' tests start from
+	}
+
+	[Fact]
+	public void SwipeChoosesNoWorldAndBackReturnsAll()
+	{
+		UIMainmap map = WorldMap();
+		Tap("world1");
+		Assert.Equal(new[] { "world1" }, map.GetComponent<UISelectWorld>().worldObjectArray.Cast<GameObject>().Select(w => w.name));
+		Assert.Null(GameObject.Find("world1").transform.parent);
+		EngineHost.RunUntil(() => Time.time > 1f);
+		Input.mousePosition = new Vector3(480, 320, 0);
+		Tap("world1", 400);
+		Assert.Null(EngineHost.RequestedLevel);
+		Click(map.panelBack.transform.Find("btnBack").gameObject);
+		EngineHost.RunUntil(() => Time.time > 2f);
+		NoErrors();
+		Assert.Equal(UIMainmap.MODESelectMode, map.currentMode);
+		Assert.Null(GameObject.Find("cover"));
+		Assert.Null(GameObject.Find("world0").transform.parent);
+		Assert.Equal(new Vector3(-8, -62, 0), GameObject.Find("world0").transform.localPosition);
+		Assert.False(map.panelBack.transform.Find("btnBack/Background").gameObject.activeSelf);
+	}
+
+	// A finger on the named object: the engine's part (its collider under the touch) and the device's (down, then up a
+	// frame later, at x upX if given: a swipe).
+	static void Tap(string name, float upX = -1)
+	{
+		Physics.touched = GameObject.Find(name).GetComponent<Collider>();
+		Input.clickFrame = Time.frameCount + 1;
+		Input.upFrame = Time.frameCount + 2;
+		EngineHost.Step();
+		if (upX >= 0) Input.mousePosition = new Vector3(upX, Input.mousePosition.y, 0);
+		EngineHost.Step();
+	}
+
+	// The 3D map: the "Mainmap" root, the camera, the map's object with its back-button panel, and the world prefabs
+	// and cover that it loads from Prefabs/Garrorio/Mainmap (a world has a collider to be tapped).
+	static UIMainmap WorldMap()
+	{
+		foreach (string w in new[] { "forest", "glacier", "coinMountain", "goldMine", "volcano" })
+			Prefab("Prefabs/Garrorio/Mainmap/" + w, go => go.AddComponent<BoxCollider>());
+		Prefab("Prefabs/Garrorio/Mainmap/cover");
+		new GameObject("Mainmap");
+		GameObject cam = new GameObject("Camera");
+		cam.tag = "MainCamera";
+		UICamera.mainCamera = cam.AddComponent<Camera>();
+		GameObject go = new GameObject("UIMainmap");
+		go.SetActive(false);
+		UIMainmap map = go.AddComponent<UIMainmap>();
+		go.AddComponent<UISelectWorld>();
+		map.panelBack = Child(go, "PanelBack");
+		GameObject back = Button(map.panelBack, "btnBack");
+		map.panelBack.AddComponent<UIBackButton>().buttonArray = new[] { back.AddComponent<UIEventListener>() };
+		go.SetActive(true);
+		EngineHost.Step();
+		return map;
+	}
+
 	// Runs the Transition scene until it asks for the scene, answering the download prompt with yes as a person would.
 	internal static UILoadingController Loaded(string scene)
 	{

@@ -127,6 +127,32 @@ public class Job10MembersTests : GameTest
 		Assert.Equal("2", PlayerFunctionClass.GetRoleById("1001").role_level);
 	}
 
+	// A drag of the swordsman onto the second member's stand (NGUI's drag message, then the finger let go over that
+	// stand) swaps their orders, which the screen saves on closing.
+	[Fact]
+	public void DragSwapsTwoMembersAndCloseSavesTheOrder()
+	{
+		LoggedIn();
+		UIClass.BackToMeNum = "Mainmap2D-iphone";
+		Prefab("Prefabs/loading/loading");
+		Prefab("Prefabs/loading/loading_label");
+		UIMemberCenterController m = MemberScene();
+		Camera cam = m.transform.parent.parent.gameObject.AddComponent<Camera>();
+		cam.tag = "MainCamera";
+		for (int i = 0; i < 4; i++) m.MemberEventHandle[i].transform.localPosition = new Vector3(i, 1, 0);
+		m.MemberEventHandle[0].SendMessage("OnDrag", new Vector2(5, 0));
+		Input.mousePosition = cam.WorldToScreenPoint(m.MemberEventHandle[1].transform.position);
+		Input.upFrame = Time.frameCount + 1;
+		EngineHost.Step();
+		Assert.Equal(new[] { 2, 1 }, m.MemberEventHandle.Take(2).Select(e => e.GetComponent<UIMemberDetail>().MemberOrder));
+		Assert.Equal(new Vector3(1, 1, 0), m.MemberEventHandle[0].transform.position);
+		Click(m.EventHandle[0].gameObject);
+		EngineHost.RunUntil(() => EngineHost.RequestedLevel != null || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /change/role userid=10001&queue=1001%7C2%3B1002%7C1&"));
+		Assert.Equal("Mainmap2D-iphone", EngineHost.RequestedLevel);
+	}
+
 	// A player of 17 stages (the mage shows locked in the reserve) at the given level and soldier souls.
 	static UIMemberCenterController SeasonedMemberScene(int level, int souls)
 	{

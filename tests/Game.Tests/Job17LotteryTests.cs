@@ -27,7 +27,7 @@ public class Job17LotteryTests : GameTest
 			machine.AddComponent<Animator>();
 			l.AnimationTarget = Child(machine, "Reel", typeof(Renderer));
 			l.AnimationHandle = Child(machine, "Handle");
-			l.LotteryOnce = Child(machine, "anniu_1");
+			l.LotteryOnce = Child(machine, "anniu_1", typeof(BoxCollider));
 			l.LotteryTen = Child(machine, "anniu_2");
 		});
 		Prefab("Prefabs/renbenex/NewPrefab/LotteryUI_Award", award => award.AddComponent<LotteryShowIcon>().UIGrid = Child(award, "Grid"));
@@ -49,7 +49,9 @@ public class Job17LotteryTests : GameTest
 		UIClass.LotteryMethod = 1;
 		PlayerPrefs.SetInt(PlayerClass.Global_UserId + "H36", 1);
 		Prefabs();
-		GameObject go = Child(Child(new GameObject("UI Root"), "Lottery"), "LotteryScene");
+		GameObject root = new GameObject("UI Root");
+		Child(root, "Camera", typeof(Camera)).tag = "MainCamera";
+		GameObject go = Child(Child(root, "Lottery"), "LotteryScene");
 		go.SetActive(false);
 		LotteryController c = go.AddComponent<LotteryController>();
 		LotteryPopController p = Widget<LotteryPopController>(go, "Pop");
@@ -76,7 +78,9 @@ public class Job17LotteryTests : GameTest
 		LoggedIn();
 		LotteryController c = Scene();
 		Assert.Equal(new[] { "100", "900" }, new[] { LotteryPopController.instance.labelOne.text, LotteryPopController.instance.labelTen.text });
-		Lottery.Instance.PlayAnimation();
+		// A tap on the machine's single-draw button: the engine finds its collider under the finger.
+		Physics.touched = Lottery.Instance.LotteryOnce.GetComponent<Collider>();
+		Input.clickFrame = Time.frameCount + 1;
 		EngineHost.RunUntil(() => c.PageNum.text != null && c.PageNum.text.Contains("/") || EngineHost.Errors.Count > 0, 2000);
 		NoErrors();
 		Assert.Contains("userid=10001&method=1&times=1&newer=1&", GameServerHost.Requests.Single(r => r.Contains("/drop/lottery")));

@@ -98,6 +98,9 @@ namespace UnityEngine
 			time = 0;
 			frameCount = 0;
 			Time.timeScale = 1f;
+			Input.clickFrame = Input.upFrame = -1;
+			Input.mousePosition = Vector3.zero;
+			Physics.touched = null;
 		}
 
 		// A prefab or asset that Resources.Load(path) answers; a GameObject given here leaves the scene (no messages, not found).

@@ -1,22 +1,23 @@
 // Stand-in for UnityEngine.Input, Screen, GUI, Touch, the script attributes and the enums the scripts use (Unity engine):
-// a 960x640 screen on which nothing is touched and the mouse button goes down only in the frame a test sets (a click),
-// and a GUI that draws nothing.
+// a 960x640 screen on which nothing is touched; the mouse stands where a test puts it (mousePosition), its button goes
+// down only in the frame a test sets (clickFrame), is held from then on until the frame a test sets it up (upFrame; none
+// set: held in the down frame only); and a GUI that draws nothing.
 using System;
 
 namespace UnityEngine
 {
 	public static class Input
 	{
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition = Vector3.zero;
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Touch GetTouch(int index) { return new Touch(); }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static int clickFrame = -1;
+		public static int clickFrame = -1, upFrame = -1;
+		public static bool GetMouseButton(int button) { return button == 0 && clickFrame >= 0 && Time.frameCount >= clickFrame && (Time.frameCount < upFrame || Time.frameCount == clickFrame); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == clickFrame; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == upFrame; }
 	}
 
 	public struct Touch

@@ -1,5 +1,6 @@
 // Stand-in for Unity's rendering, animation, audio, physics, asset and Android types (Unity engine): plain data
-// holders. A value set is read back; nothing is drawn, played or simulated, Physics finds no hit, Android calls do nothing.
+// holders. A value set is read back; nothing is drawn, played or simulated, Android calls do nothing. Physics finds no hit,
+// except that a ray (Raycast, RaycastAll of a Ray) hits the collider a test says is under the touch (Physics.touched).
 using System;
 using System.Collections.Generic;
 
@@ -164,10 +165,11 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
+		public static Collider touched;
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit { collider = touched }; return touched != null; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return touched == null ? new RaycastHit[0] : new[] { new RaycastHit { collider = touched } }; }
 	}
 
 	public sealed class AssetBundle : Object
