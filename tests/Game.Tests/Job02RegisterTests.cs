@@ -11,8 +11,6 @@ public class Job02RegisterTests : GameTest
 
 	public Job02RegisterTests()
 	{
-		UIClass.progressIndex = 0; // as at a fresh start of the program
-		UIClass.BackToMeNum = string.Empty;
 		sets = Program.RunInitData().ButtonSets.GetComponent<UIButtonSets>();
 		SystemPopUp();
 		RegisterPanelPrefab();

@@ -12,8 +12,6 @@ public class Job03LoginTests : GameTest
 
 	public Job03LoginTests()
 	{
-		UIClass.progressIndex = 0; // as at a fresh start of the program
-		UIClass.BackToMeNum = string.Empty;
 		UIClass.BindUserMiddle = UIClass.BindUserMiddleDone = UIClass.EntroyByLogin = false;
 		sets = Program.RunInitData().ButtonSets.GetComponent<UIButtonSets>();
 		SystemPopUp();

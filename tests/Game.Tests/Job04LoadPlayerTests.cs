@@ -9,14 +9,11 @@ public class Job04LoadPlayerTests : GameTest
 {
 	public Job04LoadPlayerTests()
 	{
-		UIClass.progressIndex = 0; // as at a fresh start of the program
-		UIClass.BackToMeNum = string.Empty;
 		Program.RunInitData(); // the game config, as the first scene downloads it
 		PlayerPrefs.SetString("userid", "10001"); // as log in leaves it
 		UIClass.BackToMeNum = "InitData-iphone";
 		UIClass.NextSceneName = "Mainmap2D-iphone";
 		UIClass.EntroyByLogin = true;
-		UIClass.LoadOver = false;
 		Application.LoadLevelAsync("Transition");
 		PlayerClass.Global_UserId = PlayerClass.Global_ClientKey = "";
 		PlayerClass.Global_ItemList.Clear();

@@ -12,7 +12,6 @@ public class Job05MainmapTests : GameTest
 	public void GuideOpensFirstWorldAndStageGoesThroughTransition()
 	{
 		LoggedIn();
-		UIClass.LoadOver = false; // taken by the Transition scene that ran InitUserData
 		InitMian2D map = MainmapScene();
 		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 1.5f);
 		NoErrors();
@@ -40,7 +39,6 @@ public class Job05MainmapTests : GameTest
 	public void IslandOpensWorldListAndOnlyClearedWorldsOpen()
 	{
 		LoggedIn();
-		UIClass.LoadOver = false;
 		UIClass.willShowMission = new[] { -1, -1 };
 		StructPlayerHistoryStage third = PlayerClass.Global_StageHistory[2];
 		third.stage_star = "7";
@@ -82,7 +80,6 @@ public class Job05MainmapTests : GameTest
 	public void LevelOpensIslandsAndAreaNoticeEntersArena()
 	{
 		LoggedIn();
-		UIClass.LoadOver = false;
 		PlayerClass.Global_Level = 10;
 		PlayerClass.Global_TheSixList.Clear();
 		UIClass.refreshTeamFriendState = true;
@@ -107,7 +104,6 @@ public class Job05MainmapTests : GameTest
 	public void StageEntryErrorShowsMessageAndStays()
 	{
 		LoggedIn();
-		UIClass.LoadOver = false;
 		FeedbackClass.Global_GameMode = 0;
 		FeedbackClass.CurrentStageID = 1001;
 		UIClass.NextSceneName = "Main";

@@ -222,7 +222,6 @@ public class Job06BattleTests : GameTest
 	static GameManager Battle()
 	{
 		LoggedIn();
-		UIClass.LoadOver = false;
 		StructPlayerHistoryStage first = PlayerClass.Global_StageHistory[0];
 		first.stage_star = "7";
 		PlayerClass.Global_StageHistory[0] = first;

@@ -13,7 +13,6 @@ public class Job07SweepTests : GameTest
 	static UISaoDangController SweepPanel()
 	{
 		LoggedIn();
-		UIClass.LoadOver = false;
 		StructPlayerHistoryStage first = PlayerClass.Global_StageHistory[0];
 		first.stage_star = "7";
 		PlayerClass.Global_StageHistory[0] = first;
