@@ -77,8 +77,10 @@ public class Job06BattleTests : GameTest
 		Soldiers first = queue.CurrentSoldiers();
 		Vector3 kickPlace = princess.OriginPos + Vector3.right * PrincessMono.KICKGAP;
 		Assert.Equal(kickPlace, first.transform.position);
-		// The first throw: the soldier flies off with the pull's force and the next one becomes current.
+		// The first throw: the soldier flies off with the pull's force (the full force along the drag) and the next one
+		// becomes current.
 		Throw(game);
+		Assert.Equal(new Vector3(1f, 1f, 0f).normalized * 45f, princess.Force);
 		Assert.True(first.ReadyToAttack() && !first.Invincible());
 		Assert.Equal(princess.Force, first.rigidbody.velocity);
 		Assert.Equal(1, queue.CurSoldiers);
@@ -147,32 +149,37 @@ public class Job06BattleTests : GameTest
 		return UICheckpointsFail.CheckFailInstant;
 	}
 
-	// What Controller's touch handlers do once the finger has picked the current soldier (a ray cast: no hit here),
-	// pulled it back at 45 degrees as far as it goes and let go: the princess draws back and kicks it off.
+	// A finger on the current soldier (the ray cast hits its collider) pulls it back down-left at 45 degrees, farther
+	// than the full pull (100 pixels), and lets go: the Controller's touch handler kicks it off with that force.
 	static void Throw(GameManager game)
 	{
-		PrincessMono princess = game.Controller.princess;
 		Soldiers s = game.SoldiersQueue.CurrentSoldiers();
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || game.Controller.ControlPower && s.SwapComplete && princess.ReadyKick(), 600);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || game.Controller.ControlPower && s.SwapComplete && game.Controller.princess.ReadyKick(), 600);
 		NoErrors();
-		princess.FireSoldiers = s;
-		GameUIController.instant.moveChooseRole(false);
-		princess.Back(1f);
-		game.ResetAllBasicAttack();
-		princess.Force = new Vector3(1f, 1f, 0f).normalized * 45f;
-		princess.Kick();
-		game.UpdateDrop();
+		Physics.touched = s.collider;
+		for (int i = 0; i <= 4; i++) Touches(i == 0 ? TouchPhase.Began : TouchPhase.Moved, 30f * i);
+		Touches(TouchPhase.Stationary, 120f);
+		Physics.touched = null;
+		Input.touches = new Touch[0];
+		EngineHost.Step();
+		NoErrors();
 	}
 
-	// The engine's part: the flying soldier touches the road; then what the Controller does when it sees the soldier
-	// on the floor: it hands control to the GameManager.
+	static void Touches(TouchPhase phase, float back)
+	{
+		Input.touches = new[] { new Touch { phase = phase, position = new Vector2(480f - back, 320f - back) } };
+		EngineHost.Step();
+	}
+
+	// The engine's part: the flying soldier touches the road; the Controller sees it on the floor and hands control
+	// to the GameManager.
 	static void Land(GameManager game, Soldiers s)
 	{
 		GameObject road = new GameObject("Road");
 		road.tag = "Road";
 		s.SendMessage("OnCollisionEnter", new Collision { transform = road.transform });
-		game.Controller.ControlPower = false;
-		game.ControlPower = true;
+		Assert.True(EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || game.ControlPower, 600));
+		NoErrors();
 	}
 
 	[Fact]

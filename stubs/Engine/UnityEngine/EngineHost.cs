@@ -100,6 +100,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Input.clickFrame = Input.upFrame = -1;
 			Input.mousePosition = Vector3.zero;
+			Input.touches = new Touch[0];
 			Physics.touched = null;
 		}
 

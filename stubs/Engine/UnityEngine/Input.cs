@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Input, Screen, GUI, Touch, the script attributes and the enums the scripts use (Unity engine):
-// a 960x640 screen on which nothing is touched; the mouse stands where a test puts it (mousePosition), its button goes
-// down only in the frame a test sets (clickFrame), is held from then on until the frame a test sets it up (upFrame; none
-// set: held in the down frame only); and a GUI that draws nothing.
+// a 960x640 screen touched by the fingers a test lists for the frames it wants (touches; none set: no touch; the scene's
+// reset clears them); the mouse stands where a test puts it (mousePosition), its button goes down only in the frame a
+// test sets (clickFrame), is held from then on until the frame a test sets it up (upFrame; none set: held in the down
+// frame only); and a GUI that draws nothing.
 using System;
 
 namespace UnityEngine
@@ -9,9 +10,9 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Vector3 mousePosition = Vector3.zero;
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static Touch GetTouch(int index) { return new Touch(); }
+		public static Touch[] touches = new Touch[0];
+		public static int touchCount { get { return touches.Length; } }
+		public static Touch GetTouch(int index) { return touches[index]; }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static int clickFrame = -1, upFrame = -1;
