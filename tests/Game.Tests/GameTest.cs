@@ -23,7 +23,7 @@ public abstract class GameTest : IDisposable
 		EngineHost.Quiet = true;
 		PlayerPrefs.DeleteAll();
 		GameServerHost.DataDir = DefaultData;
-		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+		GameServerHost.Requests.Clear();
 		UIClass.BackToMeNum = string.Empty; // as at a fresh start of the program
 		UIClass.LoadOver = false;
 		UIClass.progressIndex = 0;
@@ -62,7 +62,7 @@ public abstract class GameTest : IDisposable
 		NoErrors();
 		EngineHost.Reset();
 		UIClass.LoadOver = false;
-		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+		GameServerHost.Requests.Clear();
 	}
 
 	protected static void Click(GameObject go)

@@ -15,7 +15,7 @@ public class Job02RegisterTests : GameTest
 		SystemPopUp();
 		RegisterPanelPrefab();
 		EngineHost.Step(); // the button set starts
-		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+		GameServerHost.Requests.Clear();
 	}
 
 	// Prefabs/nornetro/DengLuCenter/RegisterPanel: the agreement toggle (ticked), the four inputs and their hidden warning

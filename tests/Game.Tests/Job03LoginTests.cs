@@ -19,7 +19,7 @@ public class Job03LoginTests : GameTest
 		BindPanelPrefab("Prefabs/nornetro/DengLuCenter/BindPanel", false);
 		BindPanelPrefab("Prefabs/nornetro/DengLuCenter/AndroidBindPanel", true);
 		EngineHost.Step(); // the button set starts
-		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+		GameServerHost.Requests.Clear();
 	}
 
 	// Prefabs/nornetro/DengLuCenter/LoginPanel: the two toggles, the labels of the account and password inputs, the button.

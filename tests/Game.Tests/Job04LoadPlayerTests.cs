@@ -19,7 +19,7 @@ public class Job04LoadPlayerTests : GameTest
 		PlayerClass.Global_ItemList.Clear();
 		PlayerClass.Global_RoleList.Clear();
 		PlayerClass.Global_StageHistory.Clear();
-		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+		GameServerHost.Requests.Clear();
 	}
 
 	[Fact]

@@ -111,7 +111,7 @@ public class Job08BagTests : GameTest
 		LoggedIn();
 		UIBagController bag = BagScene();
 		Serve(); // no route answers
-		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+		GameServerHost.Requests.Clear();
 		UIClass.ErrorPanle = null;
 		PlayerClass.Global_RedCoins = 600;
 		bag.BuyBagFunction();

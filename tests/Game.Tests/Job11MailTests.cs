@@ -73,7 +73,7 @@ public class Job11MailTests : GameTest
 		EngineHost.RunUntil(() => mail.EventHandlePanel[0].transform.childCount > 0 || EngineHost.Errors.Count > 0);
 		EngineHost.Step();
 		NoErrors();
-		while (GameServerHost.Requests.TryDequeue(out string _)) { }
+		GameServerHost.Requests.Clear();
 	}
 
 	UIMailDetail Mail(int tab, int row)
