@@ -37,7 +37,7 @@ public class UIArenaClass : MonoBehaviour{
 			// A server error ends the coroutine here, so DownArenaDataFinished is never set and
 			// the loading overlay stays visible.
 			if(jsonData.ContainsKey("error") && jsonData["error"].Number > 0){
-				yield return false;
+				yield break;
 			}
 			
 			PlayerCurrentArenaStation = new ArenaBasic();

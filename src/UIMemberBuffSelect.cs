@@ -372,7 +372,7 @@ public class UIMemberBuffSelect : MonoBehaviour {
             this.BuffButton[i].transform.FindChild("Frame").GetComponent<UISprite>().spriteName = "tongyong014";
             this.buffSelect[i] = false;
         }
-
+        this.SelectBuffID.Clear();
     }
 
     public void updateTowerMapInfo()

@@ -103,9 +103,9 @@ public class UIPrincessDetail : MonoBehaviour {
 			_list_property_added.Add(ChineseConfig.ClothEffection[4]);
 			break;
 		}
-		// The enhancement row is looked up by the owned outfit's level turned into a string, so
+		// The enhancement row is looked up by the worn outfit's level turned into a string, so
 		// level 2 looks up "2".
-		int _equip_level=  EquipmentClass.GetCurrentObtainedEquiptEnhanceDetail (int.Parse (PlayerFunctionClass.GetEquipmentById (_cloth_id.ToString ()).id)).EquitLevel ;
+		int _equip_level=  EquipmentClass.GetCurrentObtainedEquiptEnhanceDetail (int.Parse (PlayerFunctionClass.GetEquipmentByUsedRoleId ("1").Find (e => e.equipment_id == _cloth_id.ToString ()).id)).EquitLevel ;
 		EquiptmentEnhanceStruct _enhance_struct=EquipmentClass.GetCurrentEquiptEnhanceDetail (_cloth_id,_equip_level.ToString ());
 		_list_property_added.Add (_enhance_struct.EquitAdded.ToString ());
 		return _list_property_added;

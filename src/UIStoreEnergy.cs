@@ -40,6 +40,7 @@ public class UIStoreEnergy : MonoBehaviour
 	{
 		int addStamina = 120;
 		popInfo = ChineseConfig.EnergyRecharge [0] + PlayerClass.Global_Stamina.ToString () + "\n" + ChineseConfig.EnergyRecharge [1] + addStamina.ToString ();
+		UIClass.CurrentGoodId = 20;
 		_showPopUp ();
 	}
 	

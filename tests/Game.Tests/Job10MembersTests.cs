@@ -335,6 +335,8 @@ public class Job10MembersTests : GameTest
 		UILabel count = b.BuffButton[0].transform.Find("Label").GetComponent<UILabel>();
 		Assert.Equal("4", count.text);
 		Click(b.BuffSelected[0].gameObject);
+		b.UpdateBuffInfo(); // the picker opened again shows nothing picked
+		Click(b.BuffSelected[0].gameObject);
 		Assert.Equal("3", count.text);
 		Click(b.ConfirmButton);
 		EngineHost.Step();

@@ -115,6 +115,14 @@ public class Job14ArenaTests : GameTest
 	}
 
 	[Fact]
+	public void RefusedDownloadKeepsTheLoadingShown()
+	{
+		LoggedIn();
+		Serve("arena/opponents", "{\"error\":1,\"msg\":\"closed\"}");
+		Assert.True(ArenaScene().LoadingOBJ.activeSelf); // and no throw reading the missing station
+	}
+
+	[Fact]
 	public void CooldownBlocksChallengeAndClearErrorKeepsIt()
 	{
 		LoggedIn();

@@ -98,6 +98,11 @@ public class Job18StoreTests : GameTest
 		pop = c.UISets.GetComponentInChildren<UISystemPopUp>();
 		Assert.Equal(2, pop.ActionType);
 		Assert.Equal(ChineseConfig.EnergyRecharge[0] + "30\n" + ChineseConfig.EnergyRecharge[1] + "120", pop.Content.text);
+		GameServerHost.Requests.Clear();
+		EngineHost.Step();
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => pop.ActionType == 0);
+		Assert.Contains("bagid=20&", GameServerHost.Requests.Single(r => r.Contains("/shop/buff"))); // the energy good, not the one bought before
 
 		// The out-of-energy panel buys energy (bag 20) and closes.
 		UIEngShow e = EngShow();

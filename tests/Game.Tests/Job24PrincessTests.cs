@@ -19,6 +19,11 @@ public class Job24PrincessTests : GameTest
 	public void DetailShowsTheWornClothAndOpensItsBox()
 	{
 		Assert.Equal(99001, PlayerClass.Global_CurrentClothId); // worn by the captain in the player's data
+		StructPlayerEquipmentList spare = PlayerClass.Global_EquipmentList.Find(e => e.id == "503");
+		spare.used_status = "0";
+		spare.equipment_level = "2";
+		spare.id = "506";
+		PlayerClass.Global_EquipmentList.Insert(0, spare); // an unworn copy at level 2, listed before the worn one
 		Prefab("Prefabs/EquipmentIcon/31001", go => go.AddComponent<UISprite>()); // no icon of its own: the first one is shown
 		IconPrefabs("item");
 		Prefab("Prefabs/nornetro/MemberCenter/EquipDetailInfo", p => {
@@ -46,7 +51,7 @@ public class Job24PrincessTests : GameTest
 		NoErrors();
 		Assert.Equal("\u52c7\u8005", detail.PrincessName.text);
 		Assert.Equal(ChineseConfig.ChineseString_RoleName[9], detail.PrincessCareen.text);
-		Assert.Equal(ChineseConfig.ClothEffection[1] + "+5", detail.PrincessEffection.text); // fire cloth at level 1
+		Assert.Equal(ChineseConfig.ClothEffection[1] + "+5", detail.PrincessEffection.text); // the worn fire cloth at level 1
 		Assert.Equal("ICON_Three_D", detail.PrincessClothBG.spriteName);
 		Assert.Equal(4, go.transform.Find("Cloth/31001(Clone)").GetComponent<UISprite>().depth);
 
