@@ -146,7 +146,6 @@ public class UIMemberBuffSelect : MonoBehaviour {
         {
             this.LastSelectedFrame.gameObject.SetActive(false);
             this.LastSelectedFrame = null;
-            this.SelectBuffID.Clear();
         }
 
         this.UIGridPanel.transform.localPosition = new Vector3(0, this.UIGridPanel.transform.localPosition.y, 0);
