@@ -49,6 +49,12 @@ public abstract class GameTest : IDisposable
 		GameServerHost.DataDir = dir;
 	}
 
+	// What the default data folder answers for a route.
+	protected static string DefaultBody(string route)
+	{
+		return File.ReadAllText(Path.Combine(DefaultData, route + ".json"));
+	}
+
 	// The player as after logging in: the game config that the first scene downloads, then the player's data that
 	// InitUserData downloads (as the Transition scene runs it), on an empty scene.
 	protected static void LoggedIn()

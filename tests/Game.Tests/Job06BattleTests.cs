@@ -117,7 +117,7 @@ public class Job06BattleTests : GameTest
 		UIClass.RelifeTimes = 0;
 		UICheckpointsFail fail = Lose(game);
 		Assert.Equal("x" + PlayerClass.Global_Config_Relive_Price, fail.RedNumLabel.text);
-		Serve("stage/relive", "{\"error\":1,\"msg\":\"no relive\"}", "stage/failure", System.IO.File.ReadAllText(System.IO.Path.Combine(DefaultData, "stage/failure.json")));
+		Serve("stage/relive", "{\"error\":1,\"msg\":\"no relive\"}", "stage/failure", DefaultBody("stage/failure"));
 		Click(fail.EventHandle[2].gameObject);
 		UISystemPopUp pop = fail.transform.Find("PopInfo").GetComponent<UISystemPopUp>();
 		Click(pop.ActionButton[0]);
@@ -187,7 +187,7 @@ public class Job06BattleTests : GameTest
 	{
 		GameManager game = Battle();
 		// The count answer of the default data, its dropped equipment one that the player has (no award pop-up).
-		Serve("stage/count", System.IO.File.ReadAllText(System.IO.Path.Combine(DefaultData, "stage/count.json")).Replace("31002", "31001"));
+		Serve("stage/count", DefaultBody("stage/count").Replace("31002", "31001"));
 		Win(game);
 		PlayerPrefs.SetInt("10001H4", 1); // the settlement's tutorial was seen before
 		GameObject next = UIGameOverController.instanceGameOver.EventHandle[0].gameObject;

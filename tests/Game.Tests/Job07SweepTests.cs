@@ -58,7 +58,7 @@ public class Job07SweepTests : GameTest
 	public void FullPoolStopsTheRunsAndServerErrorIsShown()
 	{
 		UISaoDangController panel = SweepPanel();
-		Serve("stage/raids", System.IO.File.ReadAllText(System.IO.Path.Combine(DefaultData, "stage/raids.json"))
+		Serve("stage/raids", DefaultBody("stage/raids")
 			.Replace("\"full_material_pools\":\"0\"", "\"full_material_pools\":\"1\""));
 		panel.RaidsStopCondition[0].value = true;
 		Click(panel.transform.Find("TenRound").gameObject);
@@ -84,7 +84,7 @@ public class Job07SweepTests : GameTest
 	{
 		LoggedIn();
 		FeedbackClass.CurrentStageID = 1001;
-		Serve("stage/raids", System.IO.File.ReadAllText(System.IO.Path.Combine(DefaultData, "stage/raids.json"))
+		Serve("stage/raids", DefaultBody("stage/raids")
 			.Replace("\"fullExpEquipment\":[]", "\"fullExpEquipment\":[\"98001\",\"99001\"]"));
 		UISaoDangClass raids = new GameObject("SaoDang").AddComponent<UISaoDangClass>();
 		raids.StartCoroutine(UISaoDangClass.DownRaidsRsult());

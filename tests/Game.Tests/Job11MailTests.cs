@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -132,7 +131,7 @@ public class Job11MailTests : GameTest
 	public void FullBagAndServerRefusalKeepTheAward()
 	{
 		LoggedIn();
-		string list = File.ReadAllText(Path.Combine(DefaultData, "user/mail/act/list.json"));
+		string list = DefaultBody("user/mail/act/list");
 		Serve("user/mail/act/list", list, "user/mail/act/view", "{\"error\":0}",
 			"user/mail/act/gift", "{\"error\":1,\"msg\":\"claimed\"}");
 		OpenMailCenter();

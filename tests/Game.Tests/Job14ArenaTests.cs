@@ -126,7 +126,7 @@ public class Job14ArenaTests : GameTest
 	public void CooldownBlocksChallengeAndClearErrorKeepsIt()
 	{
 		LoggedIn();
-		string data = System.IO.File.ReadAllText(System.IO.Path.Combine(DefaultData, "arena/opponents.json"));
+		string data = DefaultBody("arena/opponents");
 		Serve("arena/opponents", data.Replace("\"battle_cd_time\":\"0\"", "\"battle_cd_time\":\"125\""),
 			"arena/clearcd", "{\"error\":1,\"msg\":\"no\"}");
 		UIArenaCenterController c = ArenaScene();

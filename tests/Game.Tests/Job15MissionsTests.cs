@@ -97,7 +97,7 @@ public class Job15MissionsTests : GameTest
 	public void AwardErrorKeepsMissionAndShowsMessage()
 	{
 		LoggedIn();
-		Serve("user/task/act/list", System.IO.File.ReadAllText(System.IO.Path.Combine(DefaultData, "user/task/act/list.json")),
+		Serve("user/task/act/list", DefaultBody("user/task/act/list"),
 			"task/award", "{\"error\":3,\"msg\":\"done already\"}");
 		UIMissionController c = MissionCenter();
 		Click(c.UIMissionSetsGrid[0].GetComponentsInChildren<UIMissionDetail>()[0].gameObject);

@@ -111,7 +111,7 @@ public class Job16ActivitiesTests : GameTest
 	public void SignInErrorShowsMessageAndKeepsDay()
 	{
 		LoggedIn();
-		Serve("activity/dailyinfo", System.IO.File.ReadAllText(System.IO.Path.Combine(DefaultData, "activity/dailyinfo.json")),
+		Serve("activity/dailyinfo", DefaultBody("activity/dailyinfo"),
 			"activity/daily", "{\"error\":2,\"msg\":\"signed today\"}");
 		UIDailyActivityController c = DailyScene();
 		Click(c.EventHandle[1].gameObject);
