@@ -162,9 +162,10 @@ public class Job09SmithyTests : GameTest
 		Assert.Equal(ChineseConfig.SmithyVar[20], LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject).Content.text);
 	}
 
+	// Past the one-second Invoke that the recharge panel's Start, on the next frame, schedules.
 	static void Settle()
 	{
-		float end = Time.time + 1f;
+		float end = Time.time + 1.5f;
 		EngineHost.RunUntil(() => Time.time >= end || EngineHost.Errors.Count > 0);
 	}
 
