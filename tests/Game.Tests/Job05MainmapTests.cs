@@ -13,7 +13,7 @@ public class Job05MainmapTests : GameTest
 	{
 		LoggedIn();
 		InitMian2D map = MainmapScene();
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 1.5f);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 1.5f && GameObject.Find("DailyActivityPanel(Clone)") != null);
 		NoErrors();
 		// Three stages cleared and no guide step done: the guide opens world 1's stage page at once.
 		UISelectLevelN page = GameObject.Find("selectlevel(Clone)").GetComponent<UISelectLevelN>();

@@ -61,7 +61,7 @@ public class Job06BattleTests : GameTest
 		Click(pause.buttonExit.gameObject);
 		UISystemPopUp pop = pause.GetComponentInChildren<UISystemPopUp>();
 		Click(pop.ActionButton[0]);
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || pop.Content.text == "stage closed", 300);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || pop.Content.text == "stage closed");
 		NoErrors();
 		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /stage/failure userid=10001&buff=&fid=") && r.Contains("&stage=1001&"));
 		Assert.Null(EngineHost.RequestedLevel);
@@ -121,14 +121,14 @@ public class Job06BattleTests : GameTest
 		Click(fail.EventHandle[2].gameObject);
 		UISystemPopUp pop = fail.transform.Find("PopInfo").GetComponent<UISystemPopUp>();
 		Click(pop.ActionButton[0]);
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || pop.Content.text == "no relive", 300);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || pop.Content.text == "no relive");
 		NoErrors();
 		Assert.Same(fail, UICheckpointsFail.CheckFailInstant);
 		// Quit: confirmed, the failure is posted and the game goes back to the map.
 		Click(fail.EventHandle[0].gameObject);
 		pop = fail.GetComponentsInChildren<UISystemPopUp>().Last();
 		Click(pop.ActionButton[0]);
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || EngineHost.RequestedLevel != null, 300);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || EngineHost.RequestedLevel != null);
 		NoErrors();
 		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /stage/failure userid=10001&buff=&fid=") && r.Contains("&stage=1001&"));
 		Assert.Equal("Transition", EngineHost.RequestedLevel);
@@ -249,7 +249,7 @@ public class Job06BattleTests : GameTest
 		cam.AddComponent<Controller>();
 		GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
 		RankManager.SetupComplete = false; // static: as at a fresh start
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || RankManager.SetupComplete, 300);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || RankManager.SetupComplete);
 		NoErrors();
 		return game;
 	}

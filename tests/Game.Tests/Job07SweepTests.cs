@@ -39,7 +39,7 @@ public class Job07SweepTests : GameTest
 		Assert.Equal(1001, FeedbackClass.CurrentStageID);
 		Click(panel.transform.Find("OneRound").gameObject);
 		Click(panel.transform.Find("Raids").gameObject);
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 4f);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 4f && !panel.LoadingGm.activeSelf);
 		NoErrors();
 		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /stage/raids userid=10001&stage=1001&"));
 		UISaoDangResult[] cards = panel.UIGrid.GetComponentsInChildren<UISaoDangResult>();
@@ -63,7 +63,7 @@ public class Job07SweepTests : GameTest
 		panel.RaidsStopCondition[0].value = true;
 		Click(panel.transform.Find("TenRound").gameObject);
 		Click(panel.transform.Find("Raids").gameObject);
-		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 6f);
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 6f && !panel.LoadingGm.activeSelf);
 		NoErrors();
 		Assert.Single(panel.UIGrid.GetComponentsInChildren<UISaoDangResult>());
 		Assert.Equal(ChineseConfig.SaoDangVar[6], panel.transform.parent.Find("PopInfo").GetComponent<UISystemPopUp>().Content.text);

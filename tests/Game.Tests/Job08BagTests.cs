@@ -12,10 +12,10 @@ public class Job08BagTests : GameTest
 		return bag.rightPackagePanel.GetComponent<UISmithyEquipmentController>().equipmentIconListens.Select(l => l.gameObject).First(g => g.name == name);
 	}
 
-	// The form of the last request, without the version and check code that Http.FilterPostData appends.
+	// The form of the last post, without the version and check code that Http.FilterPostData appends.
 	internal static string LastPost()
 	{
-		string last = GameServerHost.Requests.Last();
+		string last = GameServerHost.Requests.Last(r => r.StartsWith("POST "));
 		return Uri.UnescapeDataString(last.Substring(0, last.IndexOf("&v=")));
 	}
 
@@ -174,7 +174,7 @@ public class Job08BagTests : GameTest
 	{
 		SharedPrefabs();
 		Prefab("Prefabs/Mainmap2D/BG_Morning");
-		Prefab("AssetBundle/99001"); // the dress model in its bundle
+		Prefab("AssetBundle/99001", go => go.AddComponent<Animator>()); // the dress model in its bundle
 		Prefab("Prefabs/BagScenePrefab/roleIcon", go => { go.AddComponent<UISprite>(); go.AddComponent<UIEventListener>(); });
 		Prefab("Prefabs/BagScenePrefab/XuanZhong");
 		Prefab("Prefabs/BagScenePrefab/LingDui_Icon");

@@ -79,7 +79,7 @@ public class Job12FriendsTests : GameTest
 			panel.WeaponMaxLevel[i] = Widget<UILabel>(Child(slot, "Max"), "Level");
 		}
 		go.SetActive(true);
-		EngineHost.RunUntil(() => !panel.Loading.activeSelf && GameServerHost.Requests.Count > 0 || EngineHost.Errors.Count > 0);
+		EngineHost.RunUntil(() => !panel.Loading.activeSelf && (Cards(panel.WangyouPanel).Length > 0 || root.GetComponentsInChildren<UISystemPopUp>().Length > 0) || EngineHost.Errors.Count > 0);
 		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0, 10);
 		NoErrors();
 	}

@@ -60,7 +60,8 @@ public class Job15MissionsTests : GameTest
 		c.hand = Child(go, "Hand");
 		c.buttonOff = Button(go, "Close", go, "ButtonOffOnClick", "Sprite");
 		go.SetActive(true);
-		EngineHost.RunUntil(() => !c.LoadingOBJ.activeSelf || EngineHost.Errors.Count > 0);
+		EngineHost.RunUntil(() => !c.LoadingOBJ.activeSelf && c.CurrentPageNum.text != "" || EngineHost.Errors.Count > 0);
+		EngineHost.Step(); // the rows' Start
 		NoErrors();
 		return c;
 	}
