@@ -34,7 +34,7 @@ public class BackGroundMove : MonoBehaviour
 
 
     /// <summary>
-    /// Sorts this transform and every descendant by tag; the root itself goes into the other list.
+    /// Sorts this transform and each direct child by tag; the root itself goes into the other list.
     /// </summary>
     void _dfs(Transform trans)
     {
@@ -55,6 +55,11 @@ public class BackGroundMove : MonoBehaviour
             default:
                 other.Add(trans);
                 break;
+        }
+
+        if (trans != transform)
+        {
+            return;
         }
 
         for (int i = 0; i < trans.childCount; ++i)
