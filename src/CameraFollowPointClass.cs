@@ -120,20 +120,17 @@ public class CameraFollowPointClass
 		
 		// The whole list is rebuilt from enemyList and importent on every non-independent add.
 		PointList.Clear();
-		// Moves the new point to the first gap where it falls strictly between two neighbours by
-		// x; otherwise it stays at the end. Sorting of enemyList depends on this.
+		// Moves the new point in front of the first enemy with a greater x; otherwise it stays at
+		// the end. Sorting of enemyList depends on this.
 		for(int i = 0;i < enemyList.Count - 1;i++)
 		{
-			if(enemyList[i].x < info.x)
+			if(enemyList[i].x > info.x)
 			{
-				if(enemyList[i + 1].x > info.x)
-				{
-					enemyList.RemoveAt(enemyList.Count - 1);
-					enemyList.Insert(i + 1,info);
-					_dynamicProgramming();
-					_sortPointList();
-					return;
-				}
+				enemyList.RemoveAt(enemyList.Count - 1);
+				enemyList.Insert(i,info);
+				_dynamicProgramming();
+				_sortPointList();
+				return;
 			}
 		}
 		_dynamicProgramming();
