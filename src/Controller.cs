@@ -155,7 +155,7 @@ public class Controller : MonoBehaviour {
 		Vector3 parabolicPos = origin;
 		while (index < 400) {
 			float time = Time.deltaTime;
-			if (Physics.Raycast (origin, velocity * Time.deltaTime, out hit, Vector3.Distance (origin, origin + velocity.normalized * time))) {
+			if (Physics.Raycast (origin, velocity * Time.deltaTime, out hit, Vector3.Distance (origin, origin + velocity * time))) {
 				if (hit.transform != target && hit.collider.isTrigger == false) {
 					break;
 				}
