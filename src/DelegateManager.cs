@@ -15,7 +15,8 @@ public class DelegateManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Only the first pushed delegate runs, once per frame; later ones are stored.
-		list[0]();
+		if (list.Count > 0)
+			list[0]();
 	}
 
 	public void push (MyDelegate d) {
