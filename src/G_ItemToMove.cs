@@ -42,7 +42,7 @@ public class G_ItemToMove : MonoBehaviour {
             // stays on the UI plane.
             this.transform.localPosition = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, 0);
             // If the drop misses an Icon collider, the unit goes back to where it came from.
-            if (Input.GetMouseButtonUp(0) || Input.touchCount == 0) {
+            if (Input.GetMouseButtonUp(0) || (Input.touchCount == 0 && !Input.GetMouseButton(0))) {
                 if(!findChangeItem()){
                     GameUItoMoveSoldier.instant.setMoveItemBack(TeammaterIcon.activeSelf);
                 }

@@ -135,6 +135,31 @@ public class Job06BattleTests : GameTest
 		Assert.Equal("Mainmap2D-iphone", UIClass.NextSceneName);
 	}
 
+	[Fact]
+	public void DraggedMemberFollowsTheHeldMouseAndSwapsOnDrop()
+	{
+		GameManager game = Battle();
+		GameUItoMoveSoldier bar = GameUItoMoveSoldier.instant;
+		GameObject second = game.SoldiersQueue.QueueList[1], third = game.SoldiersQueue.QueueList[2];
+		// The mouse goes down on slot 1 and drags it: the portrait follows while the button is held.
+		Input.clickFrame = Time.frameCount + 1;
+		Input.upFrame = int.MaxValue;
+		EngineHost.Step();
+		bar.soldierIconList[1].SendMessage("OnDrag", new Vector2(5f, 5f));
+		EngineHost.Step();
+		EngineHost.Step();
+		NoErrors();
+		Assert.True(bar.MoveItem.gameObject.activeSelf);
+		// Let go over slot 2: the two members swap places in the queue.
+		Physics.touched = bar.soldierIconList[2].collider;
+		Input.upFrame = Time.frameCount + 1;
+		EngineHost.Step();
+		NoErrors();
+		Assert.False(bar.MoveItem.gameObject.activeSelf);
+		Assert.Same(third, game.SoldiersQueue.QueueList[1]);
+		Assert.Same(second, game.SoldiersQueue.QueueList[2]);
+	}
+
 	// Throws every soldier left, each after the one before has landed and the turns have gone round.
 	static UICheckpointsFail Lose(GameManager game)
 	{
@@ -314,6 +339,9 @@ public class Job06BattleTests : GameTest
 			}
 			GameUItoMoveSoldier bar = Widget<GameUItoMoveSoldier>(go, "SoldierBar");
 			bar.MoveItem = Widget<G_ItemToMove>(bar.gameObject, "MoveItem");
+			bar.MoveItem.icon = Widget<UISprite>(bar.MoveItem.gameObject, "Icon");
+			bar.MoveItem.TeammaterIcon = Child(bar.MoveItem.gameObject, "Teammater");
+			bar.MoveItem.UIcamera = go.transform.Find("Camera").GetComponent<Camera>();
 			bar.UIMiddlePanel = Child(go, "Arean");
 			bar.CurrentAreanIndex = Widget<UILabel>(bar.UIMiddlePanel, "Cur");
 			bar.AllAreanIndex = Widget<UILabel>(bar.UIMiddlePanel, "All");
