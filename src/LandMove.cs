@@ -55,7 +55,7 @@ public class LandMove : MonoBehaviour {
 		Vector3 pos = nowPosition + dir[num]*moveTime;
 		// The completion callbacks chain out, back and wait. Each leg takes 5 seconds, so each
 		// cycle takes at least 10 seconds.
-		iTween.MoveTo(nowObj,iTween.Hash("position",pos,"time",5f,
+		iTween.MoveTo(nowObj,iTween.Hash("position",pos,"islocal",true,"time",5f,
 		                                 "easeType",iTween.EaseType.linear,
 		                                 "onComplete","BackMove","oncompletetarget",
 		                                 gameObject));
@@ -63,7 +63,7 @@ public class LandMove : MonoBehaviour {
 
 	void BackMove()
 	{
-		iTween.MoveTo(nowObj,iTween.Hash("position",nowPosition,"time",5f,
+		iTween.MoveTo(nowObj,iTween.Hash("position",nowPosition,"islocal",true,"time",5f,
 		                                 "easeType",iTween.EaseType.linear,
 		                                 "onComplete","Wait","oncompletetarget",
 		                                 gameObject));
