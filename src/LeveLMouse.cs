@@ -70,7 +70,7 @@ public class LeveLMouse : MouseCol {
 			float endPos = parent.transform.localPosition.x + pos;
 			if(endPos < -8196) 
 				return;
-			iTween.MoveTo(parent,new Vector3(endPos,-40,0),0.5f);
+			iTween.MoveTo(parent,iTween.Hash("position",new Vector3(endPos,-40,0),"time",0.5f,"islocal",true));
 		}
 		else
 		{
@@ -80,7 +80,7 @@ public class LeveLMouse : MouseCol {
 			{
 				return;
 			}
-			iTween.MoveTo(parent,new Vector3(endPos,-40,0),0.5f);
+			iTween.MoveTo(parent,iTween.Hash("position",new Vector3(endPos,-40,0),"time",0.5f,"islocal",true));
 		}
 	}
 
