@@ -253,8 +253,9 @@ public class LoadData
 				return 1;
 			if( int.Parse(t.equipment_id) < int.Parse(m.equipment_id ) )
 				return -1;
-			else
+			if( int.Parse(t.equipment_id) > int.Parse(m.equipment_id ) )
 				return 1;
+			return 0;
 		} );
 	}
 	/***********************
