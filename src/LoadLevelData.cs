@@ -24,8 +24,8 @@ public class LoadLevelData : MonoBehaviour {
 
                 JSONObject getBackJson = JSONObject.Parse(http.text);
                 // Teammates load only when "error" is 0; any other value leaves the selector
-                // uncreated, and ShowSelectorPop would then hit a null controller.
-                if (getBackJson["error"].Number == 0)
+                // uncreated, and ShowSelectorPop then does nothing.
+                if (getBackJson != null && getBackJson["error"] != null && getBackJson["error"].Number == 0)
                 {
                     LoadData.LoadTheSix(getBackJson["list"].Array);
                     _generateSelectTemple();
@@ -55,6 +55,10 @@ public class LoadLevelData : MonoBehaviour {
 	
 	public void ShowSelectorPop()
 	{
+		if (memberBuffController == null)
+		{
+			return;
+		}
 		memberBuffController.CurrentStageID=FeedbackClass.CurrentStageID.ToString(); 
 		memberBuffController.UpdateMapInfo();
 		
