@@ -28,6 +28,11 @@ public class MainActivityClass : MonoBehaviour {
 		WWW http = Http.FilterPostData("http://game-server.example/activity/dailyinfo", postString);
 		yield return http;
 		
+		if (http.error != null) {
+			UIClass.CurrentNetworkConnection = "MainActivityConnection";
+			UIEventListener.Get(Http.ErrorPop(transform.parent.transform)).onClick = ErrorBtn;
+			yield break;
+		}
 		JSONObject getBackJson = JSONObject.Parse (http.text);
 		SysFunctionClass.NORNETRO("MainActivityConnection : " + getBackJson.ToString());
 		// Both fields arrive as strings; int.Parse throws if either is missing or not numeric,
@@ -38,7 +43,7 @@ public class MainActivityClass : MonoBehaviour {
 	}
 	
 	public void ErrorBtn(GameObject go){
-		
+		Http.CloseErrorPop();
 		switch(UIClass.CurrentNetworkConnection)
 		{
 		case "MainActivityConnection":

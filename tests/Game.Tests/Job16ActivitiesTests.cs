@@ -126,9 +126,17 @@ public class Job16ActivitiesTests : GameTest
 	public void SevenDayPanelShowsTodayFromDailyInfoAndClaims()
 	{
 		LoggedIn();
-		MainActivityClass info = new GameObject("Main").AddComponent<MainActivityClass>();
+		InitDataScene.Prefabs();
+		Serve(); // no route answers: the error pop-up's retry loads the info
+		UIClass.ErrorPanle = null;
+		MainActivityClass info = Child(new GameObject("Map"), "Main").AddComponent<MainActivityClass>();
+		EngineHost.RunUntil(() => UIClass.ErrorPanle != null || EngineHost.Errors.Count > 0);
+		NoErrors();
+		GameServerHost.DataDir = DefaultData;
+		Click(UIClass.ErrorPanle);
 		EngineHost.RunUntil(() => info.DataLoadDone || EngineHost.Errors.Count > 0);
 		NoErrors();
+		Assert.True(UIClass.ErrorPanle == null);
 		Assert.Equal(2, UIClass.TodayMainActivityCurrentCondition);
 
 		GameObject anchor = Anchor();
