@@ -60,12 +60,14 @@ public class MainmapClient : MonoBehaviour {
 	void nextWorld(){
 				
 		// The slot table shifts only after the 0.5 s move, so move reads the old slots.
+		if(IsInvoking()) return;
 		Invoke("positionMoveNext", ANIMATIONTIME);
 		currentWorld ++;
 		move(NEXT);
 	}
 	void previousWorld(){
 		
+		if(IsInvoking()) return;
 		Invoke("positionMovePrevious", ANIMATIONTIME);
 		currentWorld --;
 		move(PREVIOUS);

@@ -60,6 +60,8 @@ namespace UnityEngine
 
 		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == (object)this && i.name == methodName); }
 
+		public bool IsInvoking() { return EngineHost.invokes.Exists(i => i.owner == (object)this); }
+
 		public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => i.owner == (object)this && i.name == methodName); }
 	}
 
