@@ -12,6 +12,8 @@ public class MissionItem : MonoBehaviour {
 
     string[] springnameBack;
 
+    int curType = 0;
+
 	// Use this for initialization
     void Awake() { 
         labelColorList = new Color[4];
@@ -37,6 +39,7 @@ public class MissionItem : MonoBehaviour {
     public void setType(int t) {
         labeltitle.color = labelColorList[t - 1];
         backSprite.spriteName = springnameBack[t - 1];
+        curType = t;
     }
 
     public void setChoose(bool flg) {
@@ -50,7 +53,7 @@ public class MissionItem : MonoBehaviour {
             backSprite.spriteName = ChooseSpringName(backSprite.spriteName);
         }
         else {
-            backSprite.spriteName = nomalSpringName(backSprite.spriteName);
+            backSprite.spriteName = curType > 0 ? springnameBack[curType - 1] : nomalSpringName(backSprite.spriteName);
         }
 
     }
