@@ -243,7 +243,7 @@ public class MissionUIController : MonoBehaviour
                 StructPlayerTask info = new StructPlayerTask();
                 bool haveflg = false;
                 //判断可领取的
-                if (j >= th.Count)
+                if (th.Count == 0)
                 {
                     haveflg = false;
                     filterArr3.Add(filterArr[j]);
@@ -449,7 +449,7 @@ public class MissionUIController : MonoBehaviour
             List<StructPlayerTask> missionArr = PlayerClass.Global_TaskList;
             foreach (StructPlayerTask spt in missionArr)
             {
-                if (spt.id == jd.task_id && spt.is_done == "1")
+                if (spt.id == jd.before_task && spt.is_done == "1")
                 {
                     flg = true;
                 }
@@ -520,7 +520,7 @@ public class MissionUIController : MonoBehaviour
         else
         {
             DateTime dt1 = DateTime.Parse(jd.date_start);
-            DateTime dt2 = DateTime.Parse(jd.date_end);
+            DateTime dt2 = DateTime.Parse(jd.date_end).Date.AddDays(1).AddTicks(-1);
             DateTime dt0 = DateTime.Now;
 
             if (dt0 >= dt1 && dt0 <= dt2)
@@ -871,6 +871,11 @@ public class MissionUIController : MonoBehaviour
 
 
         JSONObject json = JSONObject.Parse(http.text);
+        if (json == null)
+        {
+            setLoading(false);
+            yield break;
+        }
         Debug.Log("down Task URL :http://game-server.example/user/task/act/list/userid/" + PlayerClass.Global_UserId);
         Debug.Log("get text : " + http.text);
         if (json.GetNumber("error") == 0)

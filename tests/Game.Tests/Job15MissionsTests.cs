@@ -238,9 +238,15 @@ public class Job15MissionsTests : GameTest
 		Assert.True(c.ButtonNoGet.activeSelf);
 		Click(rows[0].gameObject);
 		EngineHost.Step();
+		StructTaskList next = Task("3", "C", "5");
+		next.before_task = "2"; // follows A, which the player has done
+		SysConfigClass.Global_TaskList1.Add(next);
 		go.SendMessage("ButtonGetOnClick");
 		EngineHost.RunUntil(() => GameServerHost.Requests.Count(q => q.StartsWith("GET /user/task")) == 2 || EngineHost.Errors.Count > 0);
 		NoErrors();
 		Assert.Contains(GameServerHost.Requests, q => q.StartsWith("POST /task/award") && q.Contains("taskid=2"));
+		EngineHost.RunUntil(() => c.TitleButtonParent.GetComponentsInChildren<MissionItem>().Length == 3 || EngineHost.Errors.Count > 0, 200);
+		NoErrors();
+		Assert.Equal(new[] { "A", "B", "C" }, c.TitleButtonParent.GetComponentsInChildren<MissionItem>().Select(r => r.labeltitle.text));
 	}
 }
