@@ -217,7 +217,7 @@ public class PlayerFunctionClass
 					PlayerPrefs.SetInt( PlayerClass.Global_UserId + "H17", 1 );		
 					if( int.Parse(row.used_status) == 1 ){
 						PlayerPrefs.SetInt( PlayerClass.Global_UserId + "H18", 1 );
-						if( int.Parse(row.equipment_level) == 1 ){
+						if( int.Parse(row.equipment_level) != 1 ){
 							PlayerPrefs.SetInt( PlayerClass.Global_UserId + "H17", 1 );						
 							PlayerPrefs.SetInt( PlayerClass.Global_UserId + "H18", 1 );						
 							PlayerPrefs.SetInt( PlayerClass.Global_UserId + "H19", 1 );						

@@ -140,4 +140,19 @@ public class Job23TutorialTests : GameTest
 		NoErrors();
 		Assert.Equal("Mainmap2D-iphone", EngineHost.RequestedLevel);
 	}
+
+	[Fact]
+	public void LoginWithTwoStagesMarksTheSmithyStepsByTheWornWeapon()
+	{
+		PlayerClass.Global_StageHistory.RemoveRange(2, PlayerClass.Global_StageHistory.Count - 2);
+		PlayerClass.Global_allWeaponList.Clear();
+		PlayerClass.Global_allWeaponList.Add(new StructPlayerEquipmentList { equipment_id = "34002", used_status = "1", equipment_level = "1", current_equipment_exp = "0" });
+		PlayerPrefs.DeleteAll();
+		PlayerFunctionClass.SetPlayerTutorialState();
+		Assert.Equal(1, PlayerPrefs.GetInt("10001H18"));
+		Assert.False(PlayerPrefs.HasKey("10001H19")); // worn, never fed nor upgraded
+		PlayerClass.Global_allWeaponList[0] = new StructPlayerEquipmentList { equipment_id = "34002", used_status = "1", equipment_level = "2", current_equipment_exp = "0" };
+		PlayerFunctionClass.SetPlayerTutorialState();
+		Assert.Equal(1, PlayerPrefs.GetInt("10001H24"));
+	}
 }
