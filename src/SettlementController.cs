@@ -157,7 +157,7 @@ public class SettlementController : MonoBehaviour {
 			
 			// Same pacing as the coins: a fifteenth of the gained exp per 0.1 s tick.
 			int tempGap = Mathf.CeilToInt(currentAddExpValue*numUpdateSpeed/numUpdateTime);
-			playerCurrentExpValue = playerCurrentExpValue + tempGap;
+			playerCurrentExpValue = Mathf.Min(playerCurrentExpValue + tempGap, playerLastExpValue);
 			
 			// On reaching the level cap, playerLastExpValue becomes the exp still left to add and
 			// the bar restarts at 0. For example, at 80/100 with 50 gained the target is 130; at

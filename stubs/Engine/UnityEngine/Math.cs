@@ -167,6 +167,7 @@ namespace UnityEngine
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
