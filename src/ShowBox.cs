@@ -46,7 +46,7 @@ public class ShowBox : MonoBehaviour {
         else
             temp = item;
 
-        if (temp == item && id < 41000 && id >= 51000)
+        if (temp == item && (id < 41000 || id >= 51000))
             bg.gameObject.SetActive(false);
         else
         {
