@@ -79,6 +79,7 @@ public class SkillUpgradeController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+		changeModel = true;
 		PlayButton.AddComponent<UIEventListener>().onClick = PlayButtonOnClick;
 		CloseBTN.AddComponent<UIEventListener>().onClick = CloseButtonOnCilck;
         _uiAdaptive();
@@ -443,7 +444,11 @@ public class SkillUpgradeController : MonoBehaviour
 			yield break;
         }
         NetworkRes.NetworkResources.GetInstance().PushEquipment(equip, model_id);
-        
+        // Another hero was selected while this download ran, so its demo is no longer wanted.
+        if(model_id!=default_weapon_model_id || wid!=default_weapon_id)
+        {
+            yield break;
+        }
         _createModelAsync(model_id,wid);
     }
 	

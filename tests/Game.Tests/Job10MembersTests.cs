@@ -431,6 +431,17 @@ public class Job10MembersTests : GameTest
 		Assert.Contains(GameServerHost.Requests, r => r.StartsWith("POST /Intensify/skill userid=10001&roleid=1002&"));
 		Assert.Equal(new[] { ChineseConfig.SkillLevel[1], "900" }, new[] { s.Top_skill_level.text, s.Upgrade_coins.text });
 		Assert.Equal(ChineseConfig.SkillLevel[1], s.ButtonBar.transform.Find("1002_1").GetComponent<SkillBtnObject>().skill_level.text);
+
+		// Left while a demo plays: on the next visit the bar still switches the hero.
+		Click(s.PlayButton);
+		Click(s.CloseBTN);
+		Assert.Equal("Mainmap2D-iphone", EngineHost.RequestedLevel);
+		EngineHost.Reset();
+		s = SkillScene();
+		Click(s.ButtonBar.transform.Find("1002_1").gameObject);
+		EngineHost.RunUntil(() => Demo()?.ID == 1002 || EngineHost.Errors.Count > 0, 2000);
+		NoErrors();
+		Assert.Equal(1002, Demo().ID);
 	}
 
 	[Fact]
