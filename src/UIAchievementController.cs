@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Boomlagoon.JSON;
 
 /// <summary>
-/// Achievement screen: five category tabs, six entries per page, paged by moving the grid
+/// Achievement screen: five category tabs, five entries per page, paged by moving the grid
 /// vertically.
 /// </summary>
 public class UIAchievementController : MonoBehaviour 
@@ -35,7 +35,7 @@ public class UIAchievementController : MonoBehaviour
 	int[] currentEventPanelTotalAchiNum=new int[5];
 	int[] currentEventPanelDoneAchiNum=new int[5];
 	
-	float eventGapHeigh=370f;
+	float eventGapHeigh=375f;
 	
 	GameObject currentEventHandlePanel;
 	int currentEventPageTotalNum;
@@ -50,7 +50,7 @@ public class UIAchievementController : MonoBehaviour
 	void Start()
 	{
 		// Screens other than 1024 or 2048 wide get a 1.15 scale, and the page step grows to match
-		// (370 * 1.15 ≈ 431.3).
+		// (375 * 1.15 ≈ 431.3).
 		if(Screen.width!=1024 && Screen.width!=2048)
 		{
 			for(int i=0;i<UIGridPanelSets.Count;i++)
@@ -163,7 +163,7 @@ public class UIAchievementController : MonoBehaviour
 		
 		if(currentPageNumValue>1)
 		{
-			// Moving the grid down by one page height reveals the previous six entries.
+			// Moving the grid down by one page height reveals the previous five entries.
 			currentEventHandlePanel.transform.localPosition-=new Vector3(0f,eventGapHeigh,0f);
 			if(currentPageNumValue==2)
 			{
@@ -253,7 +253,7 @@ public class UIAchievementController : MonoBehaviour
 	{
 		GameObject go=Instantiate(Resources.Load("Prefabs/nornetro/ChengjiuCenter/AchievementDetail")) as GameObject;
 		go.transform.parent=UIGridPanelSets[index].transform;
-		// Entries are 75 units apart starting at y 145; e.g. entry 6 sits at -305, one page height
+		// Entries are 75 units apart starting at y 145; e.g. entry 5 sits at -230, one page height
 		// below entry 0.
 		go.transform.localPosition=new Vector3(0f,145f-75*order,0f);
 		go.transform.localScale=new Vector3(1f,1f,1f);
@@ -285,10 +285,10 @@ public class UIAchievementController : MonoBehaviour
 			{
 				_generateAchievementObj(index,i,achiList[i]);
 			}
-			// Six per page, rounded up, minimum one; e.g. 13 entries give 3 pages and 0 entries
+			// Five per page, rounded up, minimum one; e.g. 13 entries give 3 pages and 0 entries
 			// give 1.
-			totalPageNum[index]=achivementIndex/6;
-			if(achivementIndex%6>0)totalPageNum[index]+=1;
+			totalPageNum[index]=achivementIndex/5;
+			if(achivementIndex%5>0)totalPageNum[index]+=1;
 			if(totalPageNum[index]==0)totalPageNum[index]+=1;
 			currentActionPanelIndex=index;
 			currentPageNumValue=1;
