@@ -56,6 +56,7 @@ public class UIArenaResultPanel : MonoBehaviour {
 		GameObject resultPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/ArenaCenter/Result")) as GameObject;
 		resultPrefab.transform.parent = this.UIGrid.transform;
 		resultPrefab.gameObject.name = index.ToString();
+		historyList.Add(resultPrefab);
 		resultPrefab.transform.localScale = Vector3.one;
 		// Rows are placed by hand 50 units apart starting at y = 80. For example, index 2 sits at
 		// y = -20.
