@@ -38,7 +38,7 @@ public class UIEffectsController : MonoBehaviour {
         }
         else
         {
-            EffectsStartAt = 1;
+            EffectsStartAt = InitialStartAt;
             if (Recycle)
             {
                 Invoke("_effectShow", timeGap);
