@@ -569,7 +569,8 @@ public class UIField : MonoBehaviour {
 			currentNumber = UIClass.willShowMission[0] + 1;
 			RefreshMoveState();
 		}else if (UIClass.needShowInfo[1] == 2){
-			if (mInfo.missionInfo[(UIClass.willShowMission[0] + 1) * 35 - 1].star[0] > 0) {
+			if (UIClass.willShowMission[0] + 1 < MoveStateCount
+				&& mInfo.missionInfo[(UIClass.willShowMission[0] + 1) * 35 - 1].star[0] > 0) {
 				showSecond = true;
 				currentNumber = UIClass.willShowMission[0] + 2;
 				RefreshMoveState();

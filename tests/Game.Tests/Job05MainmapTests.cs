@@ -76,6 +76,25 @@ public class Job05MainmapTests : GameTest
 		Assert.True(UIMainButtons.instance.transform.Find("btnBag").GetComponent<BoxCollider>().enabled);
 	}
 
+	// Back from stage 1140, the gate stage of the last world, now cleared: the map stays on world 4, there is no world 5.
+	[Fact]
+	public void ReturnFromLastWorldsGateStageKeepsLastWorld()
+	{
+		LoggedIn();
+		PlayerPrefs.SetInt("10001H8", 1);
+		PlayerPrefs.SetInt("10001H11", 1);
+		foreach (string id in new[] { "1003", "1035", "1070", "1105", "1140" })
+			PlayerClass.Global_StageHistory.Add(new StructPlayerHistoryStage { stage_id = id, stage_star = "7" });
+		UIClass.willShowMission = new[] { 3, 35 };
+		UIClass.needShowInfo = new[] { 1, 2 };
+		InitMian2D map = MainmapScene();
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 1.5f);
+		Assert.Equal(4, map.GetComponent<UIField>().currentNumber);
+		NoErrors();
+		UIClass.willShowMission = new[] { -1, -1 }; // static: as the other tests start
+		UIClass.needShowInfo = new[] { -1, -1 };
+	}
+
 	[Fact]
 	public void LevelOpensIslandsAndAreaNoticeEntersArena()
 	{
