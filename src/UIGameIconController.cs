@@ -52,31 +52,34 @@ public class UIGameIconController : MonoBehaviour
             int toCount = num - exMyNum;
             // The step size grows with the gap, so large gains finish in a limited number of
             // ticks. For example, a gap of 250 uses a step of 10, which is 25 ticks. A gap of
-            // exactly 10, 100, 500, 1000 or 5000, or any gap of 10000 or more, matches no branch
-            // and keeps the previous step.
+            // 10000 or more uses a step of a twentieth of the gap.
             if (toCount < 10)
             {
                 toAddNum = 1;
             }
-            else if (toCount > 10 && toCount < 100)
+            else if (toCount >= 10 && toCount < 100)
             {
                 toAddNum = 5;
             }
-            else if (toCount > 100 && toCount < 500)
+            else if (toCount >= 100 && toCount < 500)
             {
                 toAddNum = 10;
             }
-            else if (toCount > 500 && toCount < 1000)
+            else if (toCount >= 500 && toCount < 1000)
             {
                 toAddNum = 50;
             }
-            else if (toCount > 1000 && toCount < 5000)
+            else if (toCount >= 1000 && toCount < 5000)
             {
                 toAddNum = 100;
             }
-            else if (toCount > 5000 && toCount < 10000)
+            else if (toCount >= 5000 && toCount < 10000)
             {
                 toAddNum = 500;
+            }
+            else if (toCount >= 10000)
+            {
+                toAddNum = toCount / 20;
             }
             toBig();
         }
