@@ -44,6 +44,10 @@ public class UIGenerateAwardBox : MonoBehaviour
         {
             _setCurrentPageButtonStation(false, 1);
         }
+        else
+        {
+            _setCurrentPageButtonStation(true, 1);
+        }
         _updateCurrentBox();
     }
     /// <summary>
