@@ -430,8 +430,7 @@ public class UIHaoyoupanelController : MonoBehaviour
 
     /// <summary>
     /// refreshWangYou blocks repeated refresh clicks while a download is running. It is cleared
-    /// only when the server returns error 0, so a failed response leaves refresh blocked for the
-    /// life of this panel.
+    /// once the download finishes, whatever the response.
     /// </summary>
     void ResetWangClick()
     {
@@ -463,9 +462,14 @@ public class UIHaoyoupanelController : MonoBehaviour
 
         yield return http;
 
-        // This path does not check http.error, so a failed request reaches the parser with
-        // whatever text the response has.
-        JSONObject getBackJson = JSONObject.Parse(http.text);
+        refreshWangYou = false;
+
+        // A failed request or unparsable text ends the download without changing the list.
+        JSONObject getBackJson = http.error == null ? JSONObject.Parse(http.text) : null;
+        if (getBackJson == null)
+        {
+            yield break;
+        }
 		
         if (getBackJson["error"].Number == 0)
 		{
@@ -772,7 +776,12 @@ public class UIHaoyoupanelController : MonoBehaviour
         }
         
         currentWangPage = 1;
-    
+
+        // A refresh finishing on the recommend tab resets its page, arrows and label to the new list.
+        if (!friendShow)
+        {
+            WangyouShow();
+        }
     }
 
 
@@ -809,8 +818,15 @@ public class UIHaoyoupanelController : MonoBehaviour
             RightIndex.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "tongyong018";
             RightIndex.GetComponent<BoxCollider>().enabled = false;
         }
+        else
+        {
+            RightIndex.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "tongyong010";
+            RightIndex.GetComponent<BoxCollider>().enabled = true;
+        }
         LeftIndex.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "tongyong018";
         LeftIndex.GetComponent<BoxCollider>().enabled = false;
+
+        CurrentPageInfo.text = currentWangPage + "/" + totalWangPage;
 
     }
 

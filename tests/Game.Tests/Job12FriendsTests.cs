@@ -160,6 +160,15 @@ public class Job12FriendsTests : GameTest
 		NoErrors();
 		Assert.Equal("no such player", root.GetComponentsInChildren<UISystemPopUp>()[1].Content.text);
 		Assert.Empty(Cards(panel.WangyouPanel));
+
+		// A refused refresh leaves the refresh usable.
+		for (int i = 2; i <= 3; i++)
+		{
+			Click(panel.ResetButton);
+			EngineHost.RunUntil(() => root.GetComponentsInChildren<UISystemPopUp>().Length == i + 1 || EngineHost.Errors.Count > 0, 2000);
+			NoErrors();
+			Assert.Equal(i, GameServerHost.Requests.Count(q => q.Contains("/recommendlist")));
+		}
 	}
 
 	[Fact]
