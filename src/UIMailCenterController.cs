@@ -614,11 +614,22 @@ public class UIMailCenterController : MonoBehaviour
 		
 		//change total pageNum
 		totalPageNum[CurrentActionMail.BelongMarks] = tempTotal/5;
-		if(tempTotal %5 > 0)
+		if(tempTotal %5 > 0 || totalPageNum[CurrentActionMail.BelongMarks] == 0)
 		{
 			totalPageNum[CurrentActionMail.BelongMarks]++;
 		}
 		currentEventPageTotalNum = totalPageNum[CurrentActionMail.BelongMarks];
+		if(currentPageNumValue > currentEventPageTotalNum)
+		{
+			currentPageNumValue = currentEventPageTotalNum;
+			currentEventHandlePanel.transform.localPosition -= new Vector3(0,350,0);
+		}
+		bool canRight = currentPageNumValue < currentEventPageTotalNum;
+		RightIndex.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = canRight ? "tongyong010" : "tongyong018";
+		RightIndex.GetComponent<BoxCollider>().enabled = canRight;
+		bool canLeft = currentPageNumValue > 1;
+		LeftIndex.transform.FindChild("Sprite").GetComponent<UISprite>().spriteName = canLeft ? "tongyong010" : "tongyong018";
+		LeftIndex.GetComponent<BoxCollider>().enabled = canLeft;
 		CurrentPageInfo.text = currentPageNumValue.ToString() + "/" + currentEventPageTotalNum.ToString();
 		//move all mail down -more than CurrentActionMail
 		for(int i = CurrentActionMail.Order + 1; i < currentActionMailList.Count; i++)
