@@ -550,10 +550,9 @@ public class UIMain : MonoBehaviour {
 
 	void TowerParentMove(bool isFast=false){
 		Vector3 towerPos=Vector3.forward;
-		// Past either end the strip snaps to the nearest end: left of -Count*RightX goes to the
-		// last tower, right of 0 goes to the first. The left limit is Count*RightX, so a drag up
-		// to one width past the last tower falls through to the rounding below.
-		if(towerParent.transform.localPosition.x<SysConfigClass.Global_DuplicateList.Count*-UIField.RightX){
+		// Past either end the strip snaps to the nearest end: left of -(Count-1)*RightX goes to the
+		// last tower, right of 0 goes to the first.
+		if(towerParent.transform.localPosition.x<(SysConfigClass.Global_DuplicateList.Count-1)*-UIField.RightX){
 			towerPos=new Vector3((SysConfigClass.Global_DuplicateList.Count-1)*-UIField.RightX,0,0);
 			towerState=SysConfigClass.Global_DuplicateList.Count-1;
 		}else if(towerParent.transform.localPosition.x>0){
@@ -802,6 +801,7 @@ public class UIMain : MonoBehaviour {
 		UIMainButtons.instance.BtnAddFunction();
 		// Field 5's collider was turned off in TowerInit and is turned back on only here.
 		uiField.allMainField[5].GetComponent<BoxCollider>().enabled=true;
+		uiField.allMainField[6].GetComponent<BoxCollider>().enabled=true;
 		gameObject.SendMessage("CanMoveOn");
 		uiField.LandMoveFunction();
 	}
