@@ -453,17 +453,18 @@ public class UIMemberCenterController : MonoBehaviour
 			else
 			{
 				// A squad hero dropped on a reserve hero. The reserve hero takes its squad order.
-				// The dragged hero gets order 0 and is appended at the end of the reserve list.
+				// The dragged hero takes the reserve hero's order and index in the reserve list.
 				if (!swapMember.Member && currentMemberInfo.Member)
 				{
+					int temOrder = swapMember.MemberOrder;
 					swapMember.MemberOrder = currentMemberInfo.MemberOrder;
-					currentMemberInfo.MemberOrder = 0;
+					currentMemberInfo.MemberOrder = temOrder;
 					currentMemberList.Remove (currentMemberInfo);
 					currentWaitList.Remove (swapMember);
 					currentMemberInfo.Member = false;
 					swapMember.Member = true;
 					currentMemberList.Add (swapMember);
-					currentWaitList.Add (currentMemberInfo);
+					currentWaitList.Insert (temOrder, currentMemberInfo);
 				}
 			}
 
@@ -477,9 +478,9 @@ public class UIMemberCenterController : MonoBehaviour
 			swapMember.ResetScaleEffection ();
 
 			// The dragged reserve hero landed on an empty squad seat. The seat widget now sits in
-			// the reserve and is hidden, its background slot is turned off, and the remaining
-			// reserve entries are shifted to close the gap.
-			if (swapMember.EmptySeat)
+			// the reserve and is hidden, the remaining reserve entries are shifted to close the
+			// gap, and the background of the last reserve slot is turned off.
+			if (swapMember.EmptySeat && !swapMember.Member)
 			{
 				swapMember.Comming.spriteName = "duiwu047";
 				swapMember.Comming.MakePixelPerfect ();
@@ -494,11 +495,14 @@ public class UIMemberCenterController : MonoBehaviour
 				cloned.GetComponent <UIWidget>().width = 86;
 				cloned.GetComponent <UIWidget>().height = 86;	
 				cloned.gameObject.SetActive (true);	
-				// This uses the seat's order from before the shift, so it hides the background of
-				// the reserve slot that was vacated.
-				WaitBG[swapMember.MemberOrder].gameObject.SetActive (false);
 				swapMember.DisActive();
 				_resetWaitListPosition ();
+				// After the shift, the emptied last reserve slot has the index equal to the list
+				// count. Only the first reserve slots have a background object.
+				if (currentWaitList.Count < WaitBG.Length)
+				{
+					WaitBG[currentWaitList.Count].gameObject.SetActive (false);
+				}
 			}
 			if (TutorialAncleController != null)
 			{
@@ -1111,8 +1115,8 @@ public class UIMemberCenterController : MonoBehaviour
 			UIEventListener.Get (Http.ErrorPop (transform.parent.transform)).onClick = ErrorBtn; 
 			yield break;
 		}
-		// Only an error code of 0 reloads the role data and leaves the scene. Any other code keeps
-		// the screen open with no message shown.
+		// Only an error code of 0 reloads the role data and leaves the scene. Any other code removes
+		// the loading overlay and shows the server's message.
 		if (getBackJson ["error"].Number == 0)
 		{
 			LoadData.LoadRole(getBackJson["role"].Array, true);
@@ -1121,6 +1125,14 @@ public class UIMemberCenterController : MonoBehaviour
 			SysFunctionClass.TORVEFEN("NextSceneName <<<  " + UIClass.NextSceneName);
 			MusicCtrl.PlayEffect ("close");
 			Application.LoadLevelAsync (UIClass.NextSceneName);
+		}
+		else
+		{
+			if (loadingObj != null)
+			{
+				NGUITools.Destroy (loadingObj);
+			}
+			Http.ShowMsgPop (getBackJson ["msg"].Str, transform.parent.transform);
 		}
 	}
 

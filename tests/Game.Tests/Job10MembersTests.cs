@@ -153,6 +153,30 @@ public class Job10MembersTests : GameTest
 		Assert.Equal("Mainmap2D-iphone", EngineHost.RequestedLevel);
 	}
 
+	// With 5 stages the third stand is an empty seat: the swordsman dragged onto it takes its place, the seat stays
+	// in the team and the reserve is left as it was.
+	[Fact]
+	public void DragOntoTheEmptySeatKeepsTheSeatAndTheReserve()
+	{
+		LoggedIn();
+		while (PlayerClass.Global_StageHistory.Count < 5) PlayerClass.Global_StageHistory.Add(PlayerClass.Global_StageHistory[0]);
+		UIMemberCenterController m = MemberScene();
+		Camera cam = m.transform.parent.parent.gameObject.AddComponent<Camera>();
+		cam.tag = "MainCamera";
+		for (int i = 0; i < 4; i++) m.MemberEventHandle[i].transform.localPosition = new Vector3(i, 1, 0);
+		UIMemberDetail seat = m.MemberEventHandle[2].GetComponent<UIMemberDetail>();
+		Assert.True(seat.EmptySeat);
+		m.MemberEventHandle[0].SendMessage("OnDrag", new Vector2(5, 0));
+		Input.mousePosition = cam.WorldToScreenPoint(seat.transform.position);
+		Input.upFrame = Time.frameCount + 1;
+		EngineHost.Step();
+		NoErrors();
+		Assert.Equal(new[] { 3, 1 }, new[] { m.MemberEventHandle[0].GetComponent<UIMemberDetail>().MemberOrder, seat.MemberOrder });
+		Assert.True(seat.enabled);
+		Assert.Equal(0, m.WaitEventHandle[0].GetComponent<UIMemberDetail>().MemberOrder);
+		Assert.True(m.WaitBG[0].activeSelf);
+	}
+
 	// A player of 17 stages (the mage shows locked in the reserve) at the given level and soldier souls.
 	static UIMemberCenterController SeasonedMemberScene(int level, int souls)
 	{
