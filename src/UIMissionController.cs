@@ -62,7 +62,7 @@ public class UIMissionController : MonoBehaviour {
 	/// Vertical distance the grid moves per page: five rows of 70 units at base scale, enlarged to
 	/// 420 when the panel is scaled by 1.2.
 	/// </summary>
-	private float pageGap = 368f;
+	private float pageGap = 350f;
 
 	/// <summary>
 	/// Shared lock that ignores page, award and close clicks for 0.5 seconds after one is taken, so
@@ -92,7 +92,7 @@ public class UIMissionController : MonoBehaviour {
 		StartCoroutine ("DownloadMissionData");
 
 		// Screens whose width is neither 1024 nor 2048 get the panel scaled up by 1.2; pageGap has
-		// to follow, or paging drifts by 52 units per page.
+		// to follow, or paging drifts by 70 units per page.
 		if(Screen.width != 1024 && Screen.width != 2048){
 			UIsetPanel.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
 			MissionSetPanel.transform.localPosition = new Vector3(-255f, 45f, 0f);
