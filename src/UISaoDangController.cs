@@ -20,6 +20,7 @@ public class UISaoDangController : MonoBehaviour {
 	
 	public static UISaoDangController SaoDangInstance;
 	private bool raidsStart;
+	private bool raidsRequesting;
 	private int currentRaidsResultIndex;
 	private int raidsTimesStatic;
 	private int raidsAmount;
@@ -108,7 +109,12 @@ public class UISaoDangController : MonoBehaviour {
 		if(raidsStart == false){
 			currentRaidsResultIndex = 0;
 			raidsStart = true;
-			_showCurrentRaidsResult();
+			CancelInvoke("_showCurrentRaidsResult");
+			if(!raidsRequesting){
+				_showCurrentRaidsResult();
+			}else{
+				_exchageRaidsStation(false);
+			}
 		}else{
 			raidsStart = false;
 			_exchageRaidsStation(true);
@@ -344,9 +350,11 @@ public class UISaoDangController : MonoBehaviour {
 	/// </summary>
 	IEnumerator DownRaidsRsult(){
 		_clearLastAction();
+		raidsRequesting = true;
 		string postString = "userid=" + PlayerClass.Global_UserId + "&stage=" + FeedbackClass.CurrentStageID.ToString();
 		WWW http = Http.FilterPostData("http://game.example/stage/raids",postString);
 		yield return http;
+		raidsRequesting = false;
 		SysFunctionClass.NORNETRO("Saodang :" + http.text);
 		// On a network error the retry button runs this coroutine again through ErrorBtn.
 		// raidsStart stays set, so the loop carries on after a successful retry.
