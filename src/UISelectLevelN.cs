@@ -257,9 +257,9 @@ public class UISelectLevelN : MonoBehaviour
 			if( UIClass.willShowMission[0] == fieldNumber )
             {
 				UIClass.needShowInfo[0] = 1;
-				// Example: field 1 gives beginNum 34, so level 10 reads mInfo[44]; field 0 is
-				// clamped to 0.
-				int beginNum = UIClass.willShowMission[0] * 35 - 1 <= 0 ? 0 : UIClass.willShowMission[0] * 35 - 1;
+				// Example: field 1 gives beginNum 34, so level 10 reads mInfo[44]; field 0 gives
+				// -1, so level 10 reads mInfo[9].
+				int beginNum = UIClass.willShowMission[0] * 35 - 1;
 				if(UIClass.willShowMission[1] == 10 || UIClass.willShowMission[1] == 20 || UIClass.willShowMission[1] == 30 )
 				{
 					if(mInfo[beginNum+level].star[0] > 0)
