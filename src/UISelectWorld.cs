@@ -5,8 +5,8 @@ public class UISelectWorld : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// A step of -1 makes each world take the slot one index lower in worldExchange; getElement
-	/// wraps -1 to the last slot.
+	/// nextWorld and previousWorld step currentWorld by one; move then puts world i in slot
+	/// i-currentWorld of worldExchange, wrapped around the slot count.
 	/// </summary>
 	const int NEXT = -1;
 	const int PREVIOUS = 1;
@@ -120,7 +120,7 @@ public class UISelectWorld : MonoBehaviour {
 			
 			MoveScript move = world.GetComponent<MoveScript>();
 			move.fromPosition = world.transform.localPosition;
-			move.toPosition = worldExchange.getElement(i+direction);
+			move.toPosition = worldExchange.getElement(((i-currentWorld)%worldCount+worldCount)%worldCount);
 			move.move();
 			
 			ScaleScript scale = world.GetComponent<ScaleScript>();
