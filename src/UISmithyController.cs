@@ -160,10 +160,12 @@ public class UISmithyController : MonoBehaviour {
 	        	MainBranchLabel[1].spriteName="qianghua044";
 	        	MainBranchLabel[2].spriteName="qianghua058";
 				// The first visit to this station saves H21 and starts the "Smithy3" tutorial.
-				// TutorialAncleController must already exist here, or this throws.
+				// TutorialAncleController is hidden here if it exists.
 				if(!PlayerPrefs.HasKey(PlayerClass.Global_UserId+"H21")){
 					EngulfTutorial=true;
-					TutorialAncleController.gameObject.SetActive(false);
+					if(TutorialAncleController!=null){
+						TutorialAncleController.gameObject.SetActive(false);
+					}
 					PlayerPrefs.SetInt(PlayerClass.Global_UserId+"H21",1);
 				    UITutorialController.ShowCurrentTutorial("Smithy3",gameObject);
 				}
@@ -183,7 +185,9 @@ public class UISmithyController : MonoBehaviour {
 				// Same pattern for evolve, using key H23 and tutorial "Smithy2".
 				if(!PlayerPrefs.HasKey(PlayerClass.Global_UserId+"H23")){
 					EvolutionTutorial=true;
-					TutorialAncleController.gameObject.SetActive(false);
+					if(TutorialAncleController!=null){
+						TutorialAncleController.gameObject.SetActive(false);
+					}
 					PlayerPrefs.SetInt(PlayerClass.Global_UserId+"H23",1);
 					UITutorialController.ShowCurrentTutorial("Smithy2",gameObject);
 				}
