@@ -74,7 +74,7 @@ public class UISmithyEvolutionController : MonoBehaviour {
 						Invoke("_activeEventHandle",1.8f);
 						if(CurrentEvolutionEquip!=null){
 							if(evolutionAction){
-								// The gold check compares against increaseCost, not the discounted
+								// The gold check compares against increaseCost, the discounted
 								// price shown in NeedCoinsValue.
 								if(increaseCost>PlayerClass.Global_Gold){
 									Http.ShowMsgPop(ChineseConfig.SmithyVar[18],UISmithyController.UISmithyControllerInstant.transform);
@@ -393,12 +393,14 @@ public class UISmithyEvolutionController : MonoBehaviour {
 			// than the stated rate.
 			int price_temp=Mathf.CeilToInt(int.Parse(equipDetail.price)*(1-reduceRate));
 			NeedCoinsValue.text=price_temp.ToString();
+			increaseCost=price_temp;
 			_getSameTypeRecipe();
 		}else if(equipDetailEquip.MaxLevel==int.Parse(equipLevel)){
 			StructVIP vipDetail=PlayerFunctionClass.GetVipByLevel(PlayerClass.Global_UserVipLevel);
 			float reduceRate=vipDetail.evolution_need_coins_reduce/100f;
 			int price_temp=Mathf.CeilToInt(int.Parse(equipDetailEquip.EvolutionPrice.ToString())*(1-reduceRate));
 			NeedCoinsValue.text=price_temp.ToString();
+			increaseCost=price_temp;
 			// An EvolutionId of zero or less means there is nothing to evolve into, so the player
 			// gets a message and the panel is cleared.
 			if(equipDetailEquip.EvolutionId>0){
