@@ -262,6 +262,7 @@ public class UIUserinfo : MonoBehaviour {
 			nowEngTime = UIClass.EnergyChargeTime;
 		}
 		gameTime = Time.time;
+		outTime = nowEngTime;
 	}
 	/// <summary>
 	/// Returns the countdown as m:ss; the modulo keeps it within 1..300 seconds.
@@ -274,10 +275,11 @@ public class UIUserinfo : MonoBehaviour {
 		{
 			time += 300;
 		}
+		bool rolled = outTime > 0 && time > outTime;
 		outTime = time;
 		int minute = time/60;
-		// Minute 5 only happens when time is exactly 300, the moment a point is due.
-		if(minute == 5)
+		// A point is due when time is exactly 300 or when the countdown wrapped past 300 between ticks.
+		if(minute == 5 || rolled)
 		{
 			if(canAdd)
 			{
