@@ -15,6 +15,7 @@ public class UIprincessDress : MonoBehaviour
             // An empty id removes both the dress and its animation controller.
             if (value==string.Empty)
             {
+                StopAllCoroutines();
                 Destroy(Dress);
                 Destroy(GetComponent<modelSkillController>());
             }
@@ -30,6 +31,7 @@ public class UIprincessDress : MonoBehaviour
     {
         SysFunctionClass.TORVEFEN("DressId  ++++  == " + DressId);
         string model_id = SysFunctionClass.GetEquipmentById(DressId).model_id;
+        StopAllCoroutines();
 
         if (Dress != null)
         {

@@ -39,7 +39,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal void StopAllCoroutines()
+		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in EngineHost.coroutines) if (c.owner == (object)this) c.done = true;
 		}
