@@ -365,7 +365,7 @@ public class UnitAbstract : MonoBehaviour
         {
             while (trans.gameObject.GetComponent<AttackCollision>() != null)
             {
-                Destroy(trans.gameObject.GetComponent<AttackCollision>());
+                DestroyImmediate(trans.gameObject.GetComponent<AttackCollision>());
             }
             AttackCollision att = trans.gameObject.AddComponent<AttackCollision>();
             trans.GetComponent<BoxCollider>().isTrigger = true;

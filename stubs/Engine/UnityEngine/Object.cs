@@ -53,6 +53,8 @@ namespace UnityEngine
 			EngineHost.pendingDestroys.Add(new KeyValuePair<Object, double>(obj, EngineHost.time + t));
 		}
 
+		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
+
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 
 		public static void DontDestroyOnLoad(Object target)
