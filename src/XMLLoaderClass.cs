@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 
 /// <summary>
@@ -44,7 +45,7 @@ public class XMLLoaderClass
             XmlElement xE = (XmlElement)xNode; //Roads
             // The x and y attributes go through float.Parse, so a missing or malformed value
             // throws.
-            Vector2 roadPos = new Vector2(float.Parse(xE.GetAttribute("x")), float.Parse(xE.GetAttribute("y")));
+            Vector2 roadPos = new Vector2(float.Parse(xE.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(xE.GetAttribute("y"), CultureInfo.InvariantCulture));
             RoadClass nRoadClass = new RoadClass(roadPos);
             switch (name)
             {
@@ -64,8 +65,8 @@ public class XMLLoaderClass
             foreach (string p in plist)
             {
                 string[] point = p.Split(',');
-                float pX = float.Parse(point[0]);
-                float pY = float.Parse(point[1]);
+                float pX = float.Parse(point[0], CultureInfo.InvariantCulture);
+                float pY = float.Parse(point[1], CultureInfo.InvariantCulture);
 
                 Vector2 roadPoint = new Vector2(pX, pY);
                 nRoadClass.AddPoint(roadPoint);
@@ -106,8 +107,8 @@ public class XMLLoaderClass
             {
                 offSet = new Vector2(0, -240 * Global_OffsetY);
             }
-            float pX = float.Parse(xE.GetAttribute("x"));
-            float pY = float.Parse(xE.GetAttribute("y"));
+            float pX = float.Parse(xE.GetAttribute("x"), CultureInfo.InvariantCulture);
+            float pY = float.Parse(xE.GetAttribute("y"), CultureInfo.InvariantCulture);
             Vector2 monsterOffset = new Vector2(pX, pY);
             UnitInfoClass newInfo = new UnitInfoClass(monsterOffset, nam);
             if (lDis)
@@ -128,7 +129,7 @@ public class XMLLoaderClass
         foreach (XmlNode xNode in xmlList)
         {
             XmlElement xE = (XmlElement)xNode;
-            offPos = new Vector2(float.Parse(xE.GetAttribute("x")), float.Parse(xE.GetAttribute("y")));
+            offPos = new Vector2(float.Parse(xE.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(xE.GetAttribute("y"), CultureInfo.InvariantCulture));
             switch (type)
             {
                 case "sweet":
@@ -141,7 +142,7 @@ public class XMLLoaderClass
                     CheckPointList[CheckPointList.Count - 1].CoinList.Add(offPos);
                     break;
                 case "army":
-                    offPos = new Vector2(float.Parse(xE.GetAttribute("x")), float.Parse(xE.GetAttribute("y")));
+                    offPos = new Vector2(float.Parse(xE.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(xE.GetAttribute("y"), CultureInfo.InvariantCulture));
                     CheckPointList[CheckPointList.Count - 1].SoldiersPosition = offPos;
                     // Each army element overwrites SoldiersPosition, but each one still adds a
                     // camera point. With Global_OffsetY 1, an army at (100,500) gives a point at
@@ -158,7 +159,7 @@ public class XMLLoaderClass
         foreach (XmlNode xNode in xmlList)
         {
             XmlElement xE = (XmlElement)xNode;
-            Vector2 wallPos = new Vector2(float.Parse(xE.GetAttribute("x")), float.Parse(xE.GetAttribute("y")));
+            Vector2 wallPos = new Vector2(float.Parse(xE.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(xE.GetAttribute("y"), CultureInfo.InvariantCulture));
             // The first properties/property value is the wall HP. If that node is missing, the
             // cast leaves null and the next call throws.
             XmlNode propertyXmlNode = xNode.SelectSingleNode("properties/property");
@@ -175,9 +176,9 @@ public class XMLLoaderClass
         foreach (XmlNode xNode in xmlList)
         {
             XmlElement xE = (XmlElement)xNode;
-            Vector2 rockPos = new Vector2(float.Parse(xE.GetAttribute("x")), float.Parse(xE.GetAttribute("y")));
+            Vector2 rockPos = new Vector2(float.Parse(xE.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(xE.GetAttribute("y"), CultureInfo.InvariantCulture));
             XmlNode propertyXmlNode = xNode.SelectSingleNode("properties/property");
-            float damage = float.Parse(((XmlElement)propertyXmlNode).GetAttribute("value"));
+            float damage = float.Parse(((XmlElement)propertyXmlNode).GetAttribute("value"), CultureInfo.InvariantCulture);
 
             RockClass nRockClass = new RockClass(rockPos, damage);
             CheckPointList[CheckPointList.Count - 1].RockList.Add(nRockClass);
@@ -196,7 +197,7 @@ public class XMLLoaderClass
         XmlNode xNode = E.FirstChild;
         xNode = xNode.SelectSingleNode("properties/property");
         XmlElement proertyE = (XmlElement)xNode;
-        CheckPointList[CheckPointList.Count - 1].ThunderAtk = float.Parse(proertyE.GetAttribute("value"));
+        CheckPointList[CheckPointList.Count - 1].ThunderAtk = float.Parse(proertyE.GetAttribute("value"), CultureInfo.InvariantCulture);
         CheckPointList[CheckPointList.Count - 1].Thunder = true;
     }
 
@@ -224,10 +225,10 @@ public class XMLLoaderClass
         //==========================================
 
         XmlElement Map = (XmlElement)xD.SelectSingleNode("map");
-        TileWidth = float.Parse(Map.GetAttribute("tilewidth"));
-        TileHeight = float.Parse(Map.GetAttribute("tileheight"));
-        TileHeightNum = float.Parse(Map.GetAttribute("height"));
-        TileWidthNum = float.Parse(Map.GetAttribute("width"));
+        TileWidth = float.Parse(Map.GetAttribute("tilewidth"), CultureInfo.InvariantCulture);
+        TileHeight = float.Parse(Map.GetAttribute("tileheight"), CultureInfo.InvariantCulture);
+        TileHeightNum = float.Parse(Map.GetAttribute("height"), CultureInfo.InvariantCulture);
+        TileWidthNum = float.Parse(Map.GetAttribute("width"), CultureInfo.InvariantCulture);
 
         XmlNodeList objectGroup = xD.SelectNodes("map/objectgroup");
 
