@@ -81,7 +81,7 @@ public class modelWalk_test : MonoBehaviour
 
         myAm.SetInteger("state", 2);
         //如果路径原因移动角色位置，此处修改
-        transform.localPosition = fromv;
+        transform.localPosition = new Vector3(fromv.x, fromv.y, -50);
 
         // Adding the same offset to both points leaves the difference unchanged, so the angle
         // depends only on the direction.
