@@ -61,17 +61,17 @@ public class WorldConfig : MonoBehaviour {
 	{
 		worldTypeArray.Clear();
 		
-		worldTypeArray.Add((int)TYPENormal);
+		worldTypeArray.Add(TYPENormal);
 		// Only one world is TYPEChallenge, so tapping it brings forward a single world.
-		worldTypeArray.Add((int)TYPEChallenge);
+		worldTypeArray.Add(TYPEChallenge);
 		
 		
-		worldTypeArray.Add((int)TYPENormal);
-		worldTypeArray.Add((int)TYPECoinIsland);
-		worldTypeArray.Add((int)TYPENormal);		
-		worldTypeArray.Add((int)TYPENormal);
+		worldTypeArray.Add(TYPENormal);
+		worldTypeArray.Add(TYPECoinIsland);
+		worldTypeArray.Add(TYPENormal);		
+		worldTypeArray.Add(TYPENormal);
 		
-		worldTypeArray.Add((int)TYPENormal);
+		worldTypeArray.Add(TYPENormal);
 		
 		return worldTypeArray;
 	}	
@@ -82,13 +82,13 @@ public class WorldConfig : MonoBehaviour {
 	{
 		worldNumberArray.Clear();		
 		
-		worldNumberArray.Add((int)0);
-		worldNumberArray.Add((int)0);
-		worldNumberArray.Add((int)1);		
-		worldNumberArray.Add((int)0);
-		worldNumberArray.Add((int)2);
-		worldNumberArray.Add((int)3);
-		worldNumberArray.Add((int)4);
+		worldNumberArray.Add(0);
+		worldNumberArray.Add(0);
+		worldNumberArray.Add(1);		
+		worldNumberArray.Add(0);
+		worldNumberArray.Add(2);
+		worldNumberArray.Add(3);
+		worldNumberArray.Add(4);
 		
 		return worldNumberArray;
 	}
