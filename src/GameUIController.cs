@@ -353,7 +353,7 @@ public class GameUIController : MonoBehaviour {
 			// Only the first instance of each buff ID gets an icon. The y offset still uses the
 			// list index, so skipped duplicates leave gaps.
 			if (!buffList.Contains(FeedbackClass.Global_BuffIDList[i])) {
-				GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/renbenex/NewPrefab/buffIcon")) as GameObject;
+				GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/renbenex/NewPrefab/buffIcon"));
 				obj.transform.parent = myBuffParent;
 				obj.transform.localPosition = new Vector3(0, adjustY + i * -130, 0);
 				obj.transform.localScale = Vector3.one;
@@ -382,7 +382,7 @@ public class GameUIController : MonoBehaviour {
 	}
 
 	void initPause () {
-		pausePanel = (GameObject)Instantiate (Resources.Load ("Prefabs/renbenex/NewPrefab/StopUI")) as GameObject;
+		pausePanel = (GameObject)Instantiate (Resources.Load ("Prefabs/renbenex/NewPrefab/StopUI"));
 		pausePanel.transform.parent = this.transform.parent;
 		pausePanel.transform.localPosition = new Vector3 (0f, 0f, -4);
 		pausePanel.transform.localScale = new Vector3(1, 1, 1);
@@ -503,7 +503,7 @@ public class GameUIController : MonoBehaviour {
 			showSysPop(15, ChineseConfig.ChineseString_Game[4]);
 		} else if (FeedbackClass.Global_GameMode == 3 || FeedbackClass.Global_GameMode == 5) {
 			NowIsUIDragFlg = true;
-			GameObject tempObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/RobbotCenter/RobbotStop")) as GameObject;
+			GameObject tempObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/RobbotCenter/RobbotStop"));
 			tempObj.transform.parent = transform;
 			tempObj.transform.localScale = Vector3.one;
 			tempObj.transform.localPosition = Vector3.zero;
@@ -521,7 +521,7 @@ public class GameUIController : MonoBehaviour {
 
 	void showSysPop(int type, string content)
 	{
-		GameObject SysPop = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/Common/SystemPopUp")) as GameObject;
+		GameObject SysPop = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/Common/SystemPopUp"));
 		SysPop.transform.parent = transform;
 		SysPop.transform.localPosition = Vector3.zero;
 		SysPop.transform.localScale = Vector3.one;
@@ -553,7 +553,7 @@ public class GameUIController : MonoBehaviour {
 		MusicCtrl.PlayEffect("open");
 		if (FeedbackClass.Global_GameMode == 3 || FeedbackClass.Global_GameMode == 5) {
 			NowIsUIDragFlg = true;
-			GameObject tempObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/RobbotCenter/RobbotStop")) as GameObject;
+			GameObject tempObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/RobbotCenter/RobbotStop"));
 			tempObj.transform.parent = transform;
 			tempObj.transform.localScale = Vector3.one;
 			tempObj.transform.localPosition = Vector3.zero;
@@ -566,7 +566,7 @@ public class GameUIController : MonoBehaviour {
 	}
 
 	public void BosShow() {
-		GameObject BoshowObj = (GameObject)Instantiate (Resources.Load("Prefabs/renbenex/NewPrefab/GameUI_Bos")) as GameObject;
+		GameObject BoshowObj = (GameObject)Instantiate (Resources.Load("Prefabs/renbenex/NewPrefab/GameUI_Bos"));
 		BoshowObj.transform.parent = AllChildParent;
 		BoshowObj.transform.localPosition = Vector3.zero;
 		BoshowObj.transform.localScale = Vector3.one;

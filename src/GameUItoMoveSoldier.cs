@@ -188,7 +188,7 @@ public class GameUItoMoveSoldier : MonoBehaviour {
 	
 	void GenerateTutorialAncle()
 	{
-		GameObject temp = (GameObject)Object.Instantiate(Resources.Load("Prefabs/nornetro/TutorialCenter/TutorialAncle")) as GameObject;
+		GameObject temp = (GameObject)Object.Instantiate(Resources.Load("Prefabs/nornetro/TutorialCenter/TutorialAncle"));
 		// The hint is anchored 115 units above slot 2, which is the only icon the handlers accept
 		// while the hint is up. This needs at least three icon slots.
 		temp.transform.parent = soldierIconList[2].transform.parent.transform;

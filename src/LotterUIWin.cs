@@ -83,7 +83,7 @@ public class LotterUIWin : MonoBehaviour {
 				if (name.Contains("LotteryUI_Blue") == true) {
 					ulrStr = "Prefabs/renbenex/NewPrefab/starBluePrefab";
 				}
-				GameObject starP = (GameObject)Object.Instantiate(Resources.Load(ulrStr)) as GameObject;
+				GameObject starP = (GameObject)Object.Instantiate(Resources.Load(ulrStr));
 				starP.transform.parent = starParent;
 				
 				float SizeNum = UnityEngine.Random.Range(0.2f, 0.8f);

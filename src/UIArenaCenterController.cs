@@ -104,7 +104,7 @@ public class UIArenaCenterController : MonoBehaviour {
 	
 	//Award
 	public void ShowArenaRankAward(){
-		GameObject AwardObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/ArenaCenter/ArenaAwardPanel")) as GameObject;
+		GameObject AwardObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/ArenaCenter/ArenaAwardPanel"));
 		AwardObj.transform.parent = transform;
 		AwardObj.transform.localPosition = new Vector3(0,0,-1000f);
 		AwardObj.transform.localScale = Vector3.one;
@@ -112,7 +112,7 @@ public class UIArenaCenterController : MonoBehaviour {
 	
 	//Help
 	public void ShowArenaHelpPanel(){
-		GameObject HelpObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/ArenaCenter/ArenaHelpPanel")) as GameObject;
+		GameObject HelpObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/ArenaCenter/ArenaHelpPanel"));
 		HelpObj.transform.parent = transform;
 		HelpObj.transform.localPosition = new Vector3(0,0,-1000f);
 		HelpObj.transform.localScale = Vector3.one;
@@ -163,7 +163,7 @@ public class UIArenaCenterController : MonoBehaviour {
 	}
 	
 	private void _showDoubleSystemPop(string content,int type){
-		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/common/SystemPopUp")) as GameObject;
+		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/common/SystemPopUp"));
 		obj.transform.parent = transform;
 		obj.transform.localPosition = new Vector3(0,0,-1500);
 		obj.transform.localScale = new Vector3(1,1,1);
@@ -185,7 +185,7 @@ public class UIArenaCenterController : MonoBehaviour {
 	private void _generateLeaderModle(){
 		// The model prefab path is built from the captain id plus "_l"; a missing prefab makes
 		// Instantiate fail here.
-		GameObject modle = (GameObject)Instantiate(Resources.Load("Prefabs/UIModel/"+PlayerClass.Global_CaptainId.ToString()+"_l")) as GameObject;
+		GameObject modle = (GameObject)Instantiate(Resources.Load("Prefabs/UIModel/"+PlayerClass.Global_CaptainId.ToString()+"_l"));
 		modle.transform.parent = LeaderPanel.transform;
 		modle.transform.localPosition = new Vector3(0f,0f,0f);
 		modle.transform.localScale = new Vector3(80,80,80);
@@ -291,7 +291,7 @@ public class UIArenaCenterController : MonoBehaviour {
 	}
 
 	private void _showSystemPop(string content){
-		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/common/SystemPopUp")) as GameObject;
+		GameObject obj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/common/SystemPopUp"));
 		obj.transform.parent = transform;
 		obj.transform.localPosition = new Vector3(0,0,-1500);
 		obj.transform.localScale = new Vector3(1,1,1);

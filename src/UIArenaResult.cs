@@ -68,7 +68,7 @@ public class UIArenaResult : MonoBehaviour {
 #region BasicMethods
 
 	private void _showPopUp(string popInfo){
-		GameObject PopUp = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/Common/SystemPopUp")) as GameObject;
+		GameObject PopUp = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/Common/SystemPopUp"));
 		// The popup is parented three levels up, which depends on the prefab nesting under the
 		// grid.
 		PopUp.transform.parent = transform.parent.parent.parent.transform;

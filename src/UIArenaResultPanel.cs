@@ -53,7 +53,7 @@ public class UIArenaResultPanel : MonoBehaviour {
 	}
 
 	private void _showOpponent(int index,string id,string name,bool failure,int mode){
-		GameObject resultPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/ArenaCenter/Result")) as GameObject;
+		GameObject resultPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/ArenaCenter/Result"));
 		resultPrefab.transform.parent = this.UIGrid.transform;
 		resultPrefab.gameObject.name = index.ToString();
 		historyList.Add(resultPrefab);

@@ -28,7 +28,7 @@ public class UIPrincessDetail : MonoBehaviour {
 	private void EventHandleAction (GameObject pt)
 	{
 		// The detail view is attached beside this panel under the same parent, at z -1500.
-		GameObject _equip_detail_obj=(GameObject)Instantiate(Resources.Load ("Prefabs/nornetro/MemberCenter/EquipDetailInfo")) as GameObject;
+		GameObject _equip_detail_obj=(GameObject)Instantiate(Resources.Load ("Prefabs/nornetro/MemberCenter/EquipDetailInfo"));
 		_equip_detail_obj.transform.parent=transform.parent.transform;
 		_equip_detail_obj.transform.localScale=new Vector3(1,1,1);
 		_equip_detail_obj.transform.localPosition=new Vector3(0,0,-1500);
@@ -65,10 +65,10 @@ public class UIPrincessDetail : MonoBehaviour {
 		// If no icon prefab matches the current cloth id, the prefab named 31001 is used, so an
 		// outfit without an icon still shows one.
 		if (Resources.Load ("Prefabs/EquipmentIcon/"+PlayerClass.Global_CurrentClothId.ToString ())) {
-			_obj=(GameObject)Instantiate(Resources.Load ("Prefabs/EquipmentIcon/"+PlayerClass.Global_CurrentClothId.ToString ())) as GameObject;
+			_obj=(GameObject)Instantiate(Resources.Load ("Prefabs/EquipmentIcon/"+PlayerClass.Global_CurrentClothId.ToString ()));
 		}
 		else {
-			_obj=(GameObject)Instantiate(Resources.Load ("Prefabs/EquipmentIcon/31001")) as GameObject;
+			_obj=(GameObject)Instantiate(Resources.Load ("Prefabs/EquipmentIcon/31001"));
 		}
 		_obj.transform.parent=PrincessClothBG.transform.parent.transform;
 		_obj.transform.localScale=Vector3.one;

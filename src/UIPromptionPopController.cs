@@ -616,13 +616,13 @@ public class UIPromptionPopController : MonoBehaviour {
 	{
 		// Two burst effects are spawned on opposite sides as children of this pop-up, so they go
 		// when it is destroyed; nothing here removes them when it is only hidden.
-		GameObject temple = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/Settlement/ExplosionProfab")) as GameObject;
+		GameObject temple = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/Settlement/ExplosionProfab"));
 		
 		temple.transform.parent = this.transform ;
 		temple.transform.localPosition = new Vector3(300f, 150f, -435f);
 		temple.transform.localScale = Vector3.one ;
         
-        GameObject temple2 = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/Settlement/ExplosionProfab")) as GameObject;
+        GameObject temple2 = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/Settlement/ExplosionProfab"));
         
         temple2.transform.parent = this.transform ;
         temple2.transform.localPosition = new Vector3(-300f, -150f, -435f);
