@@ -59,7 +59,7 @@ public class G_ItemSoldier : MonoBehaviour {
     public void setClock(){
         this.clock.SetActive(true);
         this.icon.gameObject.SetActive(false);
-        BoxCollider bc = this.GetComponent<BoxCollider>() as BoxCollider;
+        BoxCollider bc = this.GetComponent<BoxCollider>();
         bc.enabled = false;
         ClockFlg = true;
     }

@@ -541,7 +541,7 @@ public class RankManager : MonoBehaviour {
         GameObject monsterObject = 
             monsterBundle.Load(monster_js.monster_tga, typeof(GameObject)) as GameObject;
 
-        Enemy enemy = (GameObject.Instantiate(monsterObject as Object) as GameObject).GetComponent<Enemy>();
+        Enemy enemy = (GameObject.Instantiate(monsterObject) as GameObject).GetComponent<Enemy>();
         enemy.MonsterID = int.Parse(monster_js.monster_tga);
         enemy.RotateAngle = float.Parse(monster_js.angle_in_scene);
         enemy.Direction = 1;

@@ -16,26 +16,26 @@ public class ScaleScript : MonoBehaviour
 	/// </summary>
 	public void scale()
 	{
-		TweenScale disableScale = (TweenScale)gameObject.GetComponent<TweenScale>();
+		TweenScale disableScale = gameObject.GetComponent<TweenScale>();
 		if(disableScale)
 		{			
 			NGUITools.Destroy(disableScale);	
 		}
 		
 		
-		TweenScale tween = (TweenScale)gameObject.AddComponent<TweenScale>();
+		TweenScale tween = gameObject.AddComponent<TweenScale>();
 		tween.from = fromScale;
 		tween.to = toScale;
 		tween.duration = duration;	
 	}
 	public void ScaleBig()
 	{
-		TweenScale disableScale = (TweenScale)gameObject.GetComponent<TweenScale>();
+		TweenScale disableScale = gameObject.GetComponent<TweenScale>();
 		if(disableScale)
 		{			
 			NGUITools.Destroy(disableScale);	
 		}
-		TweenScale tween = (TweenScale)gameObject.AddComponent<TweenScale>();
+		TweenScale tween = gameObject.AddComponent<TweenScale>();
 		tween.from = transform.localScale;
 		// Multiplying by 1.0 makes the target equal the current scale, so this tween leaves the
 		// size unchanged for the 0.5 second run.
@@ -44,26 +44,26 @@ public class ScaleScript : MonoBehaviour
 	}
 	public void ScaleNormal()
 	{
-		TweenScale disableScale = (TweenScale)gameObject.GetComponent<TweenScale>();
+		TweenScale disableScale = gameObject.GetComponent<TweenScale>();
 		if(disableScale)
 		{			
 			NGUITools.Destroy(disableScale);	
 		}
 		
-		TweenScale tween = (TweenScale)gameObject.AddComponent<TweenScale>();
+		TweenScale tween = gameObject.AddComponent<TweenScale>();
 		tween.from = transform.localScale;
 		tween.to = WorldConfig.COScale*Vector3.one;
 		tween.duration = 0.5f;
 	}
 	public void ScaleSmall()
 	{
-		TweenScale disableScale = (TweenScale)gameObject.GetComponent<TweenScale>();
+		TweenScale disableScale = gameObject.GetComponent<TweenScale>();
 		if(disableScale)
 		{			
 			NGUITools.Destroy(disableScale);	
 		}
 		
-		TweenScale tween = (TweenScale)gameObject.AddComponent<TweenScale>();
+		TweenScale tween = gameObject.AddComponent<TweenScale>();
 		tween.from = transform.localScale;
 		// Example: COScale 5 times SCALESmall 0.75 gives a uniform scale of 3.75.
 		tween.to = WorldConfig.COScale*Vector3.one*WorldConfig.SCALESmall;

@@ -189,9 +189,9 @@ public class UIDailyActivityController : MonoBehaviour
         Invoke("L3Move", 0.5f);
         JSONObject getBackJson = JSONObject.Parse(http.text);
         // status 0 means today is still unclaimed; the seven-day panel reads this value.
-        UIClass.TodayMainActivityReceivedStatus =(int)int.Parse( getBackJson["status"].Str);
+        UIClass.TodayMainActivityReceivedStatus =int.Parse( getBackJson["status"].Str);
         // condition is 1-based; actionIndex indexes EventHandle, AwardIcon and AwardValue.
-        actionIndex = (int)(int.Parse(getBackJson["condition"].Str) - 1);
+        actionIndex = int.Parse(getBackJson["condition"].Str) - 1;
         setCurrentEventAction();
         // Claimed boxes must be loaded before the box list, because drawing the boxes reads
         // AwardBoxRecieved.

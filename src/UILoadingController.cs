@@ -236,7 +236,7 @@ public class UILoadingController : MonoBehaviour {
 		}
 		for(int i=0;i<PlayerClass.Global_TeamProperty.Count;i++)
 		{
-			StructPlayerTeamMember s = (StructPlayerTeamMember)PlayerClass.Global_TeamProperty[i];
+			StructPlayerTeamMember s = PlayerClass.Global_TeamProperty[i];
 			if(!NetworkRes.NetworkResources.GetInstance().Equipments.ContainsKey(s.equip_model_id)){
 				WWW equip = NetworkRes.NetworkResources.GetInstance().LoadEquipment(s.equip_model_id,EquipmentVersion);
 				yield return equip;
@@ -265,7 +265,7 @@ public class UILoadingController : MonoBehaviour {
 			{
 				for(int p=0;p<PlayerClass.Global_OpponentTeamPropertyList[k].Count;p++)
 				{
-					StructPlayerTeamMember s = (StructPlayerTeamMember)PlayerClass.Global_OpponentTeamPropertyList[k][p];
+					StructPlayerTeamMember s = PlayerClass.Global_OpponentTeamPropertyList[k][p];
 					if(!NetworkRes.NetworkResources.GetInstance().Equipments.ContainsKey(s.equip_model_id)){
 						WWW equip = NetworkRes.NetworkResources.GetInstance().LoadEquipment(s.equip_model_id,EquipmentVersion);
 						yield return equip;
@@ -288,7 +288,7 @@ public class UILoadingController : MonoBehaviour {
 		}else{	
 			for(int i=0;i<PlayerClass.Global_OpponentTeamProperty.Count;i++)
 			{
-				StructPlayerTeamMember s = (StructPlayerTeamMember)PlayerClass.Global_OpponentTeamProperty[i];
+				StructPlayerTeamMember s = PlayerClass.Global_OpponentTeamProperty[i];
 				if(!NetworkRes.NetworkResources.GetInstance().Equipments.ContainsKey(s.equip_model_id)){
 					WWW equip = NetworkRes.NetworkResources.GetInstance().LoadEquipment(s.equip_model_id,EquipmentVersion);
 					yield return equip;
@@ -529,7 +529,7 @@ public class UILoadingController : MonoBehaviour {
 			}
 			for(int i=0;i<PlayerClass.Global_TeamProperty.Count;i++)
 			{
-				StructPlayerTeamMember s = (StructPlayerTeamMember)PlayerClass.Global_TeamProperty[i];
+				StructPlayerTeamMember s = PlayerClass.Global_TeamProperty[i];
 				Debug.Log(s.equip_model_id);
 				if(!NetworkRes.NetworkResources.GetInstance().Equipments.ContainsKey(s.equip_model_id)){
 					WWW equip = NetworkRes.NetworkResources.GetInstance().LoadEquipment(s.equip_model_id,EquipmentVersion);

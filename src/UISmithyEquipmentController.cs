@@ -923,7 +923,7 @@ public class UISmithyEquipmentController : MonoBehaviour
         // remainder 5, so 3 units are selected.
         if (currentEquipPT * currentMaterial.ItemAmount > totalPT)
         {
-            int tempAmount = (int)(totalPT / currentEquipPT);
+            int tempAmount = totalPT / currentEquipPT;
             if (totalPT % currentEquipPT > 0)
             {
                 tempAmount++;
