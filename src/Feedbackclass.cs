@@ -136,7 +136,7 @@ public class FeedbackClass
 
     /* 游戏模式选择 */
 
-    public static int Global_GameMode = 0;
+    public static int Global_GameMode = ADVENTURES;
     /* 游戏关卡(金山) */
     public const int ADVENTURES = 0;
 

@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour
 
     public void UpdateDrop()
     {
-        if (UIInfo != null && FeedbackClass.Global_GameMode != 1)
+        if (UIInfo != null && FeedbackClass.Global_GameMode != FeedbackClass.PK)
         {
             GameUIController.instant.updateAllInfo();
         }
@@ -138,7 +138,7 @@ public class GameManager : MonoBehaviour
         if (showPassGame == false)
         {
             showPassGame = true;
-            if (FeedbackClass.Global_GameMode == 5)
+            if (FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY)
             {
                 StartCoroutine("UpdateChangeToService");
             }
@@ -447,7 +447,7 @@ public class GameManager : MonoBehaviour
                 case 3:
                 if (SoldiersQueue.CurrentSoldiers() == null && win == false)
                 {
-                    if (FeedbackClass.Global_GameMode == 2)
+                    if (FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN)
                     {
                         Pass = true;
                         ControlPower = false;

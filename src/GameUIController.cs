@@ -91,7 +91,7 @@ public class GameUIController : MonoBehaviour {
 			
 		// Mode 2 only swaps which pause button is shown and hides the star total. It skips the
 		// counters, the buff icons and the pause panel setup.
-		if (FeedbackClass.Global_GameMode == 2) {
+		if (FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN) {
 
 			PauseButton[0].gameObject.SetActive(false);
 			PauseButton[1].gameObject.SetActive(true);
@@ -168,14 +168,14 @@ public class GameUIController : MonoBehaviour {
 
 	void setShowType() {
 		foreach (GameObject go in GameUI) {
-			if (FeedbackClass.Global_GameMode != 1 && FeedbackClass.Global_GameMode != 3) {
+			if (FeedbackClass.Global_GameMode != FeedbackClass.PK && FeedbackClass.Global_GameMode != FeedbackClass.Escort) {
 				go.SetActive(true);
 			} else {
 				Destroy(go);
 			}
 		}
 		foreach (GameObject go2 in PKUI) {
-			if (FeedbackClass.Global_GameMode == 1 || FeedbackClass.Global_GameMode == 3) {
+			if (FeedbackClass.Global_GameMode == FeedbackClass.PK || FeedbackClass.Global_GameMode == FeedbackClass.Escort) {
 				go2.SetActive(true);
 			} else {
 				Destroy(go2);
@@ -327,7 +327,7 @@ public class GameUIController : MonoBehaviour {
 		TopRightTrans.localPosition = new Vector3(orthXadd, orthYadd, 0);
 		// The bottom-right anchor is only switched on and placed in mode 0 on stage type "2".
 		// Otherwise it keeps the active state and position it has in the scene.
-		if (FeedbackClass.Global_GameMode == 0) {
+		if (FeedbackClass.Global_GameMode == FeedbackClass.ADVENTURES) {
 			if (StageClass.GetCurrentStageInfo (FeedbackClass.CurrentStageID.ToString ()).stage_type == "2") {
 				BottomRightTrans.gameObject.SetActive (true);
 				BottomRightTrans.localPosition = new Vector3 (orthXadd, -orthYadd, 0);
@@ -342,10 +342,10 @@ public class GameUIController : MonoBehaviour {
 		
 		//增加buffIcon
 		float adjustY = 0;
-		if (FeedbackClass.Global_GameMode == 3) {
+		if (FeedbackClass.Global_GameMode == FeedbackClass.Escort) {
 			adjustY = -130;
 		}
-		if (FeedbackClass.Global_GameMode == 1) {
+		if (FeedbackClass.Global_GameMode == FeedbackClass.PK) {
 			myBuffParent.gameObject.SetActive(false);
 		}
 		List<int> buffList = new List<int>();
@@ -475,12 +475,12 @@ public class GameUIController : MonoBehaviour {
 		if (pausePanel != null) {
 			Destroy (pausePanel);
 		}
-		if (FeedbackClass.Global_GameMode == 1)
+		if (FeedbackClass.Global_GameMode == FeedbackClass.PK)
 		{
 			UIGameSettleCenter.ShowCurrentSettle(1, 0, transform);
 			NowIsUIDragFlg = true;
 		}
-		else if (FeedbackClass.Global_GameMode == 3)
+		else if (FeedbackClass.Global_GameMode == FeedbackClass.Escort)
 		{
 			UIGameSettleCenter.ShowCurrentSettle(3, 0, transform);
 			NowIsUIDragFlg = true;
@@ -497,17 +497,17 @@ public class GameUIController : MonoBehaviour {
 	{
 		
 		MusicCtrl.PlayEffect("open");
-		if (FeedbackClass.Global_GameMode == 2)
+		if (FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN)
 		{
 			NowIsUIDragFlg = true;
 			showSysPop(15, ChineseConfig.ChineseString_Game[4]);
-		} else if (FeedbackClass.Global_GameMode == 3 || FeedbackClass.Global_GameMode == 5) {
+		} else if (FeedbackClass.Global_GameMode == FeedbackClass.Escort || FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY) {
 			NowIsUIDragFlg = true;
 			GameObject tempObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/RobbotCenter/RobbotStop"));
 			tempObj.transform.parent = transform;
 			tempObj.transform.localScale = Vector3.one;
 			tempObj.transform.localPosition = Vector3.zero;
-			if (FeedbackClass.Global_GameMode == 5) {
+			if (FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY) {
 				tempObj.GetComponent<UIRobbotStop>().EventAction[0].transform.FindChild("Label").GetComponent<UILabel>().text = ChineseConfig.Robbot[3];
 			}
 		}else {
@@ -551,16 +551,16 @@ public class GameUIController : MonoBehaviour {
 	{
 		NowIsUIDragFlg = true;
 		MusicCtrl.PlayEffect("open");
-		if (FeedbackClass.Global_GameMode == 3 || FeedbackClass.Global_GameMode == 5) {
+		if (FeedbackClass.Global_GameMode == FeedbackClass.Escort || FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY) {
 			NowIsUIDragFlg = true;
 			GameObject tempObj = (GameObject)Instantiate(Resources.Load("Prefabs/nornetro/RobbotCenter/RobbotStop"));
 			tempObj.transform.parent = transform;
 			tempObj.transform.localScale = Vector3.one;
 			tempObj.transform.localPosition = Vector3.zero;
-			if (FeedbackClass.Global_GameMode == 5) {
+			if (FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY) {
 				tempObj.GetComponent<UIRobbotStop>().EventAction[0].transform.FindChild("Label").GetComponent<UILabel>().text = ChineseConfig.Robbot[3];
 			}
-		} else if (FeedbackClass.Global_GameMode == 1) {
+		} else if (FeedbackClass.Global_GameMode == FeedbackClass.PK) {
 			showSysPop(5, ChineseConfig.PopText[3]);
 		}
 	}

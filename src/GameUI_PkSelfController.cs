@@ -48,7 +48,7 @@ public class GameUI_PkSelfController : MonoBehaviour {
 		}
 		else
 		{
-			if(FeedbackClass.Global_GameMode == 3 && !isSelf){
+			if(FeedbackClass.Global_GameMode == FeedbackClass.Escort && !isSelf){
 				labelname.text =  UIClass.CurrentRobbotList[0].Name;
 				labellevel.text = UIClass.CurrentRobbotList[0].Level + ChineseConfig.MissionTarget[22];
 				icon.spriteName = UIClass.CurrentRobbotList[0].RoleID;
@@ -75,7 +75,7 @@ public class GameUI_PkSelfController : MonoBehaviour {
 				// example, 30 of 100 health gives 70% of the full width, and zero health resets it
 				// to full width.
 				bloodSprite.width = (int)(Swith * (1d - offsetNum));
-				if(FeedbackClass.Global_GameMode == 3 && !isSelf){
+				if(FeedbackClass.Global_GameMode == FeedbackClass.Escort && !isSelf){
 					// When the current field's robot differs from the one displayed, the panel
 					// switches to it, resets the bar and stops updates for 0.1 s. curField is used
 					// 1-based here.

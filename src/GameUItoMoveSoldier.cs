@@ -81,7 +81,7 @@ public class GameUItoMoveSoldier : MonoBehaviour {
 	void showCurrentAreanInfo()
 	{
 		// The banner is shown only in mode 0.
-		if (FeedbackClass.Global_GameMode==0) {
+		if (FeedbackClass.Global_GameMode==FeedbackClass.ADVENTURES) {
 			CurrentAreanIndex.text = RankManager.Instance.curField.ToString();
 			AllAreanIndex.text = "/"+FeedbackClass.Global_FieldNum;
 		

@@ -532,7 +532,7 @@ public class InitMian2D : MonoBehaviour
 				}
 				switch (nowHFN) {
 				case 0:
-						FeedbackClass.Global_GameMode = 0;
+						FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 						FeedbackClass.CurrentStageID = 1001;
 						UIClass.NextSceneName = "Main";
 						UIClass.BackToMeNum = "Mainmap2D-iphone";
@@ -544,7 +544,7 @@ public class InitMian2D : MonoBehaviour
 						Application.LoadLevel ("Transition");//new
 						break;
 				case 3:
-						FeedbackClass.Global_GameMode = 0;
+						FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 						FeedbackClass.CurrentStageID = 1002;
 						UIClass.NextSceneName = "Main";
 						UIClass.BackToMeNum = "Mainmap2D-iphone";
@@ -552,7 +552,7 @@ public class InitMian2D : MonoBehaviour
 						break;
 				case 4:
 						if (missionInfo [2].star [0] <= 0) {
-								FeedbackClass.Global_GameMode = 0;
+								FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 								FeedbackClass.CurrentStageID = 1003;
 								UIClass.NextSceneName = "Main";
 								UIClass.BackToMeNum = "Mainmap2D-iphone";
@@ -564,7 +564,7 @@ public class InitMian2D : MonoBehaviour
 						}
 						break;
 				case 5:
-						FeedbackClass.Global_GameMode = 0;
+						FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 						FeedbackClass.CurrentStageID = 1004;
 						UIClass.NextSceneName = "Main";
 						UIClass.BackToMeNum = "Mainmap2D-iphone";
@@ -576,7 +576,7 @@ public class InitMian2D : MonoBehaviour
 						Application.LoadLevel ("Transition");//new
 						break;
 				case 7:
-						FeedbackClass.Global_GameMode = 0;
+						FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 						FeedbackClass.CurrentStageID = 1006;
 						UIClass.NextSceneName = "Main";
 						UIClass.BackToMeNum = "Mainmap2D-iphone";
@@ -586,7 +586,7 @@ public class InitMian2D : MonoBehaviour
 						// Both checks can apply in step 9. If the scene load was started, the mail
 						// popup request follows in the same call.
 						if (missionInfo [5].star [0] < 1) {//强化无星
-								FeedbackClass.Global_GameMode = 0;
+								FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 								FeedbackClass.CurrentStageID = 1006;
 								UIClass.NextSceneName = "Main";
 								UIClass.BackToMeNum = "Mainmap2D-iphone";
@@ -904,7 +904,7 @@ public class InitMian2D : MonoBehaviour
 				GameObject _loadTheUi = null;
 				switch (nowHFN) {
 				case 1:
-						FeedbackClass.Global_GameMode = 0;
+						FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 						FeedbackClass.CurrentStageID = 1001;
 						UIClass.NextSceneName = "Main";
 						UIClass.BackToMeNum = "Mainmap2D-iphone";
@@ -926,7 +926,7 @@ public class InitMian2D : MonoBehaviour
 						UIMainButtons.instance.changeSceneByLoad("Smithy-iphone",false);
 						break;
 				case 12:
-						FeedbackClass.Global_GameMode = 0;
+						FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 						FeedbackClass.CurrentStageID = 1002;
 						UIClass.NextSceneName = "Main";
 						UIClass.BackToMeNum = "Mainmap2D-iphone";
@@ -945,7 +945,7 @@ public class InitMian2D : MonoBehaviour
 						UIMainButtons.instance.changeSceneByLoad("Bag-iphone",false);
 						break;
 				case 20:
-						FeedbackClass.Global_GameMode = 0;
+						FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 						FeedbackClass.CurrentStageID = 1003;
 						UIClass.NextSceneName = "Main";
 						UIClass.BackToMeNum = "Mainmap2D-iphone";

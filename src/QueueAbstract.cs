@@ -163,7 +163,7 @@ public class QueueAbstract
 		{
 			Initialize = true;
 		}
-		if(FeedbackClass.Global_GameMode == 1 || FeedbackClass.Global_GameMode == 3)
+		if(FeedbackClass.Global_GameMode == FeedbackClass.PK || FeedbackClass.Global_GameMode == FeedbackClass.Escort)
 		{
 			PKUpdateBlood();
 		}

@@ -180,16 +180,16 @@ public class RankManager : MonoBehaviour {
         // chosen because the upper bound of Random.Range for ints is exclusive.
         switch ( FeedbackClass.Global_GameMode) {
 
-			case 5:
+			case FeedbackClass.ACTIVITY:
 				curRank = FeedbackClass.CurrentStageID - 7000;
 				break;
-            case 1:
+            case FeedbackClass.PK:
                 curRank = Random.Range(1, 6);
                 break;
-            case 3:
+            case FeedbackClass.Escort:
                 curRank = 1;
                 break;
-            case 2:
+            case FeedbackClass.GOLD_MOUNTAIN:
                 curRank = FeedbackClass.CurrentStageID % 4000;
                 break;
             
@@ -217,7 +217,7 @@ public class RankManager : MonoBehaviour {
 
         // In mode 3 the wave count follows the number of opponent teams, overriding the probed
         // count. Each wave uses the opponent list at index curField - 1.
-        if(FeedbackClass.Global_GameMode == 3)
+        if(FeedbackClass.Global_GameMode == FeedbackClass.Escort)
         {
             //竞技场是多张
             maxMap = PlayerClass.Global_OpponentTeamPropertyList.Count;
@@ -418,7 +418,7 @@ public class RankManager : MonoBehaviour {
         Field f = ep.f;
         float offsetx =ep.offsetx;
         curStageBoss = false;
-        if (FeedbackClass.Global_GameMode == 0 || FeedbackClass.Global_GameMode == 2 || FeedbackClass.Global_GameMode == 5)
+        if (FeedbackClass.Global_GameMode == FeedbackClass.ADVENTURES || FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN || FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY)
         {
             for (int i = 0; i < enemyList.Count; i++)//i 怪物數量
             {
@@ -441,7 +441,7 @@ public class RankManager : MonoBehaviour {
 
             List<StructPlayerTeamMember> test;
 
-            if (FeedbackClass.Global_GameMode == 3)//競技場
+            if (FeedbackClass.Global_GameMode == FeedbackClass.Escort)//競技場
             {
                 Debug.Log("Curfield:" + curField);
                 test = PlayerClass.Global_OpponentTeamPropertyList[curField - 1];
@@ -1073,7 +1073,7 @@ public class RankManager : MonoBehaviour {
 
                         manager.AddGameObject(go.gameObject);
 
-                        if (FeedbackClass.Global_GameMode == 3)
+                        if (FeedbackClass.Global_GameMode == FeedbackClass.Escort)
                         {
                             go.EatHeart(0.5f);
 
@@ -1132,16 +1132,16 @@ public class RankManager : MonoBehaviour {
         _princessBuff(s);
         _Buff(s);
 
-        if (FeedbackClass.Global_GameMode == 1 || FeedbackClass.Global_GameMode == 3)
+        if (FeedbackClass.Global_GameMode == FeedbackClass.PK || FeedbackClass.Global_GameMode == FeedbackClass.Escort)
         {
 
             List<StructPlayerTeamMember> test = null;
             switch (FeedbackClass.Global_GameMode)
             {
-                case 1:
+                case FeedbackClass.PK:
                     test = PlayerClass.Global_OpponentTeamProperty;
                     break;
-                case 3:
+                case FeedbackClass.Escort:
                     test = PlayerClass.Global_OpponentTeamPropertyList[curField - 1];
                     break;
             }
@@ -1226,7 +1226,7 @@ public class RankManager : MonoBehaviour {
 
     private void _princessBuff(Soldiers s)
     {
-        if (FeedbackClass.Global_GameMode == 0)
+        if (FeedbackClass.Global_GameMode == FeedbackClass.ADVENTURES)
         {
             // In mode 0, both princess buffs apply. Type 1 adds attack and type 2 adds HP.
             for (int i = 0; i < 2; i++)
@@ -1245,7 +1245,7 @@ public class RankManager : MonoBehaviour {
                 }
             }
         }
-        else if (FeedbackClass.Global_GameMode == 1 || FeedbackClass.Global_GameMode == 3)
+        else if (FeedbackClass.Global_GameMode == FeedbackClass.PK || FeedbackClass.Global_GameMode == FeedbackClass.Escort)
         {
             PrincessBuff pb = PlayerClass.Global_ClothBuffQueue[0];
             //玩家编队
@@ -1270,13 +1270,13 @@ public class RankManager : MonoBehaviour {
 
                 switch (FeedbackClass.Global_GameMode)
                 {
-                    case 3:
+                    case FeedbackClass.Escort:
                         // In mode 3, each wave's opponents use their own princess buff, chosen by
                         // wave index.
                         pb = PlayerClass.Global_OpponentClothBuffQueue[curField - 1];
 
                         break;
-                    case 1:
+                    case FeedbackClass.PK:
                         pb = PlayerClass.Global_ClothBuffQueue[1];
 
                         break;
@@ -1306,7 +1306,7 @@ public class RankManager : MonoBehaviour {
 
         // Buff types 4 and 8 change the stage economy. GoldBoxPercent must be set here before any
         // enemy loads its drops in later waves.
-        if (FeedbackClass.Global_GameMode == 0 || FeedbackClass.Global_GameMode == 2)
+        if (FeedbackClass.Global_GameMode == FeedbackClass.ADVENTURES || FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN)
         {
             for (int i = 0; i < 2; i++)
             {
@@ -1473,7 +1473,7 @@ public class RankManager : MonoBehaviour {
             FeedbackClass.Reset();
         }
 
-        if (FeedbackClass.Global_GameMode == 1 || FeedbackClass.Global_GameMode == 3)
+        if (FeedbackClass.Global_GameMode == FeedbackClass.PK || FeedbackClass.Global_GameMode == FeedbackClass.Escort)
         {
             StageType = 2;
         }
@@ -1487,7 +1487,7 @@ public class RankManager : MonoBehaviour {
             
 			
 			// In mode 2, the crown cost of buying back coins scales with the leader's level.
-			if(FeedbackClass.Global_GameMode == 2)  // if buy scale of glod for crown*level of player
+			if(FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN)  // if buy scale of glod for crown*level of player
             {
                 FeedbackClass.Global_CrownToCoinProportion *=
                 int.Parse(PlayerClass.Global_TeamProperty[0].level);

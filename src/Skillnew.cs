@@ -41,7 +41,7 @@ public class Skillnew : MonoBehaviour
 		// Sets the global game mode to 4 when the popup opens. _initialCurrentSkill sets the same
 		// value again, so it holds whichever of the two runs first.
 		MusicCtrl.PlayEffect("pop");
-		FeedbackClass.Global_GameMode = 4;
+		FeedbackClass.Global_GameMode = FeedbackClass.SKILLDEMO;
 	}
 	
 	// Update is called once per frame
@@ -94,7 +94,7 @@ public class Skillnew : MonoBehaviour
 	
 	public void _initialCurrentSkill(int rid,int weaponID)
 	{
-		FeedbackClass.Global_GameMode = 4;
+		FeedbackClass.Global_GameMode = FeedbackClass.SKILLDEMO;
 		
 		// This local hides the roleid field, so the field is never set here.
 		int roleid = rid;

@@ -56,9 +56,9 @@ public class SysFunctionClass
         // background from the stage config.
         switch (FeedbackClass.Global_GameMode)
         {
-            case 3:
+            case FeedbackClass.Escort:
                 return "97-1";
-            case 1:
+            case FeedbackClass.PK:
                 return "99-1";
             default:
                 StructStageList stage = SysFunctionClass.GetStageById(stageid);

@@ -55,7 +55,7 @@ public class UIArenaOpponent : MonoBehaviour {
 				LoadData.LoadOpponentTeamProperty(jsonData["basic"].Array,jsonData["equipment"].Array,jsonData["role"].Array);
 				
 				UIClass.CurrentAreanID = jsonData["arena_id"].Str;
-				FeedbackClass.Global_GameMode = 1;
+				FeedbackClass.Global_GameMode = FeedbackClass.PK;
 				UIClass.ArenaOpponentID = UserID;
 				UIClass.ArenaModle = "0";
 				UIClass.BackToMeNum = "Mainmap2D-iphone";

@@ -99,7 +99,7 @@ public class UIArenaResult : MonoBehaviour {
 					LoadData.LoadOpponentTeamProperty(jsonData["basic"].Array,jsonData["equipment"].Array,jsonData["role"].Array);
 					
 					UIClass.CurrentAreanID = jsonData["arena_id"].Str;
-					FeedbackClass.Global_GameMode = 1;
+					FeedbackClass.Global_GameMode = FeedbackClass.PK;
 					UIClass.ArenaOpponentID = opponentID;
 					UIClass.ArenaModle = "1";
 					UIClass.BackToMeNum = "Mainmap2D";

@@ -167,7 +167,7 @@ public class UIButtonSets : MonoBehaviour
 		JSONObject getBackJson = JSONObject.Parse(http.text);
 		if (getBackJson["error"].Number == 0.0)
 		{
-			FeedbackClass.Global_GameMode = 0;
+			FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 			PlayerPrefs.SetString("userid", getBackJson["userid"].Str);
 			UIClass.BackToMeNum = "InitData-iphone";
 			UIClass.NextSceneName = "Comic-iphone";

@@ -23,7 +23,7 @@ public class UICheckpointsFail : MonoBehaviour
 	void Start ()
 	{	
 		// Mode 5 greys out the second button and turns off its collider so it cannot be pressed.
-		if( FeedbackClass.Global_GameMode == 5)//七夕比赛
+		if( FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY)//七夕比赛
 		{
 			EventHandle[1].GetComponent<BoxCollider>().enabled = false;
 			EventHandle[1].transform.FindChild("background").GetComponent<UISprite>().spriteName = "youxi046";

@@ -149,7 +149,7 @@ public class UIGoldMountainController : MonoBehaviour {
 	
 	private void turnScene()
 	{
-		FeedbackClass.Global_GameMode = 2;
+		FeedbackClass.Global_GameMode = FeedbackClass.GOLD_MOUNTAIN;
 		UIClass.NextSceneName = "Main";
 		Application.LoadLevel("Transition");
 	}

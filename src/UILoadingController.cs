@@ -74,7 +74,7 @@ public class UILoadingController : MonoBehaviour {
 		// which Update turns into a scene load.
 		if(UIClass.BackToMeNum =="InitData-iphone" && (UIClass.NextSceneName == "Comic-iphone"||UIClass.NextSceneName=="Mainmap2D-iphone"))
 		{
-			FeedbackClass.Global_GameMode = 0;
+			FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 			if(PlayerPrefs.HasKey(PlayerClass.Global_UserId + "level"))
 			{
 				PlayerPrefs.DeleteKey(PlayerClass.Global_UserId + "level"); 
@@ -100,7 +100,7 @@ public class UILoadingController : MonoBehaviour {
 			{
 				// In modes 1 and 2, the friend at team slot 1 is removed before loading. This
 				// assumes the friend sits at index 1 whenever Global_FriendInTeam is true.
-				if(FeedbackClass.Global_GameMode == 2||FeedbackClass.Global_GameMode == 1)
+				if(FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN||FeedbackClass.Global_GameMode == FeedbackClass.PK)
 				{
 					PlayerClass.Global_TeamProperty.RemoveAt(1);
 					PlayerClass.Global_FriendInTeam = false;
@@ -108,7 +108,7 @@ public class UILoadingController : MonoBehaviour {
 			}
 			// Modes 0, 2 and 5 need stage data from the server before downloading. Other modes go
 			// straight to downloading bundles with what is already in memory.
-			if(FeedbackClass.Global_GameMode == 0||FeedbackClass.Global_GameMode == 2||FeedbackClass.Global_GameMode == 5){
+			if(FeedbackClass.Global_GameMode == FeedbackClass.ADVENTURES||FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN||FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY){
 				StartCoroutine("LoadStageInfo");
 			}
 			else
@@ -259,7 +259,7 @@ public class UILoadingController : MonoBehaviour {
 		process = 0.7f;
 		// Mode 3 has a list of opposing teams. Progress is advanced once per team: with 4 teams,
 		// after the second it is 0.7 + 0.3*2/4 = 0.85.
-		if(FeedbackClass.Global_GameMode == 3)
+		if(FeedbackClass.Global_GameMode == FeedbackClass.Escort)
 		{
 			for(int k=0;k<PlayerClass.Global_OpponentTeamPropertyList.Count;k++)
 			{
@@ -407,11 +407,11 @@ public class UILoadingController : MonoBehaviour {
 		{buffList=buffList.Remove (buffList.Length-1);}
 		string postString = "userid="+(PlayerClass.Global_UserId)+"&stage="+
 			FeedbackClass.CurrentStageID+"&buff="+buffList;
-		if(FeedbackClass.Global_GameMode == 2)
+		if(FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN)
 		{
 			postString += "&coinmountain=1";
 		}
-		if(FeedbackClass.Global_GameMode == 5)
+		if(FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY)
 		{
 			postString += "&duplicateid="+FeedbackClass.Global_ActivityID;
 		}//get each stage initialization information
@@ -595,7 +595,7 @@ public class UILoadingController : MonoBehaviour {
 				process = 0.95f + 0.05f*(i+1)/SysConfigClass.Global_Monster.Count;
 			}
 			process = 1f;
-			if(FeedbackClass.Global_GameMode == 2)
+			if(FeedbackClass.Global_GameMode == FeedbackClass.GOLD_MOUNTAIN)
 			{
 				if(getBackJson.ContainsKey("basic"))
 				{

@@ -87,7 +87,7 @@ public class UILoginPanelController : MonoBehaviour
 		JSONObject getBackJson = JSONObject.Parse(http.text);
 		if (getBackJson["error"].Number == 0.0)
 		{
-			FeedbackClass.Global_GameMode = 0;
+			FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 			PlayerPrefs.SetString("userid", getBackJson["userid"].Str);
 			OnSaveInfoActivate();
 			OnLoginAutoActivate();

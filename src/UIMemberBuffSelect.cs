@@ -515,7 +515,7 @@ public class UIMemberBuffSelect : MonoBehaviour {
 
                         activeEventAction = false;
                         base.Invoke("_activeEventAction", 0.5f);
-                        FeedbackClass.Global_GameMode = 0;
+                        FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
                         if (PlayerClass.Global_StageHistory.Count >= 18)
                         {
                             // clear the previous genii mixed with current one

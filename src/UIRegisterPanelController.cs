@@ -188,7 +188,7 @@ public class UIRegisterPanelController : MonoBehaviour {
         if (getBackJson["error"].Number == 0)
         {
             PlayerPrefs.DeleteAll();
-            FeedbackClass.Global_GameMode = 0;
+            FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
             PlayerPrefs.SetString("userid", getBackJson["userid"].Str);
             UIClass.PlayerName = userNickName;
             UIClass.PlayerPaw = userPsw;

@@ -371,7 +371,7 @@ public class UIRobbotController : MonoBehaviour
             }
 
             UIClass.NextSceneName = "Main";
-            FeedbackClass.Global_GameMode = 3;
+            FeedbackClass.Global_GameMode = FeedbackClass.Escort;
             Application.LoadLevelAsync("Transition");
         }
         else

@@ -23,13 +23,13 @@ public class UIRobbotStop : MonoBehaviour {
                 Destroy(gameObject);
                 break;
             case "CancleButton":
-                if (FeedbackClass.Global_GameMode == 3)
+                if (FeedbackClass.Global_GameMode == FeedbackClass.Escort)
                 {
                     UIClass.NextSceneName = "Robbot-iphone";
 
                     StartCoroutine("RobbotSettleList");
                 }
-                else if(FeedbackClass.Global_GameMode == 5)
+                else if(FeedbackClass.Global_GameMode == FeedbackClass.ACTIVITY)
                 {
                     UIClass.NextSceneName = "Mainmap2D-iphone";
                     StartCoroutine("UpdatePauseChangeToService");

@@ -294,7 +294,7 @@ public class UISelectLevelN : MonoBehaviour
 			UIClass.CurrentShareID = nowNum.ToString();
 			MusicCtrl.PlayEffect("open");
             Debug.Log( UISelectWorld.currentFieldNum + "," + FeedbackClass.CurrentStageID );
-			FeedbackClass.Global_GameMode = 0;
+			FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 			FeedbackClass.ftimes.Clear();
 			UIClass.BackToMeNum = "Mainmap2D-iphone";
 			

@@ -123,7 +123,7 @@ public class UISettingController : MonoBehaviour
 	{
 		FeedbackClass.Global_BuffIDList.Clear ();
 		FeedbackClass.AppliedBuffID.Clear ();
-		FeedbackClass.Global_GameMode = 0;
+		FeedbackClass.Global_GameMode = FeedbackClass.ADVENTURES;
 
 		PlayerClass.Global_Team.Clear ();
 		PlayerClass.Global_RoleDetailList.Clear ();

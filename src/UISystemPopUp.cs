@@ -473,7 +473,7 @@ public class UISystemPopUp : MonoBehaviour {
 	
 	void turnGoldMountainScene()
 	{
-		FeedbackClass.Global_GameMode = 2;
+		FeedbackClass.Global_GameMode = FeedbackClass.GOLD_MOUNTAIN;
 		UIClass.NextSceneName = "Main";
 		Application.LoadLevel("Transition");
 	}
