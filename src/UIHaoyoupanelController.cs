@@ -476,8 +476,6 @@ public class UIHaoyoupanelController : MonoBehaviour
             LoadData.LoadRecommend(getBackJson["list"].Array);
 
             _generateActualWangyouList();
-
-			refreshWangYou = false;
 		}
 		else
 		{
