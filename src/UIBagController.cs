@@ -776,7 +776,7 @@ public class UIBagController : MonoBehaviour
 		}
 		else
 		{
-			csb.ListRemove(chooseInfo,false);
+			csb.ListRemove(chooseInfo,true);
 			UIClass.CurrentSmithyEquip.SetNormalStatus();
 		}
 	}

@@ -41,6 +41,18 @@ public class Job08BagTests : GameTest
 		count.slider.value = 2f / count.maxNum;
 		count.NowNum();
 		Click(count.transform.FindChild("Confirm").gameObject);
+		Click(Icon(bag, "item_21001")); // take 21001 x2, then set it back to 0
+		count = Opened<ChooseNumbox>(bag.gameObject);
+		count.slider.value = 2f / count.maxNum;
+		count.NowNum();
+		Click(count.transform.FindChild("Confirm").gameObject);
+		Assert.Equal(ChineseConfig.BagSellText[0] + "[F7FF00]160", bag.csb.allCoin.text);
+		Click(Icon(bag, "item_21001"));
+		count = Opened<ChooseNumbox>(bag.gameObject);
+		count.slider.value = 0f;
+		count.NowNum();
+		Click(count.transform.FindChild("Confirm").gameObject);
+		Assert.Equal(2, bag.csb.GetSellNum(new ShowInfo { id = 11009 }));
 		Assert.Equal(ChineseConfig.BagSellText[0] + "[F7FF00]120", bag.csb.allCoin.text);
 		Click(bag.csb.sellButton);
 		EngineHost.RunUntil(() => !bag.Load_Obj.activeSelf);
