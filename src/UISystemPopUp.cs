@@ -712,8 +712,8 @@ public class UISystemPopUp : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Sends the arena result with rlt fixed at "1". When the server reports an error, nothing is
-	/// shown and the popup stays as it was.
+	/// Sends the arena result with rlt fixed at "1". When the server reports an error, its message
+	/// is shown and the popup drops to mode 0, so the next tap only closes it.
 	/// </summary>
 	IEnumerator UpdateArenaResultData()
 	{
@@ -737,6 +737,10 @@ public class UISystemPopUp : MonoBehaviour {
 			UIClass.BackToMeNum = "Arena-iphone";
 			UIClass.NextSceneName = "Arena-iphone";
 			Application.LoadLevelAsync(UIClass.NextSceneName);
+		}else{
+			Content.text = json.GetString("msg");
+			ActionType = 0;
+			ResetSingleType();
 		}
 	}
 	
@@ -839,6 +843,9 @@ public class UISystemPopUp : MonoBehaviour {
 			case "UpdateChangeToServiceBuyBag":
 				StartCoroutine("UpdateChangeToServiceBuyBag");
 				break;
+			case "UpdateChangeToService":
+				StartCoroutine("UpdateChangeToService");
+				break;
 		}
 	}
 
@@ -924,7 +931,7 @@ public class UISystemPopUp : MonoBehaviour {
 		
 		yield return http;
 		if(http.error!=null){
-			UIClass.CurrentNetworkConnection = "UpdateEnergyBuyToService";
+			UIClass.CurrentNetworkConnection = "UpdateChangeToService";
 			UIEventListener.Get(Http.ErrorPop(transform.parent.transform)).onClick = ErrorBtn;
 			yield break ;
 		}
@@ -1003,13 +1010,12 @@ public class UISystemPopUp : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Disables this object's box colliders so repeated taps cannot send the request twice while it
-	/// is in flight. GetComponents only returns colliders on this object, so they all share its
-	/// name: all are disabled unless this object is named "changebg".
+	/// Disables the box colliders of this object and its children, except those on objects named
+	/// "changebg", so repeated taps cannot send the request twice while it is in flight.
 	/// </summary>
 	void CheckOver()
 	{
-		BoxCollider[] _boxCol = transform.GetComponents<BoxCollider>();
+		BoxCollider[] _boxCol = transform.GetComponentsInChildren<BoxCollider>();
 		foreach(BoxCollider obj in _boxCol){
 			if(obj.transform.name!="changebg"){
 				obj.enabled=false;

@@ -142,4 +142,26 @@ public class Job18StoreTests : GameTest
 		Assert.Equal(100, PlayerClass.Global_RedCoins);
 		Assert.DoesNotContain(GameServerHost.Requests, r => r.Contains("bagid=20"));
 	}
+
+	[Fact]
+	public void RetryAfterANetworkErrorBuysEnergyAgain()
+	{
+		LoggedIn();
+		InitDataScene.Prefabs();
+		SystemPopUp();
+		Serve(); // no route answers
+		UIClass.ErrorPanle = null;
+		UIClass.CurrentGoodId = 1; // the last good bought in the store
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Prefabs/nornetro/Common/SystemPopUp"));
+		go.transform.parent = new GameObject("UI Root").transform;
+		UISystemPopUp pop = go.GetComponent<UISystemPopUp>();
+		pop.ActionType = 25; // the energy buy
+		EngineHost.Step();
+		Click(pop.ActionButton[0]);
+		EngineHost.RunUntil(() => UIClass.ErrorPanle != null || EngineHost.Errors.Count > 0);
+		Click(UIClass.ErrorPanle);
+		EngineHost.RunUntil(() => GameServerHost.Requests.Count >= 2 || EngineHost.Errors.Count > 0);
+		NoErrors();
+		Assert.All(GameServerHost.Requests, r => Assert.Contains("/shop/buff userid=10001&bagid=20&", r));
+	}
 }
