@@ -55,17 +55,16 @@ public class UIVIPController : MonoBehaviour {
 		
 		VIPProgress.text = PlayerClass.Global_ChargeAmount.ToString() + "/" + curVipStruct.rmb_cost.ToString();
 		// The bar is 506 units wide at full progress. For example, 300 charged against a cost of
-		// 1000 gives a width of 151. The width is not clamped, so spending past the cost draws a
-		// bar wider than 506.
-		VIPProgressValue.width = (int)(506f * (float.Parse(PlayerClass.Global_ChargeAmount.ToString()) / float.Parse(curVipStruct.rmb_cost.ToString())));
+		// 1000 gives a width of 151. The ratio is capped at 1, so spending past the cost draws a
+		// full bar of 506.
+		VIPProgressValue.width = (int)(506f * Mathf.Min(1f, float.Parse(PlayerClass.Global_ChargeAmount.ToString()) / float.Parse(curVipStruct.rmb_cost.ToString())));
 		
 		VIPTitleIndex.text = string.Format(ChineseConfig.VipDesc[15], remainNum.ToString(), 
 			(PlayerClass.Global_UserVipLevel + 1).ToString());
 		
-		// Opens on the page after the player's current tier. At the top tier this can be past
-		// totalPageNum, and the right-button check then never allows moving forward.
-		currentPageNum = PlayerClass.Global_UserVipLevel + 1;
+		// Opens on the page after the player's current tier; at the top tier, on the last page.
 		totalPageNum = PlayerClass.Global_VIPList.Count;
+		currentPageNum = Mathf.Min(PlayerClass.Global_UserVipLevel + 1, totalPageNum);
 		
 		_updateCurrentPageInfo();
 	}
