@@ -63,12 +63,15 @@ public class UIEngShow : MonoBehaviour
         yield return texts;
 
         Boomlagoon.JSON.JSONObject getBackJson = Boomlagoon.JSON.JSONObject.Parse(texts);
-        // Basic data reloads only on error 0; the refresh and close below run regardless.
+        // Basic data reloads only on error 0, otherwise the server's msg is shown; the refresh and
+        // close below run regardless.
         if (getBackJson["error"].Number == 0)
         {
             LoadData.LoadBasic(getBackJson["basic"].Array);
            
         }
+        else
+            Http.ShowMsgPop(getBackJson["msg"].Str, transform.parent.transform);
 		
 		GameObject.Find("UIPanelUser").SendMessage("RefreshPlayerMsg");
 
