@@ -142,11 +142,12 @@ public class UIMainActivityController : MonoBehaviour
         obj.transform.GetComponent<UISystemPopUp>().ActionType = 20;
     }
     /// <summary>
-    /// Unlike the daily screen, this does not close the error pop. An unknown connection name sets
-    /// the next scene to the main map.
+    /// Closes the error pop, as the daily screen does. An unknown connection name sets the next
+    /// scene to the main map.
     /// </summary>
     void ErrorBtn(GameObject go)
     {
+        Http.CloseErrorPop();
         switch (UIClass.CurrentNetworkConnection)
         {
             case "MainActivityReceiveConnection":
