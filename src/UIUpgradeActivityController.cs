@@ -42,7 +42,7 @@ public class UIUpgradeActivityController : MonoBehaviour {
 	private ActivityDetail currentActivityShowDetail;
 	private int currentPageNum = 1;
 	private int currentTotalNum = 1;
-	private float pageGap = 370f;
+	private float pageGap = 360f;
 	private bool large;
 	
 	private List<ActivityDetail> upgradeActivityList = new List<ActivityDetail>();
@@ -63,7 +63,7 @@ public class UIUpgradeActivityController : MonoBehaviour {
 		MusicCtrl.PlayEffect("DownOp");
 		ActivityControllerInstance = this;
 		// Screen widths other than 1024 and 2048 get a 1.15x layout with larger clip areas and a
-		// 415 page step instead of 370.
+		// 415 page step instead of 360.
 		if (Screen.width != 1024 && Screen.width != 2048)
 		{
 			UIGrid.transform.localScale = new Vector3(1.15f , 1.15f , 1f);
@@ -379,7 +379,7 @@ public class UIUpgradeActivityController : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// No error check here; a failed request leaves the loading indicator on.
+	/// A failed request shows the error pop, whose button retries through ErrorBtn.
 	/// </summary>
 	IEnumerator UpgradeActivityConnection()
 	{
@@ -387,6 +387,12 @@ public class UIUpgradeActivityController : MonoBehaviour {
 		WWW http = Http.FilterPostData("http://game-server.example/activity/list" , postString);
 		yield return http;
 		SysFunctionClass.NORNETRO("upgradeActivity : " + http.text);
+		if (http.error != null)
+		{
+			UIClass.CurrentNetworkConnection = "UpgradeActivityConnection";
+			UIEventListener.Get(Http.ErrorPop(transform.parent.transform)).onClick = ErrorBtn;
+			yield break;
+		}
 		JSONObject getBackJson = JSONObject.Parse(http.text);
 		LoadActivityList(getBackJson["list"].Array);
 	}
@@ -397,6 +403,7 @@ public class UIUpgradeActivityController : MonoBehaviour {
 
         JSONObject jsonTemp;
         upgradeActivityList.Clear();
+        PlayerClass.Global_UserActivityGiftCount = 0;
         if (json != null)
         {
 			foreach (JSONValue person in json)
@@ -427,8 +434,8 @@ public class UIUpgradeActivityController : MonoBehaviour {
 		if (upgradeActivityList.Count > 0)
 		{
 			UIGrid.gameObject.SetActive(true);
-			_showCurrentActivityList();
 		}
+		_showCurrentActivityList();
 		
         
     }
@@ -437,9 +444,6 @@ public class UIUpgradeActivityController : MonoBehaviour {
 	void LoadActivityDetailList(JSONArray json, List<AwardDetail> bonusLis , string condition_type)
 	{
 		bonusLis.Clear();
-		// Reset for each activity, so the gift count holds only the last activity's claimable
-		// tiers, not a total.
-		PlayerClass.Global_UserActivityGiftCount = 0;
 		if (json != null)
         {
 			foreach (JSONValue person in json) //json本就是JSON格式的数组，所以可以直接遍历
@@ -496,6 +500,7 @@ public class UIUpgradeActivityController : MonoBehaviour {
 	
     private void ErrorBtn(GameObject go)
     {
+        Http.CloseErrorPop();
         switch (UIClass.CurrentNetworkConnection)
         {
             case "UpgradeActivityConnection":StartCoroutine("UpgradeActivityConnection");break;

@@ -216,6 +216,7 @@ public class Job16ActivitiesTests : GameTest
 		NoErrors();
 		Assert.Equal(2, c.UIGrid.GetComponentsInChildren<UIUpgradeActivityDetail>().Length);
 		Assert.Equal("1/1", c.CurrentPageNum.text);
+		Assert.Equal(1, PlayerClass.Global_UserActivityGiftCount); // activity 1 has one claimable tier, activity 2 none
 		UIUpgradeActivityBonusInfo[] tiers = c.UpgradeInfoUIGrid.GetComponentsInChildren<UIUpgradeActivityBonusInfo>();
 		Assert.Equal("\u7b49\u7ea7\u8fbe\u52303\u7ea7", tiers[0].BonusCondition.text);
 		Assert.Equal(ChineseConfig.MailVar[2], tiers[1].awardButtonLabel.text); // not reached yet
