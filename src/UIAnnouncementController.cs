@@ -22,7 +22,7 @@ public class UIAnnouncementController : MonoBehaviour {
 	
 	private int currentPageNum = 1;
 	private int currentTotalNum = 1;
-	private float pageGap = 350.0f;
+	private float pageGap = 365.0f;
 	
 	 private List<AnnouceDetail> announceActivity = new List<AnnouceDetail>();
 	
@@ -169,12 +169,12 @@ public class UIAnnouncementController : MonoBehaviour {
 	
 	void LoadDateList(){
 		
-		// Reads the shared news list directly; with no news the grid stays hidden and Loading
-		// stays visible.
+		// Reads the shared news list directly; with no news the grid stays hidden and the empty
+		// list still shows page 1/1 and ends Loading.
 		announceActivity = PlayerClass.Global_NewsList;
 		if(announceActivity.Count > 0){
 			UIGrid.gameObject.SetActive(true);
-			_showAnnounceList();
 		}
+		_showAnnounceList();
 	}
 }
