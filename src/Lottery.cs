@@ -106,11 +106,12 @@ public class Lottery : MonoBehaviour {
                         LotteryOnce.transform.localPosition = new Vector3(-0.34f, 0f, 0.475f);
                     }
                     isOnce = true;
-                    // The button has already been moved into its pressed position. Returning here
-                    // leaves it there, because ResetBtn is not called on this path.
+                    // The button has already been moved into its pressed position; a full bag puts
+                    // it back through ResetBtn before returning.
                     if (PlayerFunctionClass.GetBagSpaceCount() <= 0)
                     {
                         Http.ShowMsgPop(ChineseConfig.SaoDangVar[13], LotteryController.instant.transform.parent.transform);
+                        ResetBtn();
                         return;
                     }
 
@@ -145,6 +146,7 @@ public class Lottery : MonoBehaviour {
                         if (PlayerFunctionClass.GetBagSpaceCount() <= 0)
                         {
                             Http.ShowMsgPop(ChineseConfig.SaoDangVar[13], LotteryController.instant.transform.parent.transform);
+                            ResetBtn();
                             return;
                         }
 
@@ -284,9 +286,6 @@ public class Lottery : MonoBehaviour {
 
     public void PlayAnimation()
     {
-        // Raised before the coin checks, so a refused draw still leaves this flag set.
-        LotteryController.instant.AwardShowProgerss = true;
-
         //进行服务器请求刷新数据
         if (lotteryType == LotteryType.Tiger)
         {
@@ -343,6 +342,9 @@ public class Lottery : MonoBehaviour {
                 LotteryController.instant.downAward("0", "10");
             }
         }
+
+        // Raised only for a draw that starts, after the coin checks.
+        LotteryController.instant.AwardShowProgerss = true;
 
         //拉拉杆的动画
         AnimationHandle.transform.localRotation = new Quaternion(-0.3f, -0.3f, 0.7f, 0.6f);

@@ -105,6 +105,7 @@ public class Job17LotteryTests : GameTest
 		EngineHost.RunUntil(() => false, 30);
 		Assert.Equal(ChineseConfig.PopText[1], c.TopParent.GetComponentInChildren<SimplePopController>().label.text);
 		Assert.Empty(GameServerHost.Requests.Where(r => r.Contains("/drop/lottery")));
+		Assert.False(c.AwardShowProgerss); // the refused draw leaves the prize icons clickable
 
 		EngineHost.RunUntil(() => c.TopParent.GetComponentInChildren<SimplePopController>() == null);
 		PlayerClass.Global_RedCoins = 100;
