@@ -180,6 +180,8 @@ public class LotteryController : MonoBehaviour
 			// player can try again.
 			awardsNum = 0;
 			cutTimeFlg = false;
+			cutTime = 0;
+			AwardShowProgerss = false;
 			callSpeedMinusError();
 			instant.closeStarWin();
 			LotteryPopController.instance.setActive(true);
@@ -343,7 +345,7 @@ public class LotteryController : MonoBehaviour
 			RightButton.GetComponent<BoxCollider>().enabled = false;
 			RightButton.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "tongyong018";
 		}
-		else if (!RightButton.GetComponent<BoxCollider>().enabled)
+		else if (currentPageNum < totalPageNum && !RightButton.GetComponent<BoxCollider>().enabled)
 		{
 			RightButton.GetComponent<BoxCollider>().enabled = true;
 			RightButton.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "tongyong010";
@@ -362,8 +364,8 @@ public class LotteryController : MonoBehaviour
 			currentPageNum--;
 			actionEvent = false;
 			Invoke("_activeActionEvent", 0.5f);
-			// Each page is 305 units tall, matching three rows of 102.
-			AwardUGrid.transform.localPosition -= new Vector3(0, 305, 0);
+			// Each page is 306 units tall, matching three rows of 102.
+			AwardUGrid.transform.localPosition -= new Vector3(0, 306, 0);
 			if (currentPageNum == 1)
 			{
 				LeftButton.GetComponent<BoxCollider>().enabled = false;
@@ -385,7 +387,7 @@ public class LotteryController : MonoBehaviour
 			currentPageNum++;
 			actionEvent = false;
 			Invoke("_activeActionEvent", 0.5f);
-			AwardUGrid.transform.localPosition += new Vector3(0, 305, 0);
+			AwardUGrid.transform.localPosition += new Vector3(0, 306, 0);
 			if (currentPageNum == totalPageNum)
 			{
 				RightButton.GetComponent<BoxCollider>().enabled = false;

@@ -117,6 +117,7 @@ public class Job17LotteryTests : GameTest
 		Assert.Equal("closed", c.TopParent.GetComponentInChildren<SimplePopController>().label.text);
 		Assert.Empty(c.awardList);
 		Assert.Equal(100, PlayerClass.Global_RedCoins);
+		Assert.False(c.AwardShowProgerss); // the server's refusal clears it too
 		Assert.True(LotteryPopController.instance.PopObj[0].activeSelf);
 		Assert.Equal(0, Lottery.Instance.GetComponent<Animator>().GetInteger("state"));
 	}
