@@ -70,10 +70,10 @@ public class LotterUIWin : MonoBehaviour {
 	}
 	
 	IEnumerator addStar(){
-		// Range(int,int) excludes its maximum, so a burst has 6 to 10 stars. The start index never
-		// reaches the last starV3 entry.
+		// Range(int,int) excludes its maximum, so a burst has 6 to 10 stars. The start index can be
+		// any starV3 entry.
 		int num = UnityEngine.Random.Range(6, 11);
-		int pnum = UnityEngine.Random.Range(0, starV3.Length-1);
+		int pnum = UnityEngine.Random.Range(0, starV3.Length);
 		for (int i=0; i<num; i++) {
 			// Yields spread the star creation over several frames. end() between yields stops the
 			// creation of further stars.
