@@ -92,9 +92,9 @@ public class UISmithyEngulfController : MonoBehaviour
 	private bool eventAction = true;
 
 	/// <summary>
-	/// When there is no target, or eventAction is locked, the method falls through to the messages
-	/// below. The 1.8 s Invoke keeps eventAction locked until the fusion effect has had time to
-	/// play.
+	/// When there is no target, eventAction is locked, or the price shown is above the gold, the
+	/// method falls through to the messages below. The 1.8 s Invoke keeps eventAction locked
+	/// until the fusion effect has had time to play.
 	/// </summary>
 	public void EngulfEventAction ()
 	{
@@ -105,7 +105,7 @@ public class UISmithyEngulfController : MonoBehaviour
 								// A live effect object means a fusion is still playing, so
 								// pressing again is ignored until EngulfUpdateFunction destroys
 								// it.
-								if (effection == null) {
+								if (effection == null && CurrentEngulfCoinsValue <= PlayerClass.Global_Gold) {
 										eventAction = false;
 										Invoke ("_activeEventAction", 1.8f);
 										// The confirmation text differs when any material has a
@@ -125,7 +125,7 @@ public class UISmithyEngulfController : MonoBehaviour
 				}
 		if (eventAction && Input.touchCount < 2 && CurrentEngulfEquip == null) {
 						Http.ShowMsgPop (ChineseConfig.SmithyVar [4], UISmithyController.UISmithyControllerInstant.transform);
-				} else if (priceValue > PlayerClass.Global_Gold) {
+				} else if (CurrentEngulfCoinsValue > PlayerClass.Global_Gold) {
 						Http.ShowMsgPop (ChineseConfig.SmithyVar [15], UISmithyController.UISmithyControllerInstant.transform);
 				}
 	}
@@ -635,12 +635,14 @@ public class UISmithyEngulfController : MonoBehaviour
 					}
 				}
 				// Clears the chosen slot before filling it, so a drop onto an occupied slot
-				// replaces the old piece. Its entry is then removed from the matching list.
+				// replaces the old piece. Its entry is then removed from the list of its own type.
 				_setCurrentEngulfMaterial ();
 			
 				if (currentDragingEquip.SmithyType == 4) {
 					// An item dropped by hand always counts as one unit.
 					currentDragingEquip.SelectedAmount = 1;
+				}
+				if (EngulfMaterialDoor [currentMaterialDoorIndex].CurrentGustesEquip != null && EngulfMaterialDoor [currentMaterialDoorIndex].CurrentGustesEquip.SmithyType == 4) {
 					SelectedEngulfItem.Remove (EngulfMaterialDoor [currentMaterialDoorIndex].CurrentGustesEquip);
 				} else {
 					SelectedEngulfMaterial.Remove (EngulfMaterialDoor [currentMaterialDoorIndex].CurrentGustesEquip);
@@ -907,7 +909,8 @@ public class UISmithyEngulfController : MonoBehaviour
 		// priceValue of 150 shows as CeilToInt(150 * 0.8) = 120. Rounding goes up, so any fraction
 		// of a coin is charged.
 		float VIPCoinsRatio = _strucVIP.engulf_need_coins_reduce / 100f;
-		CostCoinsValue.text = Mathf.CeilToInt (priceValue * (1 - VIPCoinsRatio)).ToString ();
+		CurrentEngulfCoinsValue = Mathf.CeilToInt (priceValue * (1 - VIPCoinsRatio));
+		CostCoinsValue.text = CurrentEngulfCoinsValue.ToString ();
 	}
 
 	private void _activeEventAction ()

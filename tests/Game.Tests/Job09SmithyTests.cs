@@ -187,6 +187,12 @@ public class Job09SmithyTests : GameTest
 		EngineHost.RunUntil(() => e.SelectedEngulfItem.Count > 0 || EngineHost.Errors.Count > 0);
 		Assert.Equal("50/50", e.CurrentEquipExpValue.text);
 		Assert.Equal("190", e.CostCoinsValue.text); // 200 a piece, less 5% for VIP 1
+		int gold = PlayerClass.Global_Gold;
+		PlayerClass.Global_Gold = 189; // one short of the price shown: no confirm
+		Click(e.EngulfEventButton[1]);
+		Assert.Equal(ChineseConfig.SmithyVar[15], LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject).Content.text);
+		Assert.Equal(0, LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject).ActionType);
+		PlayerClass.Global_Gold = gold;
 		Click(e.EngulfEventButton[1]);
 		UISystemPopUp pop = LastPopUp(UISmithyController.UISmithyControllerInstant.gameObject);
 		Assert.Equal(31, pop.ActionType);
