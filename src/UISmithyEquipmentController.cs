@@ -1384,6 +1384,9 @@ public class UISmithyEquipmentController : MonoBehaviour
 
     private IEnumerator _showNewItemList(int id, int amount, int num) //show for equipment Item  //2013-7-29
     {
+        // This releases the paging and tab lock taken when the coroutine was started in
+        // _getItemListInfo, for every row, whatever its amount.
+        bagItemAmountToCreate--;
         if (amount > 0)
         {
             int treasureID = id;
@@ -1431,9 +1434,6 @@ public class UISmithyEquipmentController : MonoBehaviour
             }
             currentItem.BGFrame.spriteName = bgName;
 
-            // This releases the paging and tab lock taken when the coroutine was started in
-            // _getItemListInfo. The decrement only happens for items with a positive amount.
-            bagItemAmountToCreate--;
             currentSmithyEquipList.Add(currentItem);
             yield return treasureObject; 
         }    
