@@ -158,7 +158,7 @@ public class UIPromptionPopController : MonoBehaviour {
 
 			this.AddIndex.spriteName = "tongyong072";
 
-			this.AddIndexDes.text = ChineseConfig.equipmentProperty[0];
+			this.AddIndexDes.text = valueTitle;
 
 			this.AddIndex.MakePixelPerfect();
 			
@@ -182,7 +182,7 @@ public class UIPromptionPopController : MonoBehaviour {
 			}
 			
 			this.AddIndex.spriteName = "tongyong071";
-			this.AddIndexDes.text = ChineseConfig.equipmentProperty[1];
+			this.AddIndexDes.text = valueTitle;
 			
 			this.AddIndex.MakePixelPerfect();
 			
