@@ -38,8 +38,7 @@ public class UIGoldMountainController : MonoBehaviour {
 			entryTimes[temp-1] ++;
 		}
 
-		// Starts at 1, so the cost for difficulty 0 stays 0 and that entry is always free.
-		for(int i = 1;i<3;i++)
+		for(int i = 0;i<3;i++)
 		{
 			initialCostInfo(i);
 		}

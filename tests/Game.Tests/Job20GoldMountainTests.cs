@@ -46,6 +46,7 @@ public class Job20GoldMountainTests : GameTest
 		UIGoldMountainController c = Mountain();
 		// 3 entries a day + 1 for VIP 1, two used (difficulties 1 and 2): difficulty 2 costs its second fee.
 		Assert.Equal("2", c.RestTime.text);
+		Assert.Equal("10", c.CostRedDimond[0].text); // difficulty 1's second fee too
 		Assert.Equal("20", c.CostRedDimond[1].text);
 		Assert.Equal(ChineseConfig.EnergyRecharge[15], c.CostRedDimond[2].text);
 		Click(c.transform.Find("Entry1").gameObject);
