@@ -235,7 +235,7 @@ public class UIArenaCenterController : MonoBehaviour {
 
 	/// <summary>
 	/// Remaining seconds = deadline - Time.time. For example, 125 seconds shows "02:05". Minutes
-	/// always get a leading "0", so 10 minutes or more shows as "010".
+	/// get a leading "0" only under 10, as the seconds do, so 600 seconds shows "10:00".
 	/// </summary>
 	private void _updateCDCountTime(){
 		cdCountTime = (int)(cdRefreshTime - Time.time);
@@ -243,7 +243,7 @@ public class UIArenaCenterController : MonoBehaviour {
 		int s = cdCountTime%60;
 		string minutes = "0";
 		string seconds = "0";
-		minutes = "0"+m.ToString();
+		minutes = (m<10 ? "0" : "")+m.ToString();
 		if(s<10){
 			seconds = "0"+ s.ToString();
 		}else{
