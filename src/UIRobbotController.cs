@@ -229,6 +229,8 @@ public class UIRobbotController : MonoBehaviour
         Boomlagoon.JSON.JSONObject getBackJson = Boomlagoon.JSON.JSONObject.Parse(http.text);
         if (getBackJson.ContainsKey("error") && int.Parse(getBackJson["error"].Str) > 0)
         {
+            _disActiveLoading();
+            Http.ShowMsgPop(getBackJson["msg"].Str, transform);
             yield break;
         }
 
