@@ -107,10 +107,9 @@ public class InitMian2D : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Fetches the team-friend list from the server. A network error clears
-		/// refreshTeamFriendState, so there is no retry until something sets it again. A reply
-		/// whose "error" field is nonzero leaves the flag set, so the next visit to this screen
-		/// asks again.
+		/// Fetches the team-friend list from the server. A network error or any reply clears
+		/// refreshTeamFriendState, so there is no retry until something sets it again. The list is
+		/// loaded only from a reply whose "error" field is 0.
 		/// </summary>
 		IEnumerator loadTeamFriend(){
 				// Time.time is appended so each request URL differs, which keeps a cached response
@@ -123,8 +122,8 @@ public class InitMian2D : MonoBehaviour
 				}
 				Boomlagoon.JSON.JSONObject getBackJson = Boomlagoon.JSON.JSONObject.Parse (http.text);
 				SysFunctionClass.TORVEFEN ("_LoadSixFriend   " + http.text);
+				UIClass.refreshTeamFriendState = false;
 				if (getBackJson ["error"].Number == 0) {
-						UIClass.refreshTeamFriendState = false;
 						LoadData.LoadTheSix (getBackJson ["list"].Array);
 				}
 		}
@@ -707,8 +706,9 @@ public class InitMian2D : MonoBehaviour
 				} else if (missionInfo [2].star [0] < 1) {
 						if (!PlayerPrefs.HasKey (PlayerClass.Global_UserId + "H24")) {//bag
 								nowHFN = 9;
-						} 
-						nowHFN = 20;
+						} else {
+								nowHFN = 20;
+						}
 				} else if (PlayerClass.Global_StageHistory.Count == 4 && !PlayerPrefs.HasKey (PlayerClass.Global_UserId + "H27")) {//副本
 						nowHFN = 26;
 				} else if (PlayerClass.Global_StageHistory.Count == 5 && !PlayerPrefs.HasKey (PlayerClass.Global_UserId + "H31")) {//qianghua

@@ -107,6 +107,14 @@ public class Job05MainmapTests : GameTest
 		NoErrors();
 		Assert.Equal(2, PlayerClass.Global_TheSixList.Count);
 		Assert.Equal("10003", PlayerClass.Global_TheSixList[1].user_id);
+		// Asked again, an answer with an error still clears the flag that the stage page waits on, and loads no list.
+		Serve("user/teamfriend/act/list", "{\"error\":1,\"msg\":\"busy\"}", "activity/dailyinfo", DefaultBody("activity/dailyinfo"));
+		UIClass.refreshTeamFriendState = true;
+		map.StartCoroutine("loadTeamFriend");
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || !UIClass.refreshTeamFriendState, 100);
+		NoErrors();
+		Assert.False(UIClass.refreshTeamFriendState);
+		Assert.Equal(2, PlayerClass.Global_TheSixList.Count);
 		GameObject[] lands = map.GetComponent<UIField>().allMainField;
 		// Level 10 (config model_open 5, 10, 15) shows islands 3 and 4 beside 5, 6 and 7; the stages' island hides
 		// under the stage page that the guide opened.
