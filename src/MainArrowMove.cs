@@ -20,7 +20,7 @@ public class MainArrowMove : MonoBehaviour {
 
 	void MoveUp()
 	{
-		iTween.MoveTo(gameObject,iTween.Hash("position",Vector3.zero,
+		iTween.MoveTo(gameObject,iTween.Hash("position",Vector3.zero,"islocal",true,
 		                                     "easetype",iTween.EaseType.easeOutSine,
 		                                     "time",time,
 		                                     "oncomplete","MoveDown"));
@@ -28,7 +28,7 @@ public class MainArrowMove : MonoBehaviour {
 
 	void MoveDown()
 	{
-		iTween.MoveTo(gameObject,iTween.Hash("position",Vector3.down*35,
+		iTween.MoveTo(gameObject,iTween.Hash("position",Vector3.down*35,"islocal",true,
 		                                     "easetype",iTween.EaseType.easeOutSine,
 		                                     "time",time,
 		                                     "oncomplete","MoveUp"));
