@@ -429,8 +429,7 @@ public class GameUItoMoveSoldier : MonoBehaviour {
 		string ColorSpritStr = "duiwu020";
 		switch (curdinfo.information.Properties) {
 		case 0:
-			// Unlike the other handlers, Properties 0 maps to "duiwu021" here.
-			ColorSpritStr = "duiwu021";
+			ColorSpritStr = "duiwu020";
 			break;
 		case 1:
 			ColorSpritStr = "tongyong075";
