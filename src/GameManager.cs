@@ -290,6 +290,7 @@ public class GameManager : MonoBehaviour
 
     public void ErrorBtn(GameObject go)  //所有请求的重试请求
     {
+        Http.CloseErrorPop();
         switch (UIClass.CurrentNetworkConnection)
         {
 
