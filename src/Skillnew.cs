@@ -248,6 +248,7 @@ public class Skillnew : MonoBehaviour
 
      void ErrorBtn(GameObject go)
      {
+         Http.CloseErrorPop();
          // Only the "loadEquip" tag retries. Any other tag is ignored.
          switch (UIClass.CurrentNetworkConnection)
          {
