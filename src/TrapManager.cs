@@ -33,9 +33,8 @@ public class TrapManager : MonoBehaviour {
 		case 0:
 			if(Thunder==true){
 				int number=Random.Range(1,6);
-				// Loop starts at 1, so Random.Range(1,6) yields 0 to 4 strikes; a roll of 1 spawns
-				// none.
-				for(int i=1;i<number;i++){
+				// Random.Range(1,6) yields 1 to 5 strikes.
+				for(int i=0;i<number;i++){
 					float posX=Random.Range(rangeX.x,rangeX.y);
 					float posY=0,posZ=0;
 					// Strikes share the height and depth of the first soldier in the queue, so
