@@ -201,9 +201,9 @@ public class MagicianStateClass<T> : SoldierStateClass<T>{
 		
 		
 		
-		// Direction 1 replaces x with -20 to 5, so the big-unit +10 shift is dropped.
+		// Direction 1 moves x 10 to the left (-20 to 5), and a big unit keeps its +10 shift.
 		if(magician.Direction == 1){
-			x = randomOffset / 20000 - 20;	
+			x -= 10;	
 		}
 		
 		Vector3 direction = new Vector3(x,y,0);
