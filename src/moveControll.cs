@@ -141,9 +141,8 @@ public class moveControll : MonoBehaviour {
             item.setMyAngle = -17 + headAngle * i;
             item.setSlotNum = i;
 
-            // Resting rotation for slot i is 35*i degrees (slot 2 -> 70), which differs slightly
-            // from the 34-degree layout step.
-            Vector3 angles = new Vector3(0,0, 35 * i);
+            // Resting rotation for slot i is headAngle*i degrees (slot 2 -> 68), the layout step.
+            Vector3 angles = new Vector3(0,0, headAngle * i);
             parentAnglerList.Add(angles);
         }
 
