@@ -37,9 +37,7 @@ public class ScaleScript : MonoBehaviour
 		}
 		TweenScale tween = gameObject.AddComponent<TweenScale>();
 		tween.from = transform.localScale;
-		// Multiplying by 1.0 makes the target equal the current scale, so this tween leaves the
-		// size unchanged for the 0.5 second run.
-		tween.to = transform.localScale*1.0f;
+		tween.to = WorldConfig.COScale*Vector3.one*WorldConfig.BIGScale;
 		tween.duration = 0.5f;
 	}
 	public void ScaleNormal()
