@@ -63,10 +63,9 @@ public class UIMemberDetail : MonoBehaviour {
 	
 		if(scaleEffection)
 		{
-			// The lerp halves the gap each frame until the scale is within 0.5 of the target, then
-			// snaps to it. From a scale of 1 the gap is about 0.28, so it snaps on the first
-			// frame.
-			if(Vector3.Distance(transform.localScale, new Vector3(1.2f, 1.2f, 1)) > 0.5f)
+			// The lerp halves the gap each frame until the scale is within 0.05 of the target, then
+			// snaps to it.
+			if(Vector3.Distance(transform.localScale, new Vector3(1.2f, 1.2f, 1)) > 0.05f)
 			{
 				transform.localScale = Vector3.Lerp(transform.localScale, new Vector3(1.2f, 1.2f, 1), 0.5f);
 			}
