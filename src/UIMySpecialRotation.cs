@@ -18,9 +18,8 @@ public class UIMySpecialRotation : MonoBehaviour {
     {
         if (turnToLarge && !turnToLargeDone)
         {
-            // Reported angles are in 0 to 360, so the distance to -30 is measured against that
-            // range, not the wrapped angle.
-            if (Vector3.Distance(transform.localEulerAngles, new Vector3(0f, 0f, -30f)) > 0.5f)
+            // Reported angles are in 0 to 360, so -30 is compared as 330.
+            if (Vector3.Distance(transform.localEulerAngles, new Vector3(0f, 0f, 330f)) > 0.5f)
             {
                 transform.localEulerAngles -= new Vector3(0f, 0f, RotationSpeed);
             }
