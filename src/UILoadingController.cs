@@ -785,6 +785,7 @@ public class UILoadingController : MonoBehaviour {
 		if(getBackJson["error"].Number==0)
 		{
 			LoadData.LoadTheSix(getBackJson["list"].Array);
+			UIClass.HasSixFriend = true;
 		}
 		// Runs after a server-side error as well, so the scene opens even when the friend list did
 		// not load.
