@@ -1,6 +1,7 @@
 // Stand-in for iTween (the tweening library): MoveTo, ScaleTo, RotateTo and RotateAdd each add an iTween component to
 // the object that moves it over time on the engine's frame loop, removes itself when done and then sends oncomplete
-// (to oncompletetarget, or else to the moved object) by SendMessage. Keys are read in any letter case.
+// (to oncompletetarget, or else to the moved object) by SendMessage. Keys are read in any letter case; a move with
+// islocal true works in the parent's space (localPosition).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,7 +19,7 @@ public class iTween : MonoBehaviour
 	Hashtable args;
 	EaseType ease = EaseType.easeOutExpo;
 	float time = 1f, elapsed, done, length;
-	bool started;
+	bool started, local;
 	Vector3[] points;
 	Vector3 from, to;
 
@@ -77,8 +78,9 @@ public class iTween : MonoBehaviour
 		started = true;
 		if (kind == Kind.Move)
 		{
+			local = args["islocal"] is bool && (bool)args["islocal"];
 			List<Vector3> path = new List<Vector3>();
-			path.Add(transform.position);
+			path.Add(local ? transform.localPosition : transform.position);
 			if (args["path"] is Vector3[]) path.AddRange((Vector3[])args["path"]);
 			else path.Add((Vector3)args["position"]);
 			points = path.ToArray();
@@ -129,7 +131,8 @@ public class iTween : MonoBehaviour
 
 	void Apply(float f)
 	{
-		if (kind == Kind.Move) transform.position = PointOnPath(f);
+		if (kind == Kind.Move && local) transform.localPosition = PointOnPath(f);
+		else if (kind == Kind.Move) transform.position = PointOnPath(f);
 		else if (kind == Kind.Scale) transform.localScale = from + (to - from) * f;
 		else if (kind == Kind.Rotate) transform.rotation = Quaternion.Euler(from + (to - from) * f);
 		else
