@@ -34,8 +34,8 @@ public class UISmithyDoor : MonoBehaviour {
 	void Update () {
 		if(scaleEffection){
 			// Each frame moves the scale halfway toward 1.2, then snaps to it once the distance is
-			// 0.5 or less.
-			if(Vector3.Distance(transform.localScale,new Vector3(1.2f,1.2f,1.0f))>0.5f){
+			// 0.05 or less.
+			if(Vector3.Distance(transform.localScale,new Vector3(1.2f,1.2f,1.0f))>0.05f){
 				transform.localScale=Vector3.Lerp(transform.localScale,new Vector3(1.2f,1.2f,1.0f),0.5f);
 			}else{
 				transform.localScale=new Vector3(1.2f,1.2f,1.0f);
