@@ -202,9 +202,9 @@ public class UIField : MonoBehaviour {
                 animeNum = 1;
                 break;
             case FieldState.F6:
-                landPos[0] = Vector3.up; landPos[1] = Vector3.forward * 180; landPos[2] = Vector3.forward * 30; landPos[3] = Vector3.forward * 150;
+                landPos[0] = Vector3.zero; landPos[1] = Vector3.forward * 180; landPos[2] = Vector3.forward * 30; landPos[3] = Vector3.forward * 150;
                 landPos[4] = Vector3.forward * 120; landPos[5] = Vector3.forward * 60; landPos[6] = Vector3.forward * 90;
-                animeNum = 5;
+                animeNum = 0;
                 break;
 
         }

@@ -95,6 +95,27 @@ public class Job05MainmapTests : GameTest
 		UIClass.needShowInfo = new[] { -1, -1 };
 	}
 
+	// Level 30 reaches the last land stage: coming from level 20, the globe turns to island 1, which grows in.
+	[Fact]
+	public void LastLandStageOpensTheLastIsland()
+	{
+		LoggedIn();
+		UIClass.willShowMission = new[] { -1, -1 };
+		StructPlayerHistoryStage third = PlayerClass.Global_StageHistory[2];
+		third.stage_star = "7";
+		PlayerClass.Global_StageHistory[2] = third;
+		PlayerPrefs.SetInt("10001H8", 1);
+		PlayerPrefs.SetInt("10001H11", 1);
+		PlayerPrefs.SetInt("10001level", 20);
+		PlayerClass.Global_Level = 30;
+		UIField field = MainmapScene().GetComponent<UIField>();
+		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 2f);
+		NoErrors();
+		Assert.True(field.allMainField.All(l => l.activeSelf));
+		Assert.Equal(0f, field.uiBall.transform.localRotation.eulerAngles.z, 3);
+		Assert.Equal(30, PlayerPrefs.GetInt("10001level"));
+	}
+
 	[Fact]
 	public void LevelOpensIslandsAndAreaNoticeEntersArena()
 	{
@@ -337,7 +358,7 @@ public class Job05MainmapTests : GameTest
 		mouse.ball = field.ball = Child(anchor, "ball");
 		mouse.CloseArray = new GameObject[0];
 		GameObject islands = Child(field.uiBall, "islands");
-		float[] eluer = { 180, 180, 30, 150, 120, 60, 90 };
+		float[] eluer = { 0, 180, 30, 150, 120, 60, 90 };
 		for (int i = 0; i < 7; i++)
 		{
 			field.allMainField[i] = Child(islands, "island" + (i + 1), typeof(BoxCollider), typeof(UISprite));
