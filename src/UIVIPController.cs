@@ -90,11 +90,11 @@ public class UIVIPController : MonoBehaviour {
 					break;
 				case "RechargeButton" :
 					GameObject recharge = Instantiate(Resources.Load("Prefabs/nornetro/MainMap/Recharge")) as GameObject;
-					recharge.transform.localScale = Vector3.one;
-					recharge.transform.localPosition = Vector3.zero;
 					// The top-up screen is parented to this screen's parent because this object is
 					// destroyed right after.
 					recharge.transform.parent = transform.parent;
+					recharge.transform.localScale = Vector3.one;
+					recharge.transform.localPosition = Vector3.zero;
 					
 					Destroy(gameObject);
 					break;

@@ -75,6 +75,7 @@ public class Job19RechargeTests : GameTest
 		RechargePrefab();
 		GameObject root = new GameObject("UI Root");
 		UIVIPController v = Vip(Child(root, "Panel"));
+		root.transform.localPosition = new Vector3(0, 40, 0);
 		Assert.Equal("VIP 1", v.VIPValue.text);
 		Assert.Equal("0/100", v.VIPProgress.text);
 		Assert.Equal(string.Format(ChineseConfig.VipDesc[15], "100", "2"), v.VIPTitleIndex.text);
@@ -84,6 +85,7 @@ public class Job19RechargeTests : GameTest
 
 		UIRechargeController r = Panel(root);
 		Assert.Equal("RedcardChargePanel", r.name);
+		Assert.Equal(Vector3.zero, r.transform.parent.localPosition);
 		Assert.Equal(new[] { "30", "1" }, r.RedDimondNum.Select(l => l.text));
 		Assert.Equal(ChineseConfig.BuffSelectVar[7] + "10    " + ChineseConfig.BuffSelectVar[0], r.EventHandle[1].transform.Find("Label").GetComponent<UILabel>().text);
 		Click(r.EventHandle[1].gameObject);
