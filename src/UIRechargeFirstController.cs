@@ -52,9 +52,9 @@ public class UIRechargeFirstController : MonoBehaviour
 					StartCoroutine ("FirstChargeReceiveConnection");
 				} else {
 					GameObject rechargeInstance = Instantiate (Resources.Load ("Prefabs/nornetro/MainMap/Recharge")) as GameObject;
+					rechargeInstance.transform.parent = transform.parent;
 					rechargeInstance.transform.localScale = Vector3.one;
 					rechargeInstance.transform.localPosition = Vector3.zero;
-					rechargeInstance.transform.parent = transform.parent;
 					Destroy(gameObject);
 				}
 				break;

@@ -117,11 +117,12 @@ public class Job19RechargeTests : GameTest
 		IconPrefabs("item", "weapon1");
 		AwardEffectsPrefab();
 		GameObject parent = Child(new GameObject("UI Root"), "Panel");
+		parent.transform.parent.localPosition = new Vector3(0, 40, 0);
 		new GameObject("UIPanelUser");
 		UIRechargeFirstController f = FirstCharge(parent);
 		Assert.Equal(new[] { "huodong029", "huodong028" }, f.AwardFrame.Select(s => s.spriteName));
 		Click(f.transform.Find("RechargeButton").gameObject);
-		Assert.NotNull(Panel(parent));
+		Assert.Equal(Vector3.zero, Panel(parent).transform.parent.localPosition);
 		Assert.DoesNotContain(GameServerHost.Requests, q => q.Contains("/activity/award"));
 
 		PlayerClass.Global_ChargeAmount = 10;
