@@ -211,7 +211,14 @@ public class Job16ActivitiesTests : GameTest
 		c.CurrentPageNum = Widget<UILabel>(go, "Page");
 		c.PageButton = new[] { Button(go, "Left", go, "LeftButtonClick"), Button(go, "Right", go, "RightButtonClick") };
 		c.closeHand = Child(go, "CloseHand");
+		InitDataScene.Prefabs();
+		Serve(); // the list fails first: the error pop-up's button asks again
+		UIClass.ErrorPanle = null;
 		go.SetActive(true);
+		EngineHost.RunUntil(() => UIClass.ErrorPanle != null || EngineHost.Errors.Count > 0);
+		NoErrors();
+		GameServerHost.DataDir = DefaultData;
+		Click(UIClass.ErrorPanle);
 		EngineHost.RunUntil(() => !c.Loading.activeSelf || EngineHost.Errors.Count > 0);
 		NoErrors();
 		Assert.Equal(2, c.UIGrid.GetComponentsInChildren<UIUpgradeActivityDetail>().Length);
