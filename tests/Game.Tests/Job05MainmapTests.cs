@@ -39,12 +39,7 @@ public class Job05MainmapTests : GameTest
 	public void IslandOpensWorldListAndOnlyClearedWorldsOpen()
 	{
 		LoggedIn();
-		UIClass.willShowMission = new[] { -1, -1 };
-		StructPlayerHistoryStage third = PlayerClass.Global_StageHistory[2];
-		third.stage_star = "7";
-		PlayerClass.Global_StageHistory[2] = third;
-		PlayerPrefs.SetInt("10001H8", 1);
-		PlayerPrefs.SetInt("10001H11", 1);
+		PastTheFirstGuide();
 		InitMian2D map = MainmapScene();
 		EngineHost.RunUntil(() => EngineHost.Errors.Count > 0 || Time.time > 1f);
 		NoErrors();
@@ -100,12 +95,7 @@ public class Job05MainmapTests : GameTest
 	public void LastLandStageOpensTheLastIsland()
 	{
 		LoggedIn();
-		UIClass.willShowMission = new[] { -1, -1 };
-		StructPlayerHistoryStage third = PlayerClass.Global_StageHistory[2];
-		third.stage_star = "7";
-		PlayerClass.Global_StageHistory[2] = third;
-		PlayerPrefs.SetInt("10001H8", 1);
-		PlayerPrefs.SetInt("10001H11", 1);
+		PastTheFirstGuide();
 		PlayerPrefs.SetInt("10001level", 20);
 		PlayerClass.Global_Level = 30;
 		UIField field = MainmapScene().GetComponent<UIField>();
@@ -318,6 +308,17 @@ public class Job05MainmapTests : GameTest
 			page.nowEffect.SetActive(false);
 			page.noEngWindows = Child(go, "NoEng");
 		});
+	}
+
+	// Stage 3 starred and the first guide steps taken: the map opens with no guide step and no stage page.
+	static void PastTheFirstGuide()
+	{
+		UIClass.willShowMission = new[] { -1, -1 };
+		StructPlayerHistoryStage third = PlayerClass.Global_StageHistory[2];
+		third.stage_star = "7";
+		PlayerClass.Global_StageHistory[2] = third;
+		PlayerPrefs.SetInt("10001H8", 1);
+		PlayerPrefs.SetInt("10001H11", 1);
 	}
 
 	// The scene Mainmap2D-iphone as its file has it: the camera, the button bar "UIPanel", and the "Anchor" with the
